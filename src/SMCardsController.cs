@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Reuses CardsController unchanged for select-picture cards.
+/// </summary>
+public class SMCardsController : CardsController {
+  #region Constructors
+
+  #endregion
+}

@@ -18,7 +18,7 @@ public class DifferencesScript : ViewerController
 		{
 				initCard ();
 				this.toolbarText.text = (string)GameState.Instance.CurrenNotebook.Title [GameState.Instance.ActiveUserLanguaje];
-				toolbar.GetComponent<tk2dTiledSprite> ().color = Utilities.getUIColor ();
+				toolbar.GetComponent<tk2dTiledSprite> ().color = UtilitiesViewers.getUIColor ();
 				initPages ();
 				showElements ();
 				showInfoBox ();

@@ -75,7 +75,7 @@ public class ExitoScript : MonoBehaviour {
 		}
 
 		imageExito.GetComponent<tk2dSprite>().SetSprite(sprite);
-        imageExito.GetComponent<tk2dSprite>().color = Utilities.getUIColor();
+        imageExito.GetComponent<tk2dSprite>().color = UtilitiesViewers.getUIColor();
 		// The image is left inactive here; it only becomes visible through whatever activates it
 		// later.
 		imageExito.SetActive(false);

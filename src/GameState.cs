@@ -214,7 +214,7 @@ public class GameState {
 		// Every assignment writes the key and saves PlayerPrefs to disk at once.
 		set{ 
 			language = value;
-			PlayerPrefs.SetString(Utilities.kKeyAjustesLanguage, language);
+			PlayerPrefs.SetString(UtilitiesViewers.kKeyAjustesLanguage, language);
 			PlayerPrefs.Save();
 		}
 	}

@@ -24,7 +24,7 @@ public class InfoBoxScript : MonoBehaviour
     {
         // The box starts at zero scale so that show() can grow it to full size.
         gameObject.transform.FindChild("Box").localScale = new Vector3(0f, 0f, 1f);
-        gameObject.transform.FindChild("Box").GetComponent<tk2dSlicedSprite>().color = Utilities.getUIColor();
+        gameObject.transform.FindChild("Box").GetComponent<tk2dSlicedSprite>().color = UtilitiesViewers.getUIColor();
     }
 	
 	// Update is called once per frame

@@ -17,7 +17,7 @@ public class LoadingSceneScript : MonoBehaviour {
 
     DBManager BDManager = new DBManager();
     BDManager.CreateDatabase ();
-    BDManager.GetActiveUserFromBD ();
+    GameState.Instance.ActiveUserID = BDManager.GetActiveUserFromBD ();
     Application.LoadLevel ("AgeSelector");
   }
 

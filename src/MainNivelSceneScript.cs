@@ -80,11 +80,11 @@ public class MainNivelSceneScript : MonoBehaviour {
     // Recolours only when the age changes, not on every frame.
     if (lastAgeSelected == GameState.Instance.ActiveUserAge) return;
 
-    nivelText.text = Utilities.getActiveText () + " ANYS";
-    fondo.GetComponent<tk2dTiledSprite> ().color = Utilities.getUIColor ();
+    nivelText.text = UtilitiesViewers.getActiveText () + " ANYS";
+    fondo.GetComponent<tk2dTiledSprite> ().color = UtilitiesViewers.getUIColor ();
 
     foreach (GameObject talon in talonesBotones) {
-      talon.GetComponent<tk2dTiledSprite>().color = Utilities.getUIColor();
+      talon.GetComponent<tk2dTiledSprite>().color = UtilitiesViewers.getUIColor();
     }
     
     lastAgeSelected = GameState.Instance.ActiveUserAge;

@@ -41,7 +41,7 @@ public class MemoryObjectiveScript : ViewerController {
 		
 		
 		toolbarText.text = (string)GameState.Instance.CurrenNotebook.Title [GameState.Instance.ActiveUserLanguaje]; 
-		toolbar.GetComponent<tk2dTiledSprite>().color = Utilities.getUIColor();
+		toolbar.GetComponent<tk2dTiledSprite>().color = UtilitiesViewers.getUIColor();
 		
 		initPages ();
 		

@@ -20,7 +20,7 @@ public class NotebookSceneController : MonoBehaviour {
 		NotebooksController.readNotebooks();
 		toolbarText.text = "JOCS";
 
-		toolbar.GetComponent<tk2dTiledSprite> ().color = Utilities.getUIColor ();
+		toolbar.GetComponent<tk2dTiledSprite> ().color = UtilitiesViewers.getUIColor ();
 
 		StartCoroutine (startCards ());
 	}
@@ -72,7 +72,7 @@ public class NotebookSceneController : MonoBehaviour {
 		// The title dictionary must hold a key for the active user's language, or the lookup
 		// throws.
 		notebookThumb.GetComponent<NotebookItemController> ().notebookName.text = (string) notebook.Title[GameState.Instance.ActiveUserLanguaje];
-		notebookThumb.GetComponent<NotebookItemController> ().tiledSprite.GetComponent<tk2dTiledSprite> ().color = Utilities.getUIColor ();
+		notebookThumb.GetComponent<NotebookItemController> ().tiledSprite.GetComponent<tk2dTiledSprite> ().color = UtilitiesViewers.getUIColor ();
 		StartCoroutine (notebookThumb.GetComponent<NotebookItemController> ().itemUpdate ());
 		notebookThumb.SetActive (true);		
 		posX = posX + widthThumb;

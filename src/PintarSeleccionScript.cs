@@ -63,7 +63,7 @@ public class PintarSeleccionScript : ViewerController
         initCard();
         initPages();
         toolbarText.text = (string)GameState.Instance.CurrenNotebook.Title[GameState.Instance.ActiveUserLanguaje];
-        toolbar.GetComponent<tk2dTiledSprite>().color = Utilities.getUIColor();
+        toolbar.GetComponent<tk2dTiledSprite>().color = UtilitiesViewers.getUIColor();
         GameObject.Find(kPagesContainerName).transform.parent = sprBackground.transform;
         showBackground();
         calculateMaxFails();

@@ -22,7 +22,7 @@ public class SeleccionArrastreScript : ViewerController {
 	void Start () {
 		initCard();
 		toolbarText.text = (string)GameState.Instance.CurrenNotebook.Title[GameState.Instance.ActiveUserLanguaje];
-		toolbar.GetComponent<tk2dTiledSprite>().color = Utilities.getUIColor();
+		toolbar.GetComponent<tk2dTiledSprite>().color = UtilitiesViewers.getUIColor();
 		initPages();
 		counterPrefab.SetActive(false);
 		calculateMaxFails();

@@ -20,8 +20,8 @@ public class SelectorControllerScript : MonoBehaviour
 		hsPlist = new PList (sheetInfo);
 		placeholderArray = new List<GameObject> ();
 
-		trimestre.text = Utilities.getLocalizedMessage ("unidadTxt") + " " + GameState.Instance.ActiveUserUnit.ToString ();
-		title.text = Utilities.getLocalizedMessage ("fichasTxt");
+		trimestre.text = UtilitiesViewers.getLocalizedMessage ("unidadTxt") + " " + GameState.Instance.ActiveUserUnit.ToString ();
+		title.text = UtilitiesViewers.getLocalizedMessage ("fichasTxt");
 		StartCoroutine (loadMinis ());
 	}
 

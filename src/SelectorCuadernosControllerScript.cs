@@ -44,7 +44,7 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 
 		toolbarText.text = (string) currentNotebook.Title[GameState.Instance.ActiveUserLanguaje];
 
-		toolbar.GetComponent<tk2dTiledSprite> ().color = Utilities.getUIColor ();
+		toolbar.GetComponent<tk2dTiledSprite> ().color = UtilitiesViewers.getUIColor ();
 
 		// Replaces the stored notebook with the freshly read instance of the same ID, so later
 		// reads use current data.
@@ -89,9 +89,9 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 		GameObject obj = (GameObject)Instantiate(placeholder);
 		obj.GetComponent<CardItemController>().parentNotebook = currentNotebook;
 		obj.GetComponent<CardItemController>().notebook = cardAux;
-		obj.GetComponent<CardItemController>().marcoMiniatura.GetComponent<tk2dSprite> ().color = Utilities.getUIColor ();
-		obj.GetComponent<CardItemController>().marcoNumero.GetComponent<tk2dSprite> ().color = Utilities.getUIColor ();
-		obj.GetComponent<CardItemController>().marcoTick.GetComponent<tk2dSprite> ().color = Utilities.getUIColor ();
+		obj.GetComponent<CardItemController>().marcoMiniatura.GetComponent<tk2dSprite> ().color = UtilitiesViewers.getUIColor ();
+		obj.GetComponent<CardItemController>().marcoNumero.GetComponent<tk2dSprite> ().color = UtilitiesViewers.getUIColor ();
+		obj.GetComponent<CardItemController>().marcoTick.GetComponent<tk2dSprite> ().color = UtilitiesViewers.getUIColor ();
 		obj.GetComponent<CardItemController>().Index = i.ToString();
 		
 		obj.transform.position = getPosition ();

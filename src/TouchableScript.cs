@@ -503,7 +503,7 @@ public class TouchableScript : MonoBehaviour
 		{
 			prefab.GetComponent<BoxCollider>().enabled=false;			
 			mainController.GetComponent<ViewerController>().getCurrentPage().SuccessCounter++;
-			Dictionary<string,string> dictSound=eTouchable.DictSound;
+			Dictionary<object,object> dictSound=eTouchable.DictSound;
 			// A sound for the active language is loaded and played; otherwise the generic success
 			// clip plays.
 			if(dictSound.ContainsKey(GameState.Instance.ActiveUserLanguaje))

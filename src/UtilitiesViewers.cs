@@ -321,6 +321,28 @@ public class UtilitiesViewers
 		yield return 0;
 	}
 	
+	/// <summary>
+	/// The age band's text, shown before " ANYS": "3", "4" or "5".
+	/// </summary>
+	public static string getActiveText() {
+		return GameState.Instance.ActiveUserAge.ToString();
+	}
+
+	/// <summary>
+	/// The UI colour of the active age, the one the menus give it: pink for 3, teal for 4 and
+	/// violet for 5.
+	/// </summary>
+	public static Color getUIColor() {
+		switch (GameState.Instance.ActiveUserAge) {
+		case 4:
+			return new Color(0.28235295f, 0.57254905f, 0.5921569f, 1f);
+		case 5:
+			return new Color(0.3254902f, 0.3254902f, 0.63529414f, 1f);
+		default:
+			return new Color(0.80f, 0.20392157f, 0.33333334f, 1f);
+		}
+	}
+
 	public static void setDefaultLanguage(string lang){
 		defaultLanguage = lang;
 	}

@@ -1,0 +1,132 @@
+// Test support: each test starts as a new run of the player would, with its own data folders,
+// an empty scene and a new GameState; and small writers for the data files a job reads.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security;
+using System.Text;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior (DisableTestParallelization = true)]
+
+public abstract class SceneTest : IDisposable
+{
+	protected readonly string Root;
+	protected string Persistent { get { return Path.Combine (Root, "persistent"); } }
+	protected string Streaming { get { return Path.Combine (Root, "streaming"); } }
+
+	protected SceneTest ()
+	{
+		Root = Path.Combine (Path.GetTempPath (), "kidsgame-tests", Guid.NewGuid ().ToString ("N"));
+		Directory.CreateDirectory (Persistent);
+		Directory.CreateDirectory (Streaming);
+		Environment.SetEnvironmentVariable ("UNITY_PERSISTENT_DATA_PATH", Persistent);
+		Environment.SetEnvironmentVariable ("UNITY_STREAMING_ASSETS_PATH", Streaming);
+		Host.Reset ();
+		typeof (GameState).GetField ("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+	}
+
+	public virtual void Dispose ()
+	{
+		Host.Reset ();
+		try { Directory.Delete (Root, true); } catch (IOException) { }
+	}
+
+	/// <summary>A game object with the given components, in the scene.</summary>
+	protected static GameObject Make (string name, params Type[] components)
+	{
+		GameObject go = new GameObject (name);
+		foreach (Type t in components) go.AddComponent (t);
+		return go;
+	}
+
+	/// <summary>A child object under the parent, with the given components.</summary>
+	protected static GameObject Child (GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject (name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in components) go.AddComponent (t);
+		return go;
+	}
+
+	protected static void Write (string path, byte[] data)
+	{
+		Directory.CreateDirectory (Path.GetDirectoryName (path));
+		File.WriteAllBytes (path, data);
+	}
+
+	protected static void WriteText (string path, string text) { Write (path, Encoding.UTF8.GetBytes (text)); }
+
+	/// <summary>Writes an XML plist of dictionaries, lists, strings, ints, doubles and bools.</summary>
+	protected static void WritePlist (string path, IDictionary root) { WriteText (path, Plist (root)); }
+
+	protected static string Plist (IDictionary root)
+	{
+		StringBuilder sb = new StringBuilder ("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\">\n");
+		PlistValue (sb, root);
+		return sb.Append ("</plist>\n").ToString ();
+	}
+
+	static void PlistValue (StringBuilder sb, object v)
+	{
+		if (v is IDictionary) {
+			sb.Append ("<dict>\n");
+			foreach (DictionaryEntry e in (IDictionary)v) {
+				sb.Append ("<key>").Append (SecurityElement.Escape (e.Key.ToString ())).Append ("</key>\n");
+				PlistValue (sb, e.Value);
+			}
+			sb.Append ("</dict>\n");
+		} else if (v is string) {
+			sb.Append ("<string>").Append (SecurityElement.Escape ((string)v)).Append ("</string>\n");
+		} else if (v is bool) {
+			sb.Append ((bool)v ? "<true/>\n" : "<false/>\n");
+		} else if (v is int) {
+			sb.Append ("<integer>").Append (v).Append ("</integer>\n");
+		} else if (v is double || v is float) {
+			sb.Append ("<real>").Append (Convert.ToDouble (v).ToString (System.Globalization.CultureInfo.InvariantCulture)).Append ("</real>\n");
+		} else if (v is IEnumerable) {
+			sb.Append ("<array>\n");
+			foreach (object item in (IEnumerable)v) PlistValue (sb, item);
+			sb.Append ("</array>\n");
+		}
+	}
+
+	/// <summary>The start of a PNG file of that size: the stand-in reads only its header.</summary>
+	protected static byte[] Png (int width, int height)
+	{
+		byte[] d = new byte[33];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo (d, 0);
+		BitConverter.GetBytes (width).Reverse ().ToArray ().CopyTo (d, 16);
+		BitConverter.GetBytes (height).Reverse ().ToArray ().CopyTo (d, 20);
+		d[24] = 8;
+		d[25] = 6;
+		return d;
+	}
+
+	/// <summary>A silent 8 kHz mono 8-bit WAV file of that length.</summary>
+	protected static byte[] Wav (float seconds)
+	{
+		int samples = (int)(8000 * seconds);
+		using (MemoryStream m = new MemoryStream ())
+		using (BinaryWriter w = new BinaryWriter (m)) {
+			w.Write (Encoding.ASCII.GetBytes ("RIFF"));
+			w.Write (36 + samples);
+			w.Write (Encoding.ASCII.GetBytes ("WAVEfmt "));
+			w.Write (16);
+			w.Write ((short)1);
+			w.Write ((short)1);
+			w.Write (8000);
+			w.Write (8000);
+			w.Write ((short)1);
+			w.Write ((short)8);
+			w.Write (Encoding.ASCII.GetBytes ("data"));
+			w.Write (samples);
+			w.Write (new byte[samples]);
+			w.Flush ();
+			return m.ToArray ();
+		}
+	}
+}

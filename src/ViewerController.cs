@@ -1202,6 +1202,13 @@ public class ViewerController : MonoBehaviour
                 staticElem.GetComponent<StaticScript>().Prefab = staticElem;
                 staticElem.GetComponent<StaticScript>().Static = aux;
                 staticElem.GetComponent<StaticScript>().Card = card;
+                // Free and vocabulary cards read their statics through FreeStaticPrefabScript.
+                if (staticElem.GetComponent<FreeStaticPrefabScript>() != null)
+                {
+                    staticElem.GetComponent<FreeStaticPrefabScript>().Prefab = staticElem;
+                    staticElem.GetComponent<FreeStaticPrefabScript>().Static = aux;
+                    staticElem.GetComponent<FreeStaticPrefabScript>().Card = card;
+                }
                 staticElem.transform.parent = this.pageGO.transform;
                 staticElem.SetActive(true);
 

@@ -43,6 +43,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo> ();
 		static readonly List<string> levels = new List<string> ();
 		static string pendingLevel;
+		/// <summary>After a level change, the next frame first sends OnLevelWasLoaded to the new scene's objects.</summary>
+		static bool levelLoaded;
 
 		/// <summary>Called once a frame after the coroutines (iTween hooks its tweens here).</summary>
 		public static event Action FrameTick;
@@ -72,6 +74,7 @@ namespace UnityEngine
 			levels.Clear ();
 			Errors.Clear ();
 			pendingLevel = null;
+			levelLoaded = false;
 			Frame = 0;
 			Time.Reset ();
 			Input.Reset ();
@@ -91,6 +94,10 @@ namespace UnityEngine
 			Frame++;
 			Time.Advance (deltaTime);
 			List<Behaviour> live = Behaviours ();
+			if (levelLoaded) {
+				levelLoaded = false;
+				foreach (Behaviour b in live) Call (b, "OnLevelWasLoaded", 0, true);
+			}
 			foreach (Behaviour b in live) {
 				if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
 				b.started = true;
@@ -138,7 +145,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToList ())
 				if (!go.destroyed && go.transform.parent == null && !go.isAsset && !go.keepOnLoad) go.DestroyNow ();
 			coroutines.RemoveAll (c => c.owner.destroyed);
-			foreach (Behaviour b in Behaviours ()) Call (b, "OnLevelWasLoaded", 0, true);
+			levelLoaded = true;
 			Application.loadedLevelName = level;
 		}
 

@@ -319,6 +319,16 @@ namespace UnityEngine
 	{
 		public Vector3 size = Vector3.one;
 		public Vector3 center;
+		/// <summary>When added, it fits what the object's renderer draws, in local space (as Unity does).</summary>
+		internal void FitRenderer ()
+		{
+			Renderer r = GetComponent<Renderer> ();
+			Bounds b = r == null ? new Bounds () : r.bounds;
+			Vector3 s = transform.lossyScale;
+			if (b.size == Vector3.zero || s.x == 0 || s.y == 0) return;
+			size = new Vector3 (Math.Abs (b.size.x / s.x), Math.Abs (b.size.y / s.y), 0);
+			center = new Vector3 ((b.center.x - transform.position.x) / s.x, (b.center.y - transform.position.y) / s.y, 0);
+		}
 		public override Bounds bounds {
 			get {
 				Vector3 s = transform.lossyScale;

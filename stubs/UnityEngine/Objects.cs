@@ -157,6 +157,7 @@ namespace UnityEngine
 			c = (Component)Activator.CreateInstance (type, true);
 			c.gameObject = this;
 			components.Add (c);
+			if (c is BoxCollider) ((BoxCollider)c).FitRenderer ();
 			if (c is Behaviour && activeInHierarchy) ((Behaviour)c).Activate ();
 			return c;
 		}

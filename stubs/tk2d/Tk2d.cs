@@ -138,6 +138,7 @@ namespace tk2dRuntime
 public static class tk2dSystem
 {
 	public static string CurrentPlatform = "";
+	static tk2dSystem () { Host.Resetting += () => CurrentPlatform = ""; }
 }
 
 [RequireComponent (typeof (MeshRenderer))]

@@ -16,7 +16,7 @@ public class TestVideoAlfScript : MonoBehaviour {
 	public TurorialesControllerScript parent;
 
 	
-	private void start(){
+	private void Start(){
 		Debug.Log("Activo este metodo");
 		movie = null;
         iTween.RotateBy(spinner, iTween.Hash("z", 180f, "time", 300f, "easetype", "linear", "looptype", iTween.LoopType.loop));

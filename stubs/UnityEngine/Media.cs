@@ -205,12 +205,36 @@ namespace UnityEngine
 	{
 		public AudioClip audioClip { get; internal set; }
 		public bool isReadyToPlay { get; internal set; }
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float startedAt, playedBefore;
+		/// <summary>Playing until paused or stopped, or until its duration (when known) has passed in the host loop.</summary>
+		public bool isPlaying {
+			get {
+				if (playing && !loop && duration > 0 && playedBefore + Time.time - startedAt >= duration) {
+					playing = false;
+					playedBefore = 0;
+				}
+				return playing;
+			}
+		}
 		public bool loop;
 		public float duration { get { return audioClip == null ? 0 : audioClip.length; } }
-		public void Play () { if (isReadyToPlay) isPlaying = true; }
-		public void Pause () { isPlaying = false; }
-		public void Stop () { isPlaying = false; }
+		public void Play ()
+		{
+			if (!isReadyToPlay || isPlaying) return;
+			playing = true;
+			startedAt = Time.time;
+		}
+		public void Pause ()
+		{
+			if (isPlaying) playedBefore += Time.time - startedAt;
+			playing = false;
+		}
+		public void Stop ()
+		{
+			playing = false;
+			playedBefore = 0;
+		}
 	}
 
 	public class GUITexture : Behaviour

@@ -63,7 +63,7 @@ public class CardsController : MonoBehaviour {
       listCardsPrefabs.Add (newItem);
       
       CardItemController cardController = newItem.GetComponent<CardItemController>();
-      cardController.Card = card;
+      cardController.notebook = card;
     }
   }
   

@@ -58,6 +58,7 @@ public class NotebooksController {
 
 		DirectoryInfo dir = new DirectoryInfo(notebooksFolder);
 		DirectoryInfo[] info = dir.GetDirectories("C*");
+		Array.Sort(info, (a, b) => string.CompareOrdinal(a.Name, b.Name));
 		foreach (DirectoryInfo d in info)
 		{
 			string notebookFolder = d.Name;
@@ -130,6 +131,7 @@ public class NotebooksController {
 		DirectoryInfo notebookDir = new DirectoryInfo(notebooksFolder);
 
 		DirectoryInfo[] info = notebookDir.GetDirectories("C*");
+		Array.Sort(info, (a, b) => string.CompareOrdinal(a.Name, b.Name));
 		foreach (DirectoryInfo d in info)
 		{
 			string notebookFolder = d.Name;

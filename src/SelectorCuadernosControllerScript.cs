@@ -121,8 +121,7 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only 10 or 9 cards have a layout; any other count returns -1, and the modulo then never
-	/// starts a new row.
+	/// Nine cards take 3 columns; 10 cards, and any other count, take 4.
 	/// </summary>
 	private int getColumns (){
 		int cantidadCuadernos = notebooksList.Count;
@@ -131,7 +130,7 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 		} else if (cantidadCuadernos == 9) {
 			return 3;
 		} else {
-			return -1;
+			return 4;
 		}
 	}
 

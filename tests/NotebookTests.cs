@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class NotebookTests : SceneTest
+{
+	public NotebookTests ()
+	{
+		NotebooksController.notebookList = null;
+		new DBManager ().CreateDatabase ();
+		GameState.Instance.ActiveUserAge = 3;
+		GameState.Instance.ActiveUserLanguaje = "CAT";
+	}
+
+	static Dictionary<string, object> Langs (string cat, string es)
+	{
+		return new Dictionary<string, object> { { "CAT", cat }, { "ES", es } };
+	}
+
+	/// <summary>
+	/// Writes notebook id under streaming/Resources: its plist naming the cover portada.png (written
+	/// only when asked), one card folder of each type (C00001F01, …) and the atlas of their thumbnails.
+	/// </summary>
+	string WriteNotebook (string id, bool cover, params string[] types)
+	{
+		string dir = Path.Combine (Streaming, "Resources", id);
+		WritePlist (Path.Combine (dir, id + ".plist"), new Dictionary<string, object> {
+			{ "Miniatura", "portada.png" }, { "Titulo", Langs ("Quadern " + id, "Cuaderno " + id) } });
+		if (cover) Write (Path.Combine (dir, "portada.png"), Png (300, 200));
+		StringBuilder atlas = new StringBuilder ();
+		for (int n = 1; n <= types.Length; n++) {
+			string card = id + "F" + n.ToString ("00");
+			atlas.Append ("~ " + card + "\nr " + (n * 100) + " 0 90 60\n");
+			WritePlist (Path.Combine (dir, card, card + ".plist"), new Dictionary<string, object> { { "Cabecera", new Dictionary<string, object> {
+				{ "Tipo", types[n - 1] }, { "Miniatura", card + ".png" }, { "NumPages", "1" }, { "Titulo", Langs ("Fitxa " + n, "Ficha " + n) } } } });
+		}
+		Write (Path.Combine (dir, "atlas.png"), Png (1024, 64));
+		WriteText (Path.Combine (dir, "atlas.bytes"), atlas.ToString ());
+		return dir;
+	}
+
+	static tk2dUIItem Button (GameObject target, string method)
+	{
+		tk2dUIItem item = target.AddComponent<tk2dUIItem> ();
+		item.sendMessageTarget = target;
+		item.SendMessageOnClickMethodName = method;
+		return item;
+	}
+
+	static T Part<T> (GameObject parent, string name) where T : Component
+	{
+		return Child (parent, name, typeof (T)).GetComponent<T> ();
+	}
+
+	/// <summary>The card thumbnail prefab: sprite, title, number, frames and tick, pressed to clickCard.</summary>
+	static GameObject CardPrefab (string name, string spriteChild)
+	{
+		GameObject card = Host.Prefab (name);
+		CardItemController item = card.AddComponent<CardItemController> ();
+		item.cardSprite = Child (card, spriteChild, typeof (tk2dSprite), typeof (BoxCollider)).GetComponent<tk2dSprite> ();
+		item.name = Part<tk2dTextMesh> (card, "nombre");
+		item.numero = Part<tk2dTextMesh> (card, "numero");
+		item.marcoMiniatura = Child (card, "marcoMiniatura", typeof (tk2dSprite));
+		item.marcoNumero = Child (card, "marcoNumero", typeof (tk2dSprite));
+		item.marcoTick = Child (card, "marcoTick", typeof (tk2dSprite));
+		Button (card, "clickCard");
+		return card;
+	}
+
+	[Fact]
+	public void NotebookSelectorShowsTheNotebooksOfTheAgeAndOpensOne ()
+	{
+		foreach (string id in new[] { "C00003", "C00001", "C00004", "C00002" })
+			WriteNotebook (id, id != "C00002", "Memory");
+		GameState.Instance.ActiveUserLanguaje = "ES";
+		GameObject thumb = Host.Prefab ("NotebookThumb");
+		NotebookItemController prefab = thumb.AddComponent<NotebookItemController> ();
+		prefab.notebookName = Part<tk2dTextMesh> (thumb, "titulo");
+		prefab.tiledSprite = Child (thumb, "marco", typeof (tk2dTiledSprite));
+		prefab.placeholder = Part<tk2dSprite> (thumb, "portada");
+		Button (thumb, "clickNotebook");
+		NotebookSceneController scene = Make ("NotebookScene").AddComponent<NotebookSceneController> ();
+		scene.notebookPrefab = thumb;
+		scene.toolbar = Make ("toolbar", typeof (tk2dTiledSprite));
+		scene.toolbarText = Make ("toolbarText", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
+
+		Host.Run (3);
+
+		NotebookItemController[] thumbs = Object.FindObjectsOfType<NotebookItemController> ().OrderBy (t => t.transform.position.x).ToArray ();
+		Assert.Equal (new[] { "C00001", "C00002", "C00003" }, thumbs.Select (t => t.notebook.NotebookID));
+		Assert.Equal (new[] { 200f, 510f, 820f }, thumbs.Select (t => t.transform.position.x));
+		Assert.Equal ("Cuaderno C00003", thumbs[2].notebookName.text);
+		Assert.Equal ("JOCS", scene.toolbarText.text);
+		Assert.Equal (UtilitiesViewers.getUIColor (), thumbs[0].tiledSprite.GetComponent<tk2dTiledSprite> ().color);
+		Assert.Equal (300, thumbs[0].placeholder.CurrentSprite.material.mainTexture.width);
+		Assert.Null (thumbs[1].placeholder.Collection);
+
+		thumbs[2].GetComponent<tk2dUIItem> ().Click ();
+		Host.Step ();
+		Assert.Equal ("C00003", GameState.Instance.CurrenNotebook.NotebookID);
+		Assert.Equal ("CardSelectorScene", Host.LevelAsked);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void CardSelectorShowsTheCardsWithThumbnailsAndTicksAndOpensOne ()
+	{
+		string dir = WriteNotebook ("C00001", true, "Arrastre", "Memory", "Puzzle", "Seleccion", "Count");
+		Directory.CreateDirectory (Path.Combine (dir, "C00001F06"));
+		new DBManager ().SaveRecordScore (new RecordScore { Workbook = "C00001F02", Sheet = "C00001F02", Stars = 3, Level = 1 });
+		GameState.Instance.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
+		SelectorCuadernosControllerScript selector = Make ("CardSelector").AddComponent<SelectorCuadernosControllerScript> ();
+		selector.placeholder = CardPrefab ("CardPlaceholder", "miniatura");
+		selector.toolbar = Make ("toolbar", typeof (tk2dTiledSprite));
+		selector.toolbarText = Make ("toolbarText", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
+
+		Assert.True (Host.RunUntil (() => GameState.Instance.ListCards.Count == 5, 30));
+		Host.Step ();
+
+		CardItemController[] items = Object.FindObjectsOfType<CardItemController> ().OrderBy (c => int.Parse (c.numero.text)).ToArray ();
+		Assert.Equal ("Quadern C00001", selector.toolbarText.text);
+		Assert.Equal (new[] { "1", "2", "3", "4", "5" }, items.Select (c => c.numero.text));
+		Assert.Equal (new[] { "C00001F01", "C00001F02", "C00001F03", "C00001F04", "C00001F05" }, items.Select (c => c.notebook.FolderName));
+		Assert.Equal (items.Select (c => c.notebook.FolderName), GameState.Instance.ListCards.Select (c => c.FolderName));
+		Assert.Equal ("FITXA 3", items[2].name.text);
+		Assert.Equal ("C00001F03", items[2].cardSprite.CurrentSprite.name);
+		Assert.Equal (1024, items[2].cardSprite.CurrentSprite.material.mainTexture.width);
+		Assert.Equal (new[] { false, true, false, false, false }, items.Select (c => c.marcoTick.activeSelf));
+		Assert.Equal (new[] { new Vector3 (158, 572, -2), new Vector3 (395, 572, -2), new Vector3 (632, 572, -2), new Vector3 (869, 572, -2), new Vector3 (395, 414, -2) },
+			items.Select (c => c.transform.position));
+
+		items[2].GetComponent<tk2dUIItem> ().Click ();
+		Host.Step ();
+		Assert.Null (Host.LevelAsked);
+		Host.RunSeconds (0.2f);
+		Assert.Equal ("Arrastre", Host.LevelAsked);
+		Assert.Equal ("C00001F03", GameState.Instance.CurrenCard.FolderName);
+		Assert.Equal ("C00001", GameState.Instance.CurrentNotebookCode);
+		Assert.Equal (-1, GameState.Instance.ActiveUserLesson);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void CardsControllerBuildsHiddenItemsThatShowTheirOwnCards ()
+	{
+		WriteNotebook ("C00001", true, "Memory", "Count");
+		GameState.Instance.ActiveUserLanguaje = "ES";
+		GameState.Instance.CurrentNotebookCode = "C00001";
+		GameState.Instance.ListCards = NotebooksController.notebooksInWorkbooks (NotebooksController.readNotebooks ().Single ());
+		Resources.Register ("Prefabs/Cards/CardPrefab", CardPrefab ("CardPrefab", "sprBackground"));
+		SMCardsController cards = Make ("Cards").AddComponent<SMCardsController> ();
+
+		cards.createAtlas ();
+		cards.createCardsPrefabs ();
+
+		CardItemController[] items = Object.FindObjectsOfType<CardItemController> ();
+		Assert.Equal (new[] { "C00001F01", "C00001F02" }, items.Select (c => c.cardSprite.CurrentSprite.name));
+		Assert.Equal (new Vector3 (90, 60, 0), items[1].cardSprite.GetComponent<BoxCollider> ().size);
+		Assert.Equal (Vector3.zero, items[1].transform.localScale);
+		items[1].Index = "1";
+		cards.StartCoroutine (items[1].itemUpdate (UtilitiesViewers.getAtlasFromPersistentPathFichas ("C00001/atlas")));
+		Assert.Equal ("FICHA 2", items[1].name.text);
+		Assert.Equal ("2", items[1].numero.text);
+		Assert.Empty (Host.Errors);
+	}
+}

@@ -137,9 +137,8 @@ public class ExitoScript : MonoBehaviour {
 			{
 				GameState.Instance.CurrenCard = c;
 				nextOne = false;
-				// The scene type comes from viewerController's card, not the newly chosen card,
-				// and viewerController must be set through the property beforehand.
-				Application.LoadLevel(UtilitiesViewers.getSceneByType(viewerController.Card.Type));
+				// The scene comes from the type of the newly chosen card.
+				Application.LoadLevel(UtilitiesViewers.getSceneByType(c.Type));
 				return;
 			}
 			if(c.FolderName.Equals(GameState.Instance.CurrenCard.FolderName))

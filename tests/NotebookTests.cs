@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using SQLite;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,44 @@ public class NotebookTests : SceneTest
 		item.marcoTick = Child (card, "marcoTick", typeof (tk2dSprite));
 		Button (card, "clickCard");
 		return card;
+	}
+
+	/// <summary>The success splash the viewers load from Resources, with its particles and a 1 s sound.</summary>
+	ExitoScript ExitoSplashPrefab ()
+	{
+		GameObject splash = Host.Prefab ("ExitoSplashPrefab");
+		ExitoScript exito = splash.AddComponent<ExitoScript> ();
+		exito.exitoPrefab = splash;
+		exito.imageExito = Child (splash, "imagenExito", typeof (tk2dSprite));
+		exito.particulasEstrella1 = Part<ParticleSystem> (splash, "estrellas");
+		exito.confetiDelante = Part<ParticleSystem> (splash, "confetiDelante");
+		exito.confetiDetras = Part<ParticleSystem> (splash, "confetiDetras");
+		exito.audioSourceEstrella3 = Part<AudioSource> (splash, "audioEstrella3");
+		exito.audioSourceExito = Part<AudioSource> (splash, "audioExito");
+		Write (Path.Combine (Root, "exito.wav"), Wav (1f));
+		exito.audioSourceExito.clip = new WWW (Path.Combine (Root, "exito.wav")).audioClip;
+		Resources.Register ("Prefabs/Viewer/ExitoSplashPrefab", splash);
+		return exito;
+	}
+
+	/// <summary>Notebook C00001 open on one of its cards, as the card selector leaves it, and its game won.</summary>
+	void WinCard (int index, bool nextCard)
+	{
+		GameState gs = GameState.Instance;
+		gs.NextCard = nextCard;
+		gs.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
+		gs.ListCards = UtilitiesViewers.getCardsForWorkBook (gs.CurrenNotebook);
+		gs.CurrenCard = gs.ListCards[index];
+		ViewerController viewer = Make ("Viewer").AddComponent<ViewerController> ();
+		viewer.Card = gs.CurrenCard;
+		viewer.currentPage = new Page ();
+		gs.setGameOver (true);
+	}
+
+	List<Marcadores> Scores ()
+	{
+		using (SQLiteConnection c = new SQLiteConnection (Path.Combine (Persistent, "tempDatabase.db")))
+			return c.Query<Marcadores> ("SELECT * FROM Marcadores");
 	}
 
 	[Fact]
@@ -165,5 +204,78 @@ public class NotebookTests : SceneTest
 		Assert.Equal ("FICHA 2", items[1].name.text);
 		Assert.Equal ("2", items[1].numero.text);
 		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void WinningACardSavesItsScoreCelebratesAndOpensTheNextCardsScene ()
+	{
+		WriteNotebook ("C00001", true, "Memory", "Puzzle");
+		ExitoSplashPrefab ();
+		GameState.Instance.ActiveUserID = 2;
+		WinCard (0, true);
+
+		Host.RunSeconds (1.1f);
+		ExitoScript exito = Object.FindObjectOfType<ExitoScript> ();
+		Marcadores row = Scores ().Single ();
+		Assert.Equal ("[usuario=2, puntuacion=3, level=1, ficha=C00001F01, cuaderno=C00001F01]", row.ToString ());
+		Assert.True (exito.audioSourceExito.isPlaying);
+		Assert.True (exito.confetiDelante.isPlaying && exito.confetiDetras.isPlaying && exito.particulasEstrella1.isPlaying);
+		Assert.Equal (100f, exito.confetiDetras.emission.rate.constantMax);
+		Assert.Equal (14, exito.imageExito.GetComponent<tk2dSprite> ().spriteId);
+		Assert.Null (Host.LevelAsked);
+
+		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 60));
+		Assert.Equal ("Arrastre", Host.LevelAsked);
+		Assert.Equal ("C00001F02", GameState.Instance.CurrenCard.FolderName);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void AtTheLastCardOrWithoutNextCardTheSplashGoesBackToTheSelectorAndKeepsOneScore ()
+	{
+		WriteNotebook ("C00001", true, "Memory", "Puzzle");
+		ExitoSplashPrefab ();
+		WinCard (1, true);
+		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 150));
+		WinCard (0, false);
+		Assert.True (Host.RunUntil (() => Host.LevelsAsked.Count == 2, 150));
+		WinCard (0, true);
+		Host.RunSeconds (1.1f);
+
+		Assert.Equal (new[] { "CardSelectorScene", "CardSelectorScene" }, Host.LevelsAsked);
+		Assert.Equal (new[] { "C00001F02", "C00001F01" }, Scores ().Select (s => s.ficha));
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void PrizeSplashShowsInSpanishAndClosesOnClick ()
+	{
+		UtilitiesViewers.setDefaultLanguage ("ES");
+		try {
+			GameObject splash = new GameObject ("NewPrizeSplash");
+			GameObject backdrop = Child (splash, "backgroundLayer");
+			GameObject box = Child (splash, "sprCaja");
+			Write (Path.Combine (Root, "show.wav"), Wav (1f));
+			NewPrizeSplashScript prize = splash.AddComponent<NewPrizeSplashScript> ();
+			prize.audioSourceShow = Part<AudioSource> (splash, "show");
+			prize.audioSourceHide = Part<AudioSource> (splash, "hide");
+			prize.audioSourceShow.clip = prize.audioSourceHide.clip = new WWW (Path.Combine (Root, "show.wav")).audioClip;
+			prize.txtTitle = Part<tk2dTextMesh> (box, "title");
+			prize.txtDescription = Part<tk2dTextMesh> (box, "description");
+			prize.txtDescription2 = Part<tk2dTextMesh> (box, "description2");
+			Button (backdrop, "onClick").sendMessageTarget = splash;
+
+			Host.Step ();
+			Assert.Equal ("¡Nuevo premio!", prize.txtTitle.text);
+			Assert.True (prize.audioSourceShow.isPlaying);
+			backdrop.GetComponent<tk2dUIItem> ().Click ();
+			Assert.True (prize.audioSourceHide.isPlaying);
+			Assert.Equal (Vector3.zero, box.transform.localScale);
+			Host.RunSeconds (0.3f);
+			Assert.True (splash == null);
+			Assert.Empty (Host.Errors);
+		} finally {
+			UtilitiesViewers.setDefaultLanguage ("CAT");
+		}
 	}
 }

@@ -142,6 +142,7 @@ public class SeleccionObjetivosScript : ViewerController {
         else
         {
             kNumObjetivosToShow = currentPage.ListObjectivesPrefabs.Count;
+            StartCoroutine(resetObjetivosCounter(0.5f));
         }
 		showStatics();
 	}    
@@ -228,6 +229,9 @@ public class SeleccionObjetivosScript : ViewerController {
 		objetivoPrefab.GetComponent<tk2dSprite>().SortingOrder = 5;
 		objetivoPrefab.transform.position = new Vector3(objetivoPrefab.GetComponent<ObjectiveScript>().Objective.PosInitialX, objetivoPrefab.GetComponent<ObjectiveScript>().Objective.PosInitialY, -2f);
 		objetivo = objetivoPrefab.GetComponent<ObjectiveScript>().Objective;
+		objetivoPrefab.GetComponent<ObjetivoSeleccionScript>().Prefab = objetivoPrefab;
+		objetivoPrefab.GetComponent<ObjetivoSeleccionScript>().Objective = objetivo;
+		objetivoPrefab.GetComponent<ObjetivoSeleccionScript>().Card = card;
 		foreach (GameObject touchable in currentPage.ListTouchablesPrefabs) {
 			touchable.GetComponent<TouchableScript>().CorrectOne = false;
 		}
@@ -309,6 +313,7 @@ public class SeleccionObjetivosScript : ViewerController {
 	private IEnumerator showFirstObjetivo (float delay ) {
 		yield return new WaitForSeconds(delay);
 		if (this.HasObjetivoUnico) {
+			listPages[0].ListObjectivesPrefabs[0].SetActive(true);
 			listPages[0].ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().showObjectiveFromTop();
 			listPages[0].ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().playSound();
 		} else {

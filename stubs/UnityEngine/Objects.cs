@@ -70,7 +70,10 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType (c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) found.Add (c);
 			}
-			return found.ToArray ();
+			// The array's element type is the type asked for, as Unity's is, so callers may cast it.
+			Object[] typed = (Object[])Array.CreateInstance (type, found.Count);
+			found.CopyTo (typed);
+			return typed;
 		}
 		public static T FindObjectOfType<T> () where T : Object { return FindObjectsOfType<T> ().FirstOrDefault (); }
 	}

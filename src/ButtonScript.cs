@@ -56,7 +56,7 @@ public class ButtonScript : MonoBehaviour {
 		public void showLabel(){
 			var tk2dSpriteGO = prefab.GetComponent<tk2dSprite>();
 			// Two above the button sprite, so the label always draws over it.
-			prefab.GetComponent<TouchableScript>().txtLabel.SortingOrder = tk2dSpriteGO.SortingOrder + 2;
+			prefab.GetComponent<ButtonScript>().txtLabel.SortingOrder = tk2dSpriteGO.SortingOrder + 2;
 			
 			String strLabelAlign = eButton.LabelAlign;
 			String strLabelPosition = eButton.LabelPosition;

@@ -427,12 +427,10 @@ public class PintarSeleccionScript : ViewerController
     }
 
     /// <summary>
-    /// Starts the first objective only when closing the info box during play, not while infoShow is
-    /// set.
+    /// Only hides the box: showElements already starts each page's first objective.
     /// </summary>
     public void clickInfoBox(tk2dUIItem item)
     {
-        if (!infoShow)StartCoroutine(showFirstObjetivo(0.5f));
         hideInfoBox();
     }
 

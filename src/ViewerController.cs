@@ -1039,6 +1039,12 @@ public class ViewerController : MonoBehaviour
                     dictSound = (Dictionary<object, object>)dictItemButton["autoSound"];
                     aux.AutoSound = dictSound;
                 }
+                if (dictItemButton.ContainsKey("labelText"))
+                {
+                    Dictionary<object, object> dictLabel = new Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dictItemButton["labelText"];
+                    aux.Label = dictLabel;
+                }
                 if (dictItemButton.ContainsKey("actionsButton"))
                 {
                     List<object> dictActions = (List<object>)dictItemButton["actionsButton"];

@@ -161,10 +161,10 @@ public class ContarScript : GeneralControllerScript {
 				}
 			}
 			
-			Debug.Log ("Pone el Goals a "+currentPage.ListContainersPrefabs.Count);
-			// Goals equal the number of container prefabs. The value is reassigned for every
-			// static.
-			currentPage.SuccessGoals = currentPage.ListContainersPrefabs.Count;
+			Debug.Log ("Pone el Goals a "+listContenedores.Count);
+			// Goals equal the number of result slots made so far, so after the last static they
+			// count every slot.
+			currentPage.SuccessGoals = listContenedores.Count;
 			
 		} 
 	}

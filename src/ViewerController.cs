@@ -1812,10 +1812,10 @@ public class ViewerController : MonoBehaviour
                     sprite.GetBounds().size.x,
                     sprite.GetBounds().size.y,
                     sprite.GetBounds().size.z);
-                // Count statics are built active and without a parent or a page list, unlike page
-                // statics.
                 staticElem.GetComponent<StaticScript>().Prefab = staticElem;
                 staticElem.GetComponent<StaticScript>().Static = aux;
+                staticElem.transform.parent = this.pageGO.transform;
+                currentPage.ListStaticsPrefabs.Add(staticElem);
             }
         }
     }

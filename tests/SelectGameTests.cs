@@ -123,4 +123,84 @@ public class SelectGameTests : SelectTest
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}
+	[Fact]
+	public void DifferencesAreWonWhenHalfTheTouchablesAreFoundEachFindHidingItsPair ()
+	{
+		tk2dSystem.CurrentPlatform = "1x";
+		WriteCard ("Difference", D (
+			"TouchableElements", new object[] { El ("taca", 100, 300, "touchableId", "L1"), El ("taca", 600, 300, "touchableId", "R1"), El ("flor", 100, 200, "touchableId", "L2"), El ("flor", 600, 200, "touchableId", "R2") },
+			"ObjectiveElements", new object[] { El ("taca", 0, 0, "touchableIds", new object[] { "L1", "R1" }), El ("flor", 0, 0, "touchableIds", new object[] { "L2", "R2" }) }),
+			null, 40, "taca", "flor");
+		OpenCard ();
+		GameObject background;
+		DifferencesScript game = Viewer<DifferencesScript> (out background);
+		game.sprBackground = background;
+		Host.Run (20);
+		Assert.Equal (2, game.currentPage.SuccessGoals);
+
+		GameObject left = Touchable (game, "L1"), right = Touchable (game, "R1");
+		Tap (left);
+		Assert.Equal (1, game.currentPage.SuccessCounter);
+		Assert.False (left.activeSelf);
+		Assert.False (right.activeSelf);
+		CheckScript check = Assert.Single (Object.FindObjectsOfType<CheckScript> ());
+		Assert.Equal (left.transform.localPosition, check.transform.localPosition);
+		Tap (right);
+		Assert.Equal (1, game.currentPage.SuccessCounter);
+
+		Tap (Touchable (game, "R2"));
+		Assert.False (Touchable (game, "L2").activeSelf);
+		Assert.Equal (2, game.currentPage.SuccessCounter);
+		AssertSplashAndScore ();
+		Assert.Empty (Host.Errors);
+	}
+	[Fact]
+	public void CountIsWonByDraggingTheRightDigitsIntoTheResultSlots ()
+	{
+		tk2dSystem.CurrentPlatform = "1x";
+		WriteCard ("Count", D (), D ("StaticElements", new object[] { El ("peixos", 200, 300, "result", 12, "resultPosition", "DERECHA") }), 80, "peixos");
+		OpenCard ();
+		GameObject background;
+		ContarScript game = Viewer<ContarScript> (out background);
+		game.sprBackground = background.GetComponent<tk2dSprite> ();
+		game.audioSourceNumeros = game.gameObject.AddComponent<AudioSource> ();
+		game.clipCorrecto = game.clipIncorrecto = game.clipDestroy = game.clipDown = Clip (0.2f);
+		tk2dUIItem[] digits = new tk2dUIItem[10];
+		foreach (int n in new[] { 1, 2, 5 }) {
+			GameObject tile = Make ("Numero" + n, typeof (tk2dTiledSprite), typeof (tk2dUIItem), typeof (ArrastreContarNumeroScript));
+			tile.transform.position = new Vector3 (100 * n, 50, 0);
+			ArrastreContarNumeroScript script = tile.GetComponent<ArrastreContarNumeroScript> ();
+			script.numero = n;
+			script.fondo = tile.GetComponent<tk2dTiledSprite> ();
+			script.contarController = game;
+			digits[n] = tile.GetComponent<tk2dUIItem> ();
+		}
+		Host.Run (20);
+		Assert.Equal (2, game.listContenedores.Count);
+		ResultadoPrefabScript tens = game.listContenedores[0].GetComponent<ResultadoPrefabScript> (), units = game.listContenedores[1].GetComponent<ResultadoPrefabScript> ();
+		Assert.Equal (new[] { 1, 2 }, new[] { tens.number, units.number });
+
+		Drag (digits[1], digits[1].transform.position, tens.transform.position);
+		Assert.True (tens.solved);
+		Assert.Equal (1, game.currentPage.SuccessCounter);
+		Drag (digits[5], digits[5].transform.position, units.transform.position);
+		Assert.False (units.solved);
+		Assert.Equal (1, game.Fails);
+		Assert.NotEqual (Color.white, units.GetComponent<tk2dSprite> ().color);
+		Assert.True (units.numeroGmaeObject.activeSelf);
+
+		// The wrong digit is picked up again and dropped away from the slots: it goes up in smoke, no fail.
+		Drag (null, units.transform.position, new Vector3 (600, 600, 0));
+		Assert.False (units.numeroGmaeObject.activeSelf);
+		Assert.Equal (Color.white, units.GetComponent<tk2dSprite> ().color);
+		Assert.NotNull (GameObject.Find ("humoPrefab(Clone)"));
+		Assert.Empty (Object.FindObjectsOfType<PrefabNumeroArrastreContarScript> ());
+		Assert.Equal (1, game.Fails);
+
+		Drag (digits[2], digits[2].transform.position, units.transform.position);
+		Assert.True (units.solved);
+		Assert.Equal (2, game.currentPage.SuccessCounter);
+		AssertSplashAndScore ();
+		Assert.Empty (Host.Errors);
+	}
 }

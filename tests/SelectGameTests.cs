@@ -68,7 +68,9 @@ public class SelectGameTests : SelectTest
 		Assert.Equal (1, game.currentPage.SuccessCounter);
 		Assert.Equal (1, game.currentPage.Fails);
 		Assert.False (Touchable (game, "a1").GetComponent<BoxCollider> ().enabled);
-		Assert.Single (Object.FindObjectsOfType<CheckScript> ());
+		CheckScript check = Assert.Single (Object.FindObjectsOfType<CheckScript> ());
+		Host.RunSeconds (1.5f);
+		Assert.Equal (0f, check.transform.localScale.x);
 		Tap (Touchable (game, "a2"));
 		Assert.Equal (2, game.currentPage.SuccessCounter);
 		AssertSplashAndScore ();

@@ -18,7 +18,8 @@ namespace UnityEngine
 			set { objectName = value ?? ""; }
 		}
 
-		public override string ToString () { return name; }
+		/// <summary>As Unity writes an object: its name and, in brackets, its type ("Check (UnityEngine.GameObject)").</summary>
+		public override string ToString () { return name + " (" + GetType ().FullName + ")"; }
 		public override bool Equals (object other) { return ReferenceEquals (this, other) || (other == null && destroyed); }
 		public override int GetHashCode () { return base.GetHashCode (); }
 

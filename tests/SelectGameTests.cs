@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +22,7 @@ public class SelectGameTests : SelectTest
 		return game;
 	}
 
+	// J14, several objectives: one is shown at a time; a right tap counts and brings the next one.
 	[Fact]
 	public void SelectObjectivesCountsRightTapsShowsTheNextObjectiveAndCountsAWrongTap ()
 	{
@@ -56,6 +56,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
+	// J14, one objective: it is shown and told, and every touchable it names must be found.
 	[Fact]
 	public void SelectOneObjectiveShowsItAndWinsWhenAllItsTouchablesAreFound ()
 	{
@@ -76,6 +77,9 @@ public class SelectGameTests : SelectTest
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}
+
+	// J15: a colour is taken from the palette and the objective's pieces are painted where the tap
+	// falls on their opaque pixels (2x platform: a world unit is two texture pixels).
 	[Fact]
 	public void SelectPaintIsWonByPaintingTheRightPiecesWithTheChosenColours ()
 	{
@@ -95,7 +99,6 @@ public class SelectGameTests : SelectTest
 		Host.Run (20);
 		game.infoBoxPrefab.GetComponent<tk2dUIItem> ().Click ();
 		Host.RunSeconds (2f);
-		Assert.Empty (Host.Errors);
 		Assert.True (game.getObjetivoPrefab ().activeSelf);
 		// The shirt's upper half is transparent in the atlas: taps there are not on the shirt.
 		Texture2D atlas = (Texture2D)game.getSpriteCollectionData ().spriteDefinitions[0].material.mainTexture;
@@ -105,8 +108,10 @@ public class SelectGameTests : SelectTest
 		GameObject red = game.currentPage.ListButtonsPrefabs[0], blue = game.currentPage.ListButtonsPrefabs[1];
 		Assert.Equal ("VERMELL", red.GetComponent<ButtonScript> ().txtLabel.text);
 
+		// No colour chosen yet: the tap is a fail and paints nothing.
 		Tap (shirt, new Vector3 (200, 190));
 		Assert.Equal (1, game.currentPage.Fails);
+		Assert.Equal (Color.white, shirt.GetComponent<tk2dSprite> ().color);
 		Tap (red);
 		Assert.Equal ("vermell_sel", red.GetComponent<tk2dSprite> ().CurrentSprite.name);
 		Tap (shirt, new Vector3 (200, 210));
@@ -125,6 +130,8 @@ public class SelectGameTests : SelectTest
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}
+
+	// J16: touching one of a pair finds the difference, hides both and marks it.
 	[Fact]
 	public void DifferencesAreWonWhenHalfTheTouchablesAreFoundEachFindHidingItsPair ()
 	{
@@ -156,6 +163,8 @@ public class SelectGameTests : SelectTest
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}
+
+	// J17: the digits of the static's result are dragged into its slots.
 	[Fact]
 	public void CountIsWonByDraggingTheRightDigitsIntoTheResultSlots ()
 	{

@@ -97,7 +97,7 @@ public abstract class SelectTest : SceneTest
 	{
 		GameObject touchable = Prefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript), typeof (AudioSource));
 		TouchableScript ts = touchable.GetComponent<TouchableScript> ();
-		ts.audioSourceSuccess = ts.audioSourceFail = ts.audioSourceFlipCard = touchable.GetComponent<AudioSource> ();
+		ts.audioSourceSuccess = ts.audioSourceFail = touchable.GetComponent<AudioSource> ();
 		ts.txtLabel = Child (touchable, "txtLabel", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		Item (touchable, touchable, "onRelease");
 
@@ -114,7 +114,6 @@ public abstract class SelectTest : SceneTest
 
 		GameObject statics = Prefab ("StaticPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (StaticScript), typeof (AudioSource));
 		statics.GetComponent<StaticScript> ().audioSourceStatic = statics.GetComponent<AudioSource> ();
-		Prefab ("ContainerPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ContainerScript));
 		Prefab ("CheckPrefab", typeof (tk2dSprite), typeof (CheckScript));
 		Prefab ("humoPrefab");
 		Prefab ("PrefabNumeroArrastreContar", typeof (tk2dSprite), typeof (PrefabNumeroArrastreContarScript));
@@ -127,7 +126,7 @@ public abstract class SelectTest : SceneTest
 		ExitoScript es = exito.GetComponent<ExitoScript> ();
 		es.exitoPrefab = exito;
 		es.imageExito = Child (exito, "imageExito", typeof (tk2dSprite));
-		es.audioSourceExito = es.audioSourceEstrella3 = exito.GetComponent<AudioSource> ();
+		es.audioSourceExito = exito.GetComponent<AudioSource> ();
 		es.audioSourceExito.clip = Clip (0.5f);
 		es.confetiDelante = Child (exito, "confetiDelante", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
 		es.confetiDetras = Child (exito, "confetiDetras", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();

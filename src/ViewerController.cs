@@ -1039,6 +1039,12 @@ public class ViewerController : MonoBehaviour
                     dictSound = (Dictionary<object, object>)dictItemButton["autoSound"];
                     aux.AutoSound = dictSound;
                 }
+                if (dictItemButton.ContainsKey("labelText"))
+                {
+                    Dictionary<object, object> dictLabel = new Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dictItemButton["labelText"];
+                    aux.Label = dictLabel;
+                }
                 if (dictItemButton.ContainsKey("actionsButton"))
                 {
                     List<object> dictActions = (List<object>)dictItemButton["actionsButton"];
@@ -1813,10 +1819,10 @@ public class ViewerController : MonoBehaviour
                     sprite.GetBounds().size.x,
                     sprite.GetBounds().size.y,
                     sprite.GetBounds().size.z);
-                // Count statics are built active and without a parent or a page list, unlike page
-                // statics.
                 staticElem.GetComponent<StaticScript>().Prefab = staticElem;
                 staticElem.GetComponent<StaticScript>().Static = aux;
+                staticElem.transform.parent = this.pageGO.transform;
+                currentPage.ListStaticsPrefabs.Add(staticElem);
             }
         }
     }

@@ -18,7 +18,8 @@ namespace UnityEngine
 			set { objectName = value ?? ""; }
 		}
 
-		public override string ToString () { return name; }
+		/// <summary>As Unity writes an object: its name and, in brackets, its type ("Check (UnityEngine.GameObject)").</summary>
+		public override string ToString () { return name + " (" + GetType ().FullName + ")"; }
 		public override bool Equals (object other) { return ReferenceEquals (this, other) || (other == null && destroyed); }
 		public override int GetHashCode () { return base.GetHashCode (); }
 
@@ -70,7 +71,10 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType (c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) found.Add (c);
 			}
-			return found.ToArray ();
+			// The array's element type is the type asked for, as Unity's is, so callers may cast it.
+			Object[] typed = (Object[])Array.CreateInstance (type, found.Count);
+			found.CopyTo (typed);
+			return typed;
 		}
 		public static T FindObjectOfType<T> () where T : Object { return FindObjectsOfType<T> ().FirstOrDefault (); }
 	}

@@ -214,6 +214,7 @@ public class CrucigramaScript : GeneralControllerScript {
 		// pre-filled as a hint.
 		int randomIndex = UnityEngine.Random.Range( 0,wordForTheTouchable.Length);
 		touchablePrefab.GetComponent<TouchableScript> ().listCeldasCrucigrama [randomIndex].GetComponent<CeldaCrucigrama> ().txtLetter.text = touchablePrefab.GetComponent<TouchableScript> ().listCeldasCrucigrama [randomIndex].GetComponent<CeldaCrucigrama> ().letterGoal;
+		touchablePrefab.GetComponent<TouchableScript> ().listCeldasCrucigrama [randomIndex].GetComponent<CeldaCrucigrama> ().isHint = true;
 		
 		
 	}

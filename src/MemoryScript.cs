@@ -215,6 +215,7 @@ public class MemoryScript : GeneralControllerScript
 						prefabClone.GetComponent<TouchableScript> ().Touchable = eTouchable;
 						prefabClone.GetComponent<TouchableScript> ().Prefab = prefabClone;
 						prefabClone.GetComponent<TouchableScript> ().MainController = this.gameObject;
+						prefabClone.GetComponent<TouchableScript> ().Card = card;
 						auxList.Add (prefabClone);
 				}
 		

@@ -723,7 +723,7 @@ public class ViewerController : MonoBehaviour
                 aux.PosInitialY = ElementCell.PosInitialY;
                 aux.PosInitialZ = ElementCell.PosInitialZ;
                 celda.GetComponent<CeldaSopaScript>().ElementCeldaSopa = aux;
-	            celda.transform.parent = this.pageGO.transform;
+	            celda.transform.parent = page.PageContainer.transform;
 	            celda.SetActive(true);
                 
                 //Se añade la celda a la lista de cada página
@@ -803,7 +803,7 @@ public class ViewerController : MonoBehaviour
 
                 if (dicItemMatrixCell.ContainsKey("posX"))
                 {
-                    aux.PosX = int.Parse(dicItemMatrixCell["posX"].ToString().Replace(",", "."), CultureInfo.InvariantCulture);
+                    aux.PosX = float.Parse(dicItemMatrixCell["posX"].ToString().Replace(",", "."), CultureInfo.InvariantCulture);
                 }
                 if (dicItemMatrixCell.ContainsKey("posY"))
                 {
@@ -817,10 +817,9 @@ public class ViewerController : MonoBehaviour
                 {
                     aux.IsStart = bool.Parse(dicItemMatrixCell["isStart"].ToString());
                 }
-                // The isEnd value is written into IsStart.
                 if (dicItemMatrixCell.ContainsKey("isEnd"))
                 {
-                    aux.IsStart = bool.Parse(dicItemMatrixCell["isEnd"].ToString());
+                    aux.IsEnd = bool.Parse(dicItemMatrixCell["isEnd"].ToString());
                 }
 
                 GameObject matrixCell = (GameObject)Instantiate(Resources.Load("Prefabs/Viewer/MatrixCellPrefab", typeof(GameObject)));
@@ -1722,6 +1721,7 @@ public class ViewerController : MonoBehaviour
             staticElem.GetComponent<StaticScript>().Static = aux;
             //Lo ponemos invisible
             staticElem.SetActive(false);
+            currentPage.ListStaticsPrefabs.Add(staticElem);
         }
     }
     #endregion

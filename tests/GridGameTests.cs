@@ -187,6 +187,7 @@ public class GridGameTests : GridTest
 		Assert.Same (clues["sol"], game.selectedTouchable);
 		Assert.All (clues["sol"].GetComponent<TouchableScript> ().listCeldasCrucigrama, c => Assert.True (c.GetComponent<CeldaCrucigrama> ().sprBackgroundSelected.GetComponent<MeshRenderer> ().enabled));
 		type ("SOL");
+		Assert.Equal ("SOL", string.Concat (clues["sol"].GetComponent<TouchableScript> ().listCeldasCrucigrama.Select (c => c.GetComponent<CeldaCrucigrama> ().txtLetter.text)));
 		Assert.Equal (1, game.getCurrentPage ().SuccessCounter);
 		Host.RunSeconds (0.5f);
 
@@ -255,6 +256,10 @@ public class GridGameTests : GridTest
 		Assert.Equal (new[] { 200f, 240f, 280f, 320f, 360f }, page1.ListCellsPrefabs.Select (c => c.transform.position.x).Distinct ().OrderBy (x => x));
 		Assert.Equal (6, page1.ListCellsPrefabs.Count (c => c.GetComponent<CeldaSopaScript> ().ElementCeldaSopa.HasSolutionLetter));
 		Assert.Equal (new[] { "MAR", "SOL" }, game.getListWordsSopa ().OrderBy (w => w));
+		GameObject picture = page1.ListTouchablesPrefabs[0];
+		Assert.Equal (new Vector3 (600, 600, 0), picture.transform.position);
+		Tap (picture);
+		Assert.True (picture.transform.Find ("txtDescription").GetComponent<MeshRenderer> ().enabled);
 		GameObject[] sol = FindWord (page1.ListCellsPrefabs, "SOL", 5, 5);
 		GameObject[] mar = FindWord (page1.ListCellsPrefabs, "MAR", 5, 5);
 

@@ -417,8 +417,7 @@ public class DraggableOrdenadoInternacionalScript : MonoBehaviour {
 		}
 		
 		if (positionValue.Length == 0) {
-			// The position also falls back to the card's LabelAlign value.
-			positionValue = card.LabelAlign;
+			positionValue = card.LabelPosition;
 		}
 		
 		if (alignmentValue.Length == 0) {

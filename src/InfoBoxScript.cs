@@ -49,7 +49,7 @@ public class InfoBoxScript : MonoBehaviour
         else
         {
             // Spaces are encoded as %20 because the path is used as a URL.
-            string auidioPath = ("file://" + text).Replace(" ", "%20");
+            string auidioPath = text.Replace(" ", "%20");
             WWW www = new WWW(auidioPath);
             yield return www;
 

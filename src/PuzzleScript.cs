@@ -158,7 +158,6 @@ public class PuzzleScript : GeneralControllerScript {
 		//SHOW INDICATORS
 		if (listPages.Count > 1) {
 			PagesIndicator.SetActive(true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		}
 		
 		foreach (Page pageItem in listPages) {
@@ -175,6 +174,9 @@ public class PuzzleScript : GeneralControllerScript {
 			}
 			foreach (GameObject pref in pageItem.ListDraggablesPrefabs) {
 				pref.GetComponent<DraggableScript>().MainController = controller;
+				pref.GetComponent<PuzzleDraggableScript>().MainController = controller;
+				pref.GetComponent<PuzzleDraggableScript>().Prefab = pref;
+				pref.GetComponent<PuzzleDraggableScript>().Draggable = pref.GetComponent<DraggableScript>().Draggable;
 				Vector3 pos = new Vector3(pref.GetComponent<DraggableScript>().Draggable.PosInitialX,
 					pref.GetComponent<DraggableScript>().Draggable.PosInitialY, pref.GetComponent<DraggableScript>().Draggable.PosInitialZ);
 				listAvailablePositions.Add(pos);

@@ -118,7 +118,6 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 		
 		if (listPages.Count > 1) {
 			PagesIndicator.SetActive (true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		}
 
 		// ------------------------------------
@@ -171,6 +170,9 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 				
 				// Pasar el mainController a cada draggable (por si acaso ...)
 				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().MainController = controller;
+				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Prefab = draggable;
+				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Draggable = draggable.GetComponent<DraggableScript> ().Draggable;
+				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Card = card;
 				
 				// Posición Locación de la imagen 
 				Vector3 availablePosition = new Vector3 (draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Draggable.PosInitialX, 

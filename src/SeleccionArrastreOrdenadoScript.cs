@@ -110,7 +110,6 @@ Debug.Log("Numero de paginas para mostrar: " + listPages.Count);
 		
 		if (listPages.Count > 1) {
 			PagesIndicator.SetActive (true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		}
 
 		// ------------------------------------
@@ -147,6 +146,8 @@ Debug.Log("Numero de paginas para mostrar: " + listPages.Count);
 
 				// Pasar el mainController a cada draggable (por si acaso ...)
 				draggable.GetComponent<DraggableOrdenadoScript> ().MainController = controller;
+				draggable.GetComponent<DraggableOrdenadoScript> ().Prefab = draggable;
+				draggable.GetComponent<DraggableOrdenadoScript> ().Draggable = draggable.GetComponent<DraggableScript> ().Draggable;
 				
 				// Posición Locación de la imagen 
 				Vector3 availablePosition = new Vector3 (draggable.GetComponent<DraggableOrdenadoScript> ().Draggable.PosInitialX, 

@@ -64,7 +64,6 @@ public class SeleccionArrastreScript : ViewerController {
 	protected override void showElements() {
 		if (listPages.Count > 1) {
 			PagesIndicator.SetActive(true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		} else {
 			PagesIndicator.SetActive(false);
 		}

@@ -145,7 +145,6 @@ public class ViewerController : MonoBehaviour
 		{
 			PagesIndicator.SetActive(true);
 			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().enableNextIndicator(true);
 		}
     }
     #endregion
@@ -228,6 +227,7 @@ public class ViewerController : MonoBehaviour
     public IEnumerator showNextPageDelayed()
     {
         yield return new WaitForSeconds(1.5f);
+        PagesIndicator.GetComponent<PagesIndicatorScript>().enableNextIndicator(true);
         showNextPage();
     }
 
@@ -1291,6 +1291,16 @@ public class ViewerController : MonoBehaviour
                 if (dictItemDraggable.ContainsKey("labelPosition"))
                 {
                     aux.LabelPosition = (string)dictItemDraggable["labelPosition"];
+                }
+                // The places the piece may take in an ordered card; the first is its Order.
+                if (dictItemDraggable.ContainsKey("order"))
+                {
+                    List<object> orders = (List<object>)dictItemDraggable["order"];
+                    for (int j = 0; j < orders.Count; j++)
+                    {
+                        aux.ListOrder.Add(int.Parse(orders[j].ToString()));
+                    }
+                    aux.Order = aux.ListOrder[0];
                 }
 
                 GameObject draggable = (GameObject)Instantiate(Resources.Load("Prefabs/Viewer/DraggablePrefab", typeof(GameObject)));

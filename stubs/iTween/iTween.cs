@@ -61,7 +61,6 @@ public class iTween
 		if (!(args is Hashtable) || args.Count == 0) args = new Hashtable ();
 		Hashtable table = new Hashtable (StringComparer.OrdinalIgnoreCase);
 		foreach (DictionaryEntry e in args) table[e.Key] = e.Value;
-		tweens.RemoveAll (t => t.target == target && t.kind == kind);
 		object loop = table["looptype"];
 		tweens.Add (new Tween {
 			target = target, kind = kind, args = table,
@@ -76,6 +75,8 @@ public class iTween
 		Transform tr = t.target.transform;
 		Hashtable a = t.args;
 		t.begun = true;
+		// As iTween does when a tween starts (after its delay): a running tween of the same kind on the object stops.
+		tweens.RemoveAll (o => o != t && o.begun && o.target == t.target && o.kind == t.kind);
 		switch (t.kind) {
 		case Kind.Move:
 			t.from = tr.position;

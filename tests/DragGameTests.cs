@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DragGameTests : ViewerTest
+{
+	static Vector3 At (GameObject go) { return go.transform.position; }
+
+	static Dictionary<string, object> Arrow (string image, float x, string action)
+	{
+		return D ("imageName", image + ".png", "initialX", x.ToString (), "initialY", "150", "initialZ", "1",
+			"actionsButton", L (action), "txtActionValue", "arrastrable");
+	}
+
+	[Fact]
+	public void ArrastreCardIsWonPieceByPieceThenThePuzzleCardInTheSameScene ()
+	{
+		WriteNotebook ("Animals");
+		WriteCard (Book + "F01", "Arrastre", D ("draggablesCarousel", true, "txtPlaceholder", "0.3", "containersConsumibles", true),
+			Sprites ("casa1", "casa2", "casa3", "gat", "gos", "peix", "enrere", "endavant"),
+			Page (1, "ContainerElements", L (Container ("1", "casa1", 200, 400), Container ("2", "casa2", 600, 400)),
+				"DraggableElements", L (Piece ("gat", 400, 150, "1"), Piece ("gos", 400, 150, "2")),
+				"ButtonElements", L (Arrow ("enrere", 250, "Backward"), Arrow ("endavant", 550, "Forward"))),
+			Page (2, "ContainerElements", L (Container ("3", "casa3", 400, 400)), "DraggableElements", L (Piece ("peix", 400, 150, "3"))));
+		WriteCard (Book + "F02", "Puzzle", D (), Sprites ("forat1", "forat2", "peca1", "peca2"),
+			Page (1, "ContainerElements", L (Container ("1", "forat1", 200, 400, "peca1.png"), Container ("2", "forat2", 600, 400, "peca2.png")),
+				"DraggableElements", L (Piece ("peca1", 200, 100, "1"), Piece ("peca2", 600, 100, "2"))));
+		RegisterViewerPrefabs ();
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
+		Host.Run (2);
+
+		Assert.Equal ("Animals", s.Toolbar.text);
+		List<Page> pages = s.Controller.getListAvalaiblePages ();
+		Assert.True (pages[0].PageContainer.activeSelf);
+		Assert.False (pages[1].PageContainer.activeSelf);
+		Assert.Equal (2, s.Dots.listIndicators.Count);
+		GameObject gat = s.Element ("gat"), gos = s.Element ("gos");
+		Assert.True (gat.activeSelf);
+		Assert.False (gos.activeSelf);
+		Assert.Equal (0.3f, gat.GetComponent<DraggableScript> ().PlaceHolderPrefab.GetComponent<tk2dSprite> ().color.a, 3);
+
+		Drop (gat, At (s.Element ("casa2")));
+		Assert.True (s.Fail.isPlaying);
+		Assert.Equal (1, pages[0].Fails);
+		Host.RunSeconds (0.6f);
+		Assert.Equal (new Vector3 (400, 150, -2), At (gat));
+
+		Drop (gat, new Vector3 (900, 700, 0));
+		Assert.True (s.Bounce.isPlaying);
+		Assert.Equal (1, pages[0].Fails);
+		Host.RunSeconds (0.6f);
+
+		Drop (gat, At (s.Element ("casa1")) + new Vector3 (30, -30, 0));
+		Assert.True (s.Success.isPlaying);
+		Assert.Equal (1, pages[0].SuccessCounter);
+		Assert.Equal (new Vector3 (200, 400, -1), At (gat));
+		Assert.False (gat.GetComponent<tk2dUIDragItem> ().enabled);
+
+		s.Element ("endavant").GetComponent<tk2dUIItem> ().Click ();
+		Host.Step ();
+		Assert.True (gat.activeSelf);
+		Assert.True (gos.activeSelf);
+		Drop (gos, At (s.Element ("casa2")));
+		Assert.Equal (2, pages[0].SuccessCounter);
+		Host.RunSeconds (1.6f);
+		Assert.False (pages[0].PageContainer.activeSelf);
+		Assert.True (pages[1].PageContainer.activeSelf);
+		Assert.Equal (new[] { 12, 10 }, s.Dots.listIndicators.Select (d => d.GetComponent<tk2dSprite> ().spriteId));
+
+		Drop (s.Element ("peix"), At (s.Element ("casa3")));
+		Assert.True (GameState.Instance.getGameOver ());
+		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 60));
+		Assert.NotNull (GameObject.Find ("ExitoSplashPrefab(Clone)"));
+		Marcadores row = Scores ()[0];
+		Assert.Equal ((0, Book + "F01", Book + "F01", 3, 1), (row.usuario, row.cuaderno, row.ficha, row.puntuacion, row.level));
+		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 150));
+		Assert.Equal ("Arrastre", Host.LevelAsked);
+		Assert.Equal (Book + "F02", GameState.Instance.CurrenCard.FolderName);
+		Assert.Empty (Host.Errors);
+
+		s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
+		Host.Run (2);
+		GameObject peca1 = s.Element ("peca1"), peca2 = s.Element ("peca2"), forat1 = s.Element ("forat1");
+		Assert.Equal (new[] { 100f, 100f }, new[] { At (peca1).y, At (peca2).y });
+		Assert.Equal (800f, At (peca1).x + At (peca2).x);
+		Drop (peca2, At (forat1));
+		Assert.Equal (1, s.Controller.getCurrentPage ().Fails);
+		Drop (peca1, At (forat1));
+		Assert.False (peca1.activeSelf);
+		Assert.True (forat1.transform.Find ("sprImageSustitucion").GetComponent<MeshRenderer> ().enabled);
+		Assert.False (forat1.GetComponent<MeshRenderer> ().enabled);
+		Drop (peca2, At (s.Element ("forat2")));
+		Assert.True (Host.RunUntil (() => Scores ().Count == 2, 60));
+		Assert.Equal (Book + "F02", Scores ()[1].ficha);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void PauseOpensTheInfoBoxAndClosingItResumesDotsFollowPagesAndBackLeaves ()
+	{
+		WriteNotebook ("Animals");
+		WriteCard (Book + "F01", "Arrastre", D (), Sprites ("casa1", "casa2", "gat", "gos"),
+			Page (1, "ContainerElements", L (Container ("1", "casa1", 200, 400)), "DraggableElements", L (Piece ("gat", 200, 100, "1"))),
+			Page (2, "ContainerElements", L (Container ("2", "casa2", 600, 400)), "DraggableElements", L (Piece ("gos", 600, 100, "2"))));
+		RegisterViewerPrefabs ();
+		GameObject check = Host.Prefab ("CheckPrefab");
+		check.AddComponent<tk2dSprite> ();
+		check.AddComponent<CheckScript> ();
+		Resources.Register ("Prefabs/Viewer/CheckPrefab", check);
+		OpenCard (Book + "F01", false);
+		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
+		Host.Run (2);
+
+		Assert.True (s.InfoBox.activeSelf);
+		Assert.True (GameState.Instance.getGamePaused ());
+		Assert.False (s.Counter.activeSelf);
+		Assert.Equal ("ARROSSEGA C00001F01", s.Info.txtTitle.text);
+		Assert.Equal ("Porta cada peca a casa seva", s.Info.txtDescription.text);
+		Host.RunSeconds (0.6f);
+		AudioSource narration = s.Info.audioInstruccionesFicha;
+		Assert.Equal (AudioDataLoadState.Loaded, narration.clip.loadState);
+		Assert.Equal (2f, narration.clip.length, 2);
+		Assert.True (narration.isPlaying);
+		Assert.Equal (Vector3.one, s.InfoBox.transform.Find ("Box").localScale);
+
+		GameObject gat = s.Element ("gat");
+		Drop (gat, At (s.Element ("casa1")));
+		Assert.Equal (0, s.Controller.getCurrentPage ().SuccessCounter);
+		s.InfoBoxClose.Click ();
+		Host.RunSeconds (0.9f);
+		Assert.False (s.InfoBox.activeSelf);
+		Assert.False (GameState.Instance.getGamePaused ());
+
+		s.PauseButton.Click ();
+		Host.Step ();
+		Assert.True (s.InfoBox.activeSelf);
+		Assert.True (GameState.Instance.getGamePaused ());
+		Host.RunSeconds (0.6f);
+		Assert.True (narration.isPlaying);
+		s.Info.sprLayerBackground.GetComponent<tk2dUIItem> ().Click ();
+		Host.RunSeconds (0.9f);
+		Assert.False (GameState.Instance.getGamePaused ());
+
+		Drop (gat, At (s.Element ("casa1")));
+		Assert.Equal (1, s.Controller.getCurrentPage ().SuccessCounter);
+		Assert.Equal (new[] { 10, 12 }, s.Dots.listIndicators.Select (d => d.GetComponent<tk2dSprite> ().spriteId));
+		Host.RunSeconds (1.6f);
+		Assert.Equal (2, s.Controller.getCurrentPage ().NumPage);
+		Assert.Equal (new[] { 12, 10 }, s.Dots.listIndicators.Select (d => d.GetComponent<tk2dSprite> ().spriteId));
+		Transform dot = s.Dots.listIndicators[1].transform;
+		Assert.True (dot.localScale.x > 1.05f);
+		Assert.Equal (24f, dot.localPosition.x, 3);
+		Host.RunSeconds (0.5f);
+		Assert.Equal (1f, dot.localScale.x);
+
+		s.BackButton.Click ();
+		Host.Run (2);
+		Assert.Equal ("CardSelectorScene", Host.LevelAsked);
+		Assert.True (GameState.Instance.getGamePaused ());
+		Assert.Empty (Host.Errors);
+
+		// The counter as the Memory games run it, and the check mark as a touched piece shows it.
+		CounterScript counter = Make ("Counter", typeof (CounterScript)).GetComponent<CounterScript> ();
+		counter.txtCounter = Child (counter.gameObject, "txtCounter", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
+		counter.initCounter (60f, true, true);
+		Host.RunSeconds (2f);
+		Assert.Equal ("58", counter.txtCounter.text);
+		counter.pauseCounter ();
+		Host.RunSeconds (5f);
+		counter.resumeCounter ();
+		Host.RunSeconds (1f);
+		Assert.Equal ("57", counter.txtCounter.text);
+		GameObject mark = (GameObject)Object.Instantiate (Resources.Load ("Prefabs/Viewer/CheckPrefab"));
+		mark.GetComponent<CheckScript> ().showWithElasticBounce ();
+		mark.GetComponent<CheckScript> ().hideWithDelay (1f);
+		Host.RunSeconds (0.6f);
+		Assert.Equal (new Vector3 (1, 1, 1), mark.transform.localScale);
+		Host.RunSeconds (0.7f);
+		Assert.Equal (0f, mark.transform.localScale.x);
+	}
+}

@@ -180,4 +180,66 @@ public class DragGameTests : ViewerTest
 		Host.RunSeconds (0.7f);
 		Assert.Equal (0f, mark.transform.localScale.x);
 	}
+
+	static Dictionary<string, object> Word (string image, float x, int order)
+	{
+		Dictionary<string, object> piece = Piece (image, x, 150);
+		piece["order"] = L (order);
+		return piece;
+	}
+	static Dictionary<string, object> Slot (float x) { return D ("imageName", "lloc.png", "initialX", x.ToString (), "initialY", "400", "initialZ", "3"); }
+
+	[Fact]
+	public void OrderedPiecesArePlacedOneAfterAnotherAndAPieceOutOfTurnIsAFail ()
+	{
+		WriteNotebook ("Frases");
+		Dictionary<string, object> first = Word ("el", 700, 1);
+		first["finalX"] = "200";
+		first["finalY"] = "400";
+		WriteCard (Book + "F01", "Arrastre", D ("hasOrderSolution", true),
+			new Dictionary<string, Vector2> { { "el", new Vector2 (60, 60) }, { "gat", new Vector2 (100, 60) }, { "menja", new Vector2 (140, 60) }, { "lloc", new Vector2 (100, 60) } },
+			Page (1, "DraggableElements", L (first, Word ("gat", 300, 2), Word ("menja", 500, 3)), "PositionElements", L (Slot (230), Slot (330), Slot (450))),
+			Page (2, "DraggableElements", L (Word ("el", 300, 2), Word ("gat", 600, 1)), "PositionElements", L (Slot (230), Slot (330))));
+		RegisterViewerPrefabs (typeof (DraggableOrdenadoScript));
+		GameObject position = Host.Prefab ("PositionPrefab");
+		position.AddComponent<tk2dSprite> ();
+		position.AddComponent<BoxCollider> ();
+		position.AddComponent<PositionScript> ();
+		Resources.Register ("Prefabs/Viewer/PositionPrefab", position);
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<SeleccionArrastreOrdenadoScript> ("Controller");
+		Host.Run (2);
+
+		Page page = s.Controller.getCurrentPage ();
+		Assert.Equal (3, page.SuccessGoals);
+		GameObject el = s.Element ("el"), gat = s.Element ("gat"), menja = s.Element ("menja");
+		Drop (gat, new Vector3 (300, 400, 0));
+		Assert.Equal (1, page.Fails);
+		Assert.True (s.Fail.isPlaying);
+		Host.RunSeconds (0.6f);
+		Assert.Equal (new Vector3 (300, 150, -2), At (gat));
+
+		foreach (GameObject word in new[] { el, gat, menja }) {
+			Drop (word, new Vector3 (500, 500, 0));
+			Host.RunSeconds (0.3f);
+		}
+		Assert.Equal (3, page.SuccessCounter);
+		// The loader's DraggableScript on the same prefab takes the press too and holds the piece at
+		// 1.5 times its size, so the row is laid out with those widths: 200 + 45 + 8 + 75 = 328.
+		Assert.Equal (new[] { 200f, 328f, 516f }, new[] { el, gat, menja }.Select (p => At (p).x));
+		Assert.All (new[] { el, gat, menja }, p => Assert.Equal (400f, At (p).y));
+		Assert.Equal (1, page.Fails);
+		Host.RunSeconds (1.5f);
+		Assert.Equal (2, s.Controller.getCurrentPage ().NumPage);
+		Assert.Equal (new[] { 12, 10 }, s.Dots.listIndicators.Select (d => d.GetComponent<tk2dSprite> ().spriteId));
+
+		Drop (s.Element ("gat"), new Vector3 (500, 500, 0));
+		Drop (s.Element ("el"), new Vector3 (500, 500, 0));
+		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
+		Assert.NotNull (GameObject.Find ("ExitoSplashPrefab(Clone)"));
+		// That DraggableScript finds no "SeleccionArrastreController" here and fails on each piece's
+		// start and on the piece dropped out of turn; the game goes on past them.
+		Assert.Equal (6, Host.Errors.Count);
+		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
+	}
 }

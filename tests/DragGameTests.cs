@@ -242,4 +242,79 @@ public class DragGameTests : ViewerTest
 		Assert.Equal (6, Host.Errors.Count);
 		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
 	}
+
+	static Dictionary<string, object> Tile (string word, float x, params int[] places)
+	{
+		Dictionary<string, object> piece = Piece ("fitxa", x, 150);
+		piece["order"] = places.Cast<object> ().ToList ();
+		piece["labelText"] = Cat (word);
+		return piece;
+	}
+
+	[Fact]
+	public void InternationalTilesTakeTheirPlacesInOrderWithLabelsPlacedByTheCard ()
+	{
+		WriteNotebook ("Frases");
+		Dictionary<string, object> first = Tile ("the", 700, 1);
+		first["finalX"] = "100";
+		first["finalY"] = "400";
+		WriteCard (Book + "F01", "Arrastre", D ("hasOrderSolution", true, "draggableRandom", true, "txtPlaceholder", "0.4",
+				"Etiquetas", D ("labelAlignGeneral", "CENTRO", "labelFontNameGeneral", "", "labelFontSizeGeneral", "", "labelPositionGeneral", "CABECERA")),
+			new Dictionary<string, Vector2> { { "fitxa", new Vector2 (100, 60) }, { "lloc", new Vector2 (100, 60) } },
+			Page (1, "DraggableElements", L (first, Tile ("cat", 300, 2), Tile ("sleeps", 500, 3)), "PositionElements", L (Slot (160), Slot (290), Slot (430))),
+			Page (2, "DraggableElements", L (Tile ("hola", 300, 1, 3), Tile ("i", 500, 2), Tile ("adeu", 700, 1, 3)), "PositionElements", L (Slot (160), Slot (290), Slot (430))));
+		RegisterViewerPrefabs (typeof (DraggableOrdenadoInternacionalScript));
+		GameObject slot = Host.Prefab ("PositionPrefab");
+		slot.AddComponent<tk2dSprite> ();
+		slot.AddComponent<BoxCollider> ();
+		slot.AddComponent<PositionScript> ();
+		Resources.Register ("Prefabs/Viewer/PositionPrefab", slot);
+		GameObject shadow = Host.Prefab ("PlaceholderPrefab");
+		SlicedTile (shadow);
+		Child (shadow, "txtLabel", typeof (tk2dTextMesh));
+		Resources.Register ("Prefabs/Viewer/Draggable_Ordenado_Internacional_Placeholder_Prefab", shadow);
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<SeleccionArrastreOrdenadoInternacionalScript> ("Controller");
+		tk2dUIItem next = Make ("NextButton", typeof (tk2dSprite), typeof (ButtonScript), typeof (tk2dUIItem)).GetComponent<tk2dUIItem> ();
+		next.sendMessageTarget = s.Controller.gameObject;
+		next.SendMessageOnClickMethodName = "clickNext";
+		Host.Run (2);
+
+		Page page = s.Controller.getCurrentPage ();
+		GameObject[] tiles = page.ListDraggablesPrefabs.OrderBy (t => t.transform.localPosition.x).ToArray ();
+		DraggableOrdenadoInternacionalScript[] words = tiles.Select (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ()).ToArray ();
+		float[] widths = tiles.Select (t => t.GetComponent<BoxCollider> ().size.x).ToArray ();
+		Assert.Equal (new[] { 120f, 120f, 144f }, widths.OrderBy (w => w));
+		Assert.Equal (512f - (384f + 29f) / 2, At (tiles[0]).x - widths[0] / 2, 3);
+		Assert.Equal (At (tiles[0]).x + widths[0] / 2 + 10 + widths[1] / 2, At (tiles[1]).x, 3);
+		Assert.All (tiles, t => Assert.Equal (150f, At (t).y));
+		Assert.All (words, w => Assert.Equal (w.transform.localPosition, w.PlaceHolderPrefab.transform.localPosition));
+		Assert.All (words, w => Assert.Equal (30f, w.txtLabel.transform.localPosition.y));
+		Assert.Equal (new[] { "cat", "sleeps", "the" }, words.Select (w => w.txtLabel.text).OrderBy (t => t));
+
+		GameObject the = tiles.Single (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ().txtLabel.text == "the");
+		GameObject cat = tiles.Single (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ().txtLabel.text == "cat");
+		GameObject sleeps = tiles.Single (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ().txtLabel.text == "sleeps");
+		Drop (sleeps, new Vector3 (500, 500, 0));
+		Assert.Equal (1, page.Fails);
+		foreach (GameObject word in new[] { the, cat, sleeps }) {
+			Drop (word, new Vector3 (500, 500, 0));
+			Host.RunSeconds (0.3f);
+		}
+		Assert.Equal (new[] { 160f, 288f, 428f }, new[] { the, cat, sleeps }.Select (t => At (t).x));
+		Assert.All (new[] { the, cat, sleeps }, t => Assert.Equal (400f, At (t).y));
+		Host.RunSeconds (1.5f);
+		Assert.Equal (2, s.Controller.getCurrentPage ().NumPage);
+
+		page = s.Controller.getCurrentPage ();
+		GameObject adeu = page.ListDraggablesPrefabs.Single (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ().txtLabel.text == "adeu");
+		Drop (adeu, new Vector3 (500, 500, 0));
+		Assert.Equal (1, page.SuccessCounter);
+		next.Click ();
+		Assert.Equal (3, page.SuccessCounter);
+		Assert.Equal (4, page.Fails);
+		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
+		Assert.Equal (7, Host.Errors.Count);
+		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
+	}
 }

@@ -164,6 +164,7 @@ public abstract class ViewerTest : SceneTest
 		foreach (Type t in dragScripts) {
 			Component c = piece.AddComponent (t);
 			t.GetField ("txtLabel")?.SetValue (c, label);
+			t.GetField ("slicedSprite")?.SetValue (c, SlicedTile (piece));
 		}
 		DraggableScript ds = piece.AddComponent<DraggableScript> ();
 		ds.txtLabel = label;
@@ -194,6 +195,14 @@ public abstract class ViewerTest : SceneTest
 		exito.audioSourceExito.clip = Clip ("exito", 2f);
 		Child (splash, "backgroundLayer", typeof (tk2dUIItem));
 		Resources.Register ("Prefabs/Viewer/ExitoSplashPrefab", splash);
+	}
+
+	/// <summary>A sliced tile background under the parent, from the prefab's own one-sprite collection.</summary>
+	protected static tk2dSlicedSprite SlicedTile (GameObject parent)
+	{
+		tk2dSlicedSprite tile = Comp<tk2dSlicedSprite> (parent, "sprSliced");
+		tile.SetSprite (tk2dSpriteCollectionData.CreateFromTexturePacker (tk2dSpriteCollectionSize.PixelsPerMeter (1f), "~ fitxa\nr 0 0 50 50\n", new Texture2D (50, 50)), 0);
+		return tile;
 	}
 
 	/// <summary>A collection of 13 dot sprites of 20 by 20 pixels, for the page dots.</summary>

@@ -317,4 +317,45 @@ public class DragGameTests : ViewerTest
 		Assert.Equal (7, Host.Errors.Count);
 		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
 	}
+
+	[Fact]
+	public void PuzzlePiecesAreLaidOutShuffledLiftedAndReleased ()
+	{
+		WriteNotebook ("Puzles");
+		WriteCard (Book + "F01", "Puzzle", D (), Sprites ("forat1", "forat2", "forat3", "peca1", "peca2", "peca3"),
+			Page (1, "ContainerElements", L (Container ("1", "forat1", 200, 400, "peca1.png"), Container ("2", "forat2", 400, 400, "peca2.png"), Container ("3", "forat3", 600, 400, "peca3.png")),
+				"DraggableElements", L (Piece ("peca1", 200, 100, "1"), Piece ("peca2", 400, 100, "2"), Piece ("peca3", 600, 100, "3"))),
+			Page (2, "ContainerElements", L (Container ("1", "forat1", 400, 400)), "DraggableElements", L (Piece ("peca1", 400, 100, "1"))));
+		RegisterViewerPrefabs (typeof (PuzzleDraggableScript));
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<PuzzleScript> ("SeleccionArrastreController");
+		Host.Run (2);
+
+		PuzzleScript puzzle = (PuzzleScript)s.Controller;
+		GameObject[] pieces = { s.Element ("peca1"), s.Element ("peca2"), s.Element ("peca3") };
+		Assert.Equal (new[] { 200f, 400f, 600f }, pieces.Select (p => At (p).x).OrderBy (x => x));
+		Assert.All (pieces, p => Assert.Equal (new Vector3 (At (p).x, 100, -1), At (p)));
+		Assert.All (pieces, p => Assert.Equal (0.5f, p.transform.localScale.x));
+		Assert.All (new[] { "forat1", "forat2", "forat3" }, c => Assert.False (s.Element (c).GetComponent<BoxCollider> ().enabled));
+		Assert.Equal (2, s.Dots.listIndicators.Count);
+		Assert.False (s.Controller.getListAvalaiblePages ()[1].PageContainer.activeSelf);
+
+		tk2dUIDragItem drag = pieces[0].GetComponent<tk2dUIDragItem> ();
+		drag.Press ();
+		Assert.Equal (-4f, At (pieces[0]).z);
+		Assert.Equal (1f, pieces[0].transform.localScale.x);
+		drag.DragTo (At (s.Element ("forat1")));
+		drag.Release ();
+		Host.Step ();
+		Assert.Equal (1, puzzle.Fails);
+		Assert.True (s.Bounce.isPlaying);
+		Assert.Equal (new Vector3 (200, 400, -4), At (pieces[0]));
+		Assert.True (pieces[0].activeSelf);
+		// Its release checks no container (its list is built empty), so every release counts as a
+		// miss; and the loader's DraggableScript on the same prefab, which expects the drag game's
+		// controller, fails on it.
+		Assert.Equal (0, puzzle.getCurrentPage ().SuccessCounter);
+		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.releaseOnDraggable", e.StackTrace));
+		Assert.Single (Host.Errors);
+	}
 }

@@ -105,10 +105,6 @@ public class DragGameTests : ViewerTest
 			Page (1, "ContainerElements", L (Container ("1", "casa1", 200, 400)), "DraggableElements", L (Piece ("gat", 200, 100, "1"))),
 			Page (2, "ContainerElements", L (Container ("2", "casa2", 600, 400)), "DraggableElements", L (Piece ("gos", 600, 100, "2"))));
 		RegisterViewerPrefabs ();
-		GameObject check = Host.Prefab ("CheckPrefab");
-		check.AddComponent<tk2dSprite> ();
-		check.AddComponent<CheckScript> ();
-		Resources.Register ("Prefabs/Viewer/CheckPrefab", check);
 		OpenCard (Book + "F01", false);
 		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
 		Host.Run (2);
@@ -139,7 +135,7 @@ public class DragGameTests : ViewerTest
 		Assert.True (GameState.Instance.getGamePaused ());
 		Host.RunSeconds (0.6f);
 		Assert.True (narration.isPlaying);
-		s.Info.sprLayerBackground.GetComponent<tk2dUIItem> ().Click ();
+		s.InfoBoxClose.Click ();
 		Host.RunSeconds (0.9f);
 		Assert.False (GameState.Instance.getGamePaused ());
 
@@ -172,7 +168,10 @@ public class DragGameTests : ViewerTest
 		counter.resumeCounter ();
 		Host.RunSeconds (1f);
 		Assert.Equal ("57", counter.txtCounter.text);
-		GameObject mark = (GameObject)Object.Instantiate (Resources.Load ("Prefabs/Viewer/CheckPrefab"));
+		GameObject check = Host.Prefab ("CheckPrefab");
+		check.AddComponent<tk2dSprite> ();
+		check.AddComponent<CheckScript> ();
+		GameObject mark = Object.Instantiate (check);
 		mark.GetComponent<CheckScript> ().showWithElasticBounce ();
 		mark.GetComponent<CheckScript> ().hideWithDelay (1f);
 		Host.RunSeconds (0.6f);

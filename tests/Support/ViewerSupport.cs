@@ -99,7 +99,8 @@ public abstract class ViewerTest : SceneTest
 
 	/// <summary>
 	/// GameState as the loading screen (age 3, Catalan, database, text info hidden, next card on) and
-	/// the notebook and card selectors (-1 lesson, notebook, its cards, the card picked) leave it.
+	/// the notebook and card selectors (-1 lesson, notebook, its cards, the card picked) leave it. The
+	/// cards are put in folder order, as the directory listing they come from has no fixed order.
 	/// </summary>
 	protected Card OpenCard (string folder, bool hideTextInfo = true)
 	{

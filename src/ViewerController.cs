@@ -331,6 +331,8 @@ public class ViewerController : MonoBehaviour
         yield return new WaitForSeconds(delay);
         exitoSplashPrefab = Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
         ((exitoSplashPrefab.transform.FindChild("backgroundLayer")).gameObject.GetComponent<tk2dUIItem>()).sendMessageTarget = gameObject;
+        exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
+        StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 
         StartCoroutine(stopAllStaticsAudios());
         // After 5 seconds the splash closes by itself through the parameterless callback.

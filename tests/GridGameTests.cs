@@ -136,9 +136,7 @@ public class GridGameTests : GridTest
 		Assert.Equal (Vector3.zero, GameObject.Find ("ahorcado1").transform.localScale);
 
 		Assert.True (Host.RunUntil (() => GameObject.Find ("ExitoSplashPrefab(Clone)") != null, 90));
-		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 300));
-		Assert.Equal ("CardSelectorScene", Host.LevelAsked);
-		Assert.Empty (Host.Errors);
+		AssertWonWithSplash ();
 	}
 
 	[Fact]

@@ -130,6 +130,7 @@ public class DifferencesScript : ViewerController
 				// Set first so Update returns early while the splash is up.
 				base.successSplashShowing = true;
 				this.exitoSplashPrefab = Instantiate (Resources.Load ("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+				this.exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
 				StartCoroutine (this.exitoSplashPrefab.GetComponent<ExitoScript> ().showExito ());
 				StartCoroutine (stopAllStaticsAudios ());
 		}

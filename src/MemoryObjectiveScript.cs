@@ -484,6 +484,7 @@ public class MemoryObjectiveScript : ViewerController {
 	{
 		successSplashShowing = true;
 		exitoSplashPrefab = (GameObject) Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab",typeof(GameObject))); 
+		exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
 		StartCoroutine (exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 		
 		StartCoroutine (stopAllStaticsAudios ());

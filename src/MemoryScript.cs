@@ -397,6 +397,7 @@ public class MemoryScript : GeneralControllerScript
 				successSplashShowing = true;
 				// Replaces the base splash so this controller can also stop the static audios.
 				exitoSplashPrefab = Instantiate (Resources.Load ("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+				exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
 				StartCoroutine (exitoSplashPrefab.GetComponent<ExitoScript> ().showExito ());
 				StartCoroutine (stopAllStaticsAudios ());
 		}

@@ -488,6 +488,7 @@ public class PintarSeleccionScript : ViewerController
     {
         successSplashShowing = true;
         exitoSplashPrefab = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject)));
+        exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
         StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
         StartCoroutine(stopAllStaticsAudios());
     }

@@ -303,6 +303,7 @@ public class PuzzleScript : GeneralControllerScript {
 		// The prefab path must exist under a Resources folder, or Load returns null and the next
 		// line throws.
 		exitoSplashPrefab = GameObject.Instantiate (Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+		exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
 		
 		StartCoroutine (exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 		

@@ -376,6 +376,7 @@ public class SeleccionObjetivosScript : ViewerController {
 	protected override void showExitoSplash () {
 		successSplashShowing = true;
 		exitoSplashPrefab = GameObject.Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+		exitoSplashPrefab.GetComponent<ExitoScript>().ViewerController = this;
 		StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 		StartCoroutine(this.stopAllStaticsAudios());
 	}

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 	public enum SystemLanguage { Catalan, Spanish, English, French, German, Italian, Portuguese, Unknown }
 
 	public static class Application
@@ -29,7 +28,6 @@ namespace UnityEngine
 		}
 		public static string streamingAssetsPath { get { return Setting ("UNITY_STREAMING_ASSETS_PATH", "StreamingAssets"); } }
 		public static string dataPath { get { return Setting ("UNITY_DATA_PATH", "Data"); } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage {
 			get {
 				SystemLanguage language;
@@ -37,7 +35,6 @@ namespace UnityEngine
 			}
 		}
 		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel (string name) { Host.RequestLevel (name); }
 		public static AsyncOperation LoadLevelAsync (string name)
@@ -53,19 +50,17 @@ namespace UnityEngine
 		}
 		/// <summary>Stand-in only: the addresses OpenURL was given.</summary>
 		public static IList<string> OpenedUrls { get { return urls; } }
-		public static bool QuitRequested { get; private set; }
-		public static void Quit () { QuitRequested = true; }
+		/// <summary>Nothing to quit: the host loop ends when its runner stops.</summary>
+		public static void Quit () { }
 
-		static Application () { Host.Resetting += () => { urls.Clear (); QuitRequested = false; }; }
+		static Application () { Host.Resetting += urls.Clear; }
 	}
 
 	public static class Time
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get { return time; } }
 		internal static void Advance (float dt)
 		{
 			deltaTime = dt;
@@ -86,13 +81,12 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -105,7 +99,7 @@ namespace UnityEngine
 		}
 		public static int width { get { return width0 > 0 ? width0 : Size ("UNITY_SCREEN_WIDTH", 1024); } }
 		public static int height { get { return height0 > 0 ? height0 : Size ("UNITY_SCREEN_HEIGHT", 768); } }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static int sleepTimeout;
 		public static void SetResolution (int width, int height, bool fullscreen)
 		{
@@ -120,9 +114,8 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	/// <summary>Touches and mouse state, set by the host (or a test) for the frame that follows.</summary>
@@ -179,8 +172,6 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		static Camera fallback;
 
 		/// <summary>The first enabled camera of the scene, else one kept out of the scene.</summary>
@@ -194,7 +185,6 @@ namespace UnityEngine
 		}
 		/// <summary>Screen pixels map to world x and y one to one.</summary>
 		public Vector3 ScreenToWorldPoint (Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint (Vector3 p) { return p; }
 		public Ray ScreenPointToRay (Vector3 p) { return new Ray (new Vector3 (p.x, p.y, -1000f), Vector3.forward); }
 	}
 
@@ -271,14 +261,6 @@ namespace UnityEngine
 		public static string GetString (string key, string fallback = "") { string v; return Values.TryGetValue (key, out v) ? v : fallback; }
 		public static void SetInt (string key, int value) { Values[key] = value.ToString (); }
 		public static int GetInt (string key, int fallback = 0) { int v; return int.TryParse (GetString (key, null), out v) ? v : fallback; }
-		public static void SetFloat (string key, float value) { Values[key] = value.ToString (System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat (string key, float fallback = 0f)
-		{
-			float v;
-			return float.TryParse (GetString (key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : fallback;
-		}
-		public static void DeleteKey (string key) { Values.Remove (key); }
-		public static void DeleteAll () { Values.Clear (); }
 		public static void Save ()
 		{
 			File.WriteAllLines (FilePath, Values.Select (p => Uri.EscapeDataString (p.Key) + "\t" + Uri.EscapeDataString (p.Value)));

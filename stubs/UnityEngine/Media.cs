@@ -10,15 +10,12 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32, RGB565, DXT1, DXT5 }
 	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
 		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel;
 	}
 
 	public class Texture2D : Texture
@@ -104,11 +101,8 @@ namespace UnityEngine
 			for (int j = 0; j < h; j++)
 				for (int i = 0; i < w; i++) SetPixel (x + i, y + j, colors[j * w + i]);
 		}
-		public Color32[] GetPixels32 () { return pixels.Select (c => (Color32)c).ToArray (); }
-		public void SetPixels32 (Color32[] colors) { SetPixels (colors.Select (c => (Color)c).ToArray ()); }
 		public void Apply () { }
 		public void Apply (bool updateMipmaps) { }
-		public byte[] EncodeToPNG () { return new byte[0]; }
 	}
 
 	public enum AudioType { UNKNOWN, ACC, AIFF, IT, MOD, MPEG, OGGVORBIS, S3M, WAV, XM, XMA, VAG, AUDIOQUEUE }
@@ -148,9 +142,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public float pitch = 1f;
-		public bool loop, mute, playOnAwake;
+		public bool loop;
 		bool playing;
 		float startedAt, pausedAt;
 
@@ -187,7 +179,6 @@ namespace UnityEngine
 			pausedAt = 0;
 			startedAt = Time.time + delay;
 		}
-		public void PlayOneShot (AudioClip c) { }
 		public void Pause ()
 		{
 			if (!isPlaying) return;
@@ -250,7 +241,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		public WWW (string url)
 		{
@@ -315,10 +305,7 @@ namespace UnityEngine
 		Bounds own;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public Material material { get { return shared ?? (shared = new Material ()); } set { shared = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public bool isVisible { get { return isEnabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds {
 			get {
 				IBoundsSource source = gameObject.GetComponents<IBoundsSource> ().FirstOrDefault ();
@@ -335,7 +322,6 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds (transform.position, Vector3.zero); } }
 	}
 
@@ -375,8 +361,7 @@ namespace UnityEngine
 			internal ParticleSystem system;
 			public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
 			public MinMaxCurve rate { get { return system.emissionRate; } set { system.emissionRate = value; } }
-			public MinMaxCurve rateOverTime { get { return rate; } set { rate = value; } }
-		}
+			}
 
 		internal bool emissionEnabled = true;
 		internal MinMaxCurve emissionRate;

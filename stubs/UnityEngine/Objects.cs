@@ -87,8 +87,6 @@ namespace UnityEngine
 		bool active = true;
 		internal bool isAsset;
 		internal bool keepOnLoad;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) : this (name, false) { }
@@ -119,7 +117,6 @@ namespace UnityEngine
 				return p == null ? !isAsset : p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isPrefabAsset { get { return transform.root.gameObject.isAsset; } }
 
 		public void SetActive (bool value)
 		{
@@ -174,20 +171,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType (c) && !c.destroyed) return c;
 			return null;
 		}
-		public Component GetComponent (string type)
-		{
-			return components.FirstOrDefault (c => c.GetType ().Name == type && !c.destroyed);
-		}
 		public T[] GetComponents<T> () { return components.Where (c => c is T && !c.destroyed).Cast<T> ().ToArray (); }
-		public T GetComponentInChildren<T> ()
-		{
-			foreach (Transform t in transform.Hierarchy ()) {
-				if (!t.gameObject.activeInHierarchy) continue;
-				T c = t.gameObject.GetComponent<T> ();
-				if (c != null && !((Object)(object)c).destroyed) return c;
-			}
-			return default (T);
-		}
 		public T[] GetComponentsInChildren<T> () { return GetComponentsInChildren<T> (false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive)
 		{
@@ -206,12 +190,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Transform t in transform.Hierarchy ().ToList ())
-				if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
 		public static GameObject Find (string name)
 		{
 			string[] path = name.Trim ('/').Split ('/');
@@ -226,10 +204,6 @@ namespace UnityEngine
 				if (match) return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag (string tag)
-		{
-			return Host.SceneObjects ().FirstOrDefault (g => g.activeInHierarchy && g.tag == tag);
 		}
 
 		internal override void DestroyNow ()
@@ -255,19 +229,15 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner?.transform; } }
 		public override string name { get { return owner?.name; } set { if (owner != null) owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
 		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
 		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
-		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value = null) { owner.BroadcastMessage (methodName, value); }
 
 		internal override void DestroyNow ()
 		{
@@ -322,15 +292,6 @@ namespace UnityEngine
 		public void StopCoroutine (IEnumerator routine) { Host.StopCoroutines (this, c => c.routine == routine); }
 		public void StopCoroutine (string methodName) { Host.StopCoroutines (this, c => c.methodName == methodName); }
 		public void StopAllCoroutines () { Host.StopCoroutines (this, c => true); }
-		public void Invoke (string methodName, float time)
-		{
-			Host.StartCoroutine (this, DelayedCall (methodName, time));
-		}
-		IEnumerator DelayedCall (string methodName, float time)
-		{
-			yield return new WaitForSeconds (time);
-			Host.Call (this, methodName);
-		}
 		public static void print (object message) { Debug.Log (message); }
 	}
 
@@ -380,8 +341,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject (original.name);
 			if (!original.activeSelf) go.SetActive (false);
-			go.tag = original.tag;
-			go.layer = original.layer;
 			map[original] = go;
 			Transform t = go.transform;
 			if (original.transform.GetType () != typeof (Transform)) t = (Transform)go.AddComponent (original.transform.GetType ());

@@ -95,11 +95,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild (string name) { return Find (name); }
-		public bool IsChildOf (Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
-			return false;
-		}
 		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 
 		/// <summary>This transform and every transform below it, depth first.</summary>

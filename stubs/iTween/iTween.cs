@@ -45,9 +45,6 @@ public class iTween
 	public static void RotateBy (GameObject target, Hashtable args) { Add (target, Kind.RotateBy, args); }
 	public static void ShakePosition (GameObject target, Hashtable args) { Add (target, Kind.Shake, args); }
 
-	public static void Stop (GameObject target) { tweens.RemoveAll (t => t.target == target); }
-	/// <summary>Stand-in only: how many tweens are running on the object.</summary>
-	public static int Count (GameObject target) { return tweens.Count (t => t.target == target); }
 
 	static float Number (Hashtable args, string key, float fallback)
 	{

@@ -14,7 +14,7 @@ public class tk2dSpriteDefinition
 	public Rect rect;
 	public Material material = new Material ();
 	public Vector2[] uvs = new Vector2[4];
-	public Vector2 texelSize = Vector2.one;
+	public Vector2 texelSize = new Vector2 (1, 1);
 	/// <summary>Centre and size, in world units, of the trimmed and of the untrimmed sprite.</summary>
 	public Bounds bounds, untrimmedBounds;
 
@@ -35,7 +35,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	public string spriteCollectionName;
 
 	public int Count { get { return spriteDefinitions.Length; } }
-	public tk2dSpriteCollectionData inst { get { return this; } }
 
 	public int GetSpriteIdByName (string name) { return GetSpriteIdByName (name, 0); }
 	public int GetSpriteIdByName (string name, int fallback)
@@ -43,10 +42,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 		for (int i = 0; i < spriteDefinitions.Length; i++)
 			if (spriteDefinitions[i].name == name) return i;
 		return fallback;
-	}
-	public tk2dSpriteDefinition GetSpriteDefinition (string name)
-	{
-		return spriteDefinitions.FirstOrDefault (d => d.name == name);
 	}
 
 	internal static tk2dSpriteDefinition Define (string name, Texture texture, Rect rect, Rect untrimmed, Vector2 anchor, float pixelsPerMeter)
@@ -213,7 +208,6 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 {
 	/// <summary>Size in pixels; the sprite's bounds follow it rather than the definition.</summary>
 	public Vector2 dimensions = new Vector2 (50, 50);
-	public float borderLeft, borderRight, borderTop, borderBottom;
 	protected override Vector3 LocalSize (tk2dSpriteDefinition d, bool untrimmed)
 	{
 		return new Vector3 (dimensions.x * d.texelSize.x * scale.x, dimensions.y * d.texelSize.y * scale.y, 0);
@@ -228,7 +222,6 @@ public class tk2dTextMesh : MonoBehaviour, IBoundsSource
 	[SerializeField] Color _color = Color.white;
 	[SerializeField] Vector3 _scale = Vector3.one;
 	[SerializeField] int sortingOrder;
-	public int maxChars = 16;
 
 	public string text { get { return _text; } set { _text = value ?? ""; } }
 	public Color color { get { return _color; } set { _color = value; } }
@@ -287,7 +280,6 @@ public class tk2dUIItem : MonoBehaviour
 	public bool IsPressed { get; private set; }
 
 	public event Action OnDown, OnUp, OnClick, OnRelease;
-	public event Action<tk2dUIItem> OnDownUIItem, OnUpUIItem, OnClickUIItem, OnReleaseUIItem;
 
 	void Send (string method)
 	{
@@ -302,7 +294,6 @@ public class tk2dUIItem : MonoBehaviour
 		if (!Live) return;
 		IsPressed = true;
 		OnDown?.Invoke ();
-		OnDownUIItem?.Invoke (this);
 		Send (SendMessageOnDownMethodName);
 	}
 	/// <summary>Stand-in only: the touch lifts; over the item it is also a click.</summary>
@@ -311,14 +302,11 @@ public class tk2dUIItem : MonoBehaviour
 		if (!IsPressed) return;
 		IsPressed = false;
 		OnRelease?.Invoke ();
-		OnReleaseUIItem?.Invoke (this);
 		Send (SendMessageOnReleaseMethodName);
 		if (!overItem || !Live) return;
 		OnUp?.Invoke ();
-		OnUpUIItem?.Invoke (this);
 		Send (SendMessageOnUpMethodName);
 		OnClick?.Invoke ();
-		OnClickUIItem?.Invoke (this);
 		Send (SendMessageOnClickMethodName);
 	}
 	/// <summary>Stand-in only: press and release over the item.</summary>
@@ -343,15 +331,8 @@ public class tk2dUIDragItem : tk2dUIItem
 public class tk2dUIScrollbar : MonoBehaviour
 {
 	float value;
-	public event Action<tk2dUIScrollbar> OnScroll;
 	public float Value {
 		get { return value; }
-		set {
-			float v = Mathf.Clamp01 (value);
-			if (v == this.value) return;
-			this.value = v;
-			OnScroll?.Invoke (this);
-		}
+		set { this.value = Mathf.Clamp01 (value); }
 	}
-	public void SetScrollPercentWithoutEvent (float percent) { value = Mathf.Clamp01 (percent); }
 }

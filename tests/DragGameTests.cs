@@ -200,11 +200,10 @@ public class DragGameTests : ViewerTest
 			Page (1, "DraggableElements", L (first, Word ("gat", 300, 2), Word ("menja", 500, 3)), "PositionElements", L (Slot (230), Slot (330), Slot (450))),
 			Page (2, "DraggableElements", L (Word ("el", 300, 2), Word ("gat", 600, 1)), "PositionElements", L (Slot (230), Slot (330))));
 		RegisterViewerPrefabs (typeof (DraggableOrdenadoScript));
-		GameObject position = Host.Prefab ("PositionPrefab");
+		GameObject position = ViewerPrefab ("PositionPrefab");
 		position.AddComponent<tk2dSprite> ();
 		position.AddComponent<BoxCollider> ();
 		position.AddComponent<PositionScript> ();
-		Resources.Register ("Prefabs/Viewer/PositionPrefab", position);
 		OpenCard (Book + "F01");
 		ViewerScene s = BuildViewer<SeleccionArrastreOrdenadoScript> ("Controller");
 		Host.Run (2);
@@ -263,11 +262,10 @@ public class DragGameTests : ViewerTest
 			Page (1, "DraggableElements", L (first, Tile ("cat", 300, 2), Tile ("sleeps", 500, 3)), "PositionElements", L (Slot (160), Slot (290), Slot (430))),
 			Page (2, "DraggableElements", L (Tile ("hola", 300, 1, 3), Tile ("i", 500, 2), Tile ("adeu", 700, 1, 3)), "PositionElements", L (Slot (160), Slot (290), Slot (430))));
 		RegisterViewerPrefabs (typeof (DraggableOrdenadoInternacionalScript));
-		GameObject slot = Host.Prefab ("PositionPrefab");
+		GameObject slot = ViewerPrefab ("PositionPrefab");
 		slot.AddComponent<tk2dSprite> ();
 		slot.AddComponent<BoxCollider> ();
 		slot.AddComponent<PositionScript> ();
-		Resources.Register ("Prefabs/Viewer/PositionPrefab", slot);
 		GameObject shadow = Host.Prefab ("PlaceholderPrefab");
 		SlicedTile (shadow);
 		Child (shadow, "txtLabel", typeof (tk2dTextMesh));

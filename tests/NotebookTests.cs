@@ -74,7 +74,7 @@ public class NotebookTests : SceneTest
 	/// <summary>The success splash the viewers load from Resources, with its particles and a 1 s sound.</summary>
 	ExitoScript ExitoSplashPrefab ()
 	{
-		GameObject splash = Host.Prefab ("ExitoSplashPrefab");
+		GameObject splash = ViewerPrefab ("ExitoSplashPrefab");
 		ExitoScript exito = splash.AddComponent<ExitoScript> ();
 		exito.exitoPrefab = splash;
 		exito.imageExito = Child (splash, "imagenExito", typeof (tk2dSprite));
@@ -83,9 +83,7 @@ public class NotebookTests : SceneTest
 		exito.confetiDetras = Part<ParticleSystem> (splash, "confetiDetras");
 		exito.audioSourceEstrella3 = Part<AudioSource> (splash, "audioEstrella3");
 		exito.audioSourceExito = Part<AudioSource> (splash, "audioExito");
-		Write (Path.Combine (Root, "exito.wav"), Wav (1f));
-		exito.audioSourceExito.clip = new WWW (Path.Combine (Root, "exito.wav")).audioClip;
-		Resources.Register ("Prefabs/Viewer/ExitoSplashPrefab", splash);
+		exito.audioSourceExito.clip = Clip ("exito", 1f);
 		return exito;
 	}
 
@@ -255,11 +253,10 @@ public class NotebookTests : SceneTest
 			GameObject splash = new GameObject ("NewPrizeSplash");
 			GameObject backdrop = Child (splash, "backgroundLayer");
 			GameObject box = Child (splash, "sprCaja");
-			Write (Path.Combine (Root, "show.wav"), Wav (1f));
 			NewPrizeSplashScript prize = splash.AddComponent<NewPrizeSplashScript> ();
 			prize.audioSourceShow = Part<AudioSource> (splash, "show");
 			prize.audioSourceHide = Part<AudioSource> (splash, "hide");
-			prize.audioSourceShow.clip = prize.audioSourceHide.clip = new WWW (Path.Combine (Root, "show.wav")).audioClip;
+			prize.audioSourceShow.clip = prize.audioSourceHide.clip = Clip ("show", 1f);
 			prize.txtTitle = Part<tk2dTextMesh> (box, "title");
 			prize.txtDescription = Part<tk2dTextMesh> (box, "description");
 			prize.txtDescription2 = Part<tk2dTextMesh> (box, "description2");

@@ -175,7 +175,7 @@ public class SelectGameTests : SelectTest
 		ContarScript game = Viewer<ContarScript> (out background);
 		game.sprBackground = background.GetComponent<tk2dSprite> ();
 		game.audioSourceNumeros = game.gameObject.AddComponent<AudioSource> ();
-		game.clipCorrecto = game.clipIncorrecto = game.clipDestroy = game.clipDown = Clip (0.2f);
+		game.clipCorrecto = game.clipIncorrecto = game.clipDestroy = game.clipDown = Clip ("contar", 0.2f);
 		tk2dUIItem[] digits = new tk2dUIItem[10];
 		foreach (int n in new[] { 1, 2, 5 }) {
 			GameObject tile = Make ("Numero" + n, typeof (tk2dTiledSprite), typeof (tk2dUIItem), typeof (ArrastreContarNumeroScript));

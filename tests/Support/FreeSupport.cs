@@ -1,7 +1,7 @@
 // Test support for the free play and vocabulary cards (J24, J25): a notebook C00001 with its free card
 // (F06, three pages) and vocabulary card (F07, one page), persistentDataPath/vocabulary.plist, the
 // prefabs the viewer loads and the objects of the Libre and Vocabulario scenes.
-using System.Collections.Specialized;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,17 +12,9 @@ public abstract class FreeSupport : SceneTest
 	protected const int EnabledDot = 10;
 	protected PagesIndicatorScript Dots;
 
-	/// <summary>An ordered plist dictionary from key, value pairs.</summary>
-	protected static OrderedDictionary D (params object[] pairs)
+	static Dictionary<string, object> Static (string image, int x, int y, string catSound)
 	{
-		OrderedDictionary d = new OrderedDictionary ();
-		for (int i = 0; i + 1 < pairs.Length; i += 2) d.Add (pairs[i], pairs[i + 1]);
-		return d;
-	}
-
-	static OrderedDictionary Static (string image, int x, int y, string catSound)
-	{
-		OrderedDictionary s = D ("imageName", image + ".png", "initialX", x, "initialY", y, "initialZ", 1);
+		Dictionary<string, object> s = D ("imageName", image + ".png", "initialX", x, "initialY", y, "initialZ", 1);
 		if (catSound != null) s.Add ("touchSound", D ("CAT", catSound));
 		return s;
 	}
@@ -30,7 +22,7 @@ public abstract class FreeSupport : SceneTest
 	void WriteCard (string folder, string type, string[] sprites, params object[][] pageStatics)
 	{
 		string dir = Path.Combine (Streaming, "Resources", "C00001", folder);
-		OrderedDictionary pages = D ();
+		Dictionary<string, object> pages = D ();
 		for (int i = 0; i < pageStatics.Length; i++)
 			pages.Add ("Pagina" + (i + 1), D ("numPage", (i + 1).ToString (), "ContainerElements", new object[0], "StaticElements", pageStatics[i]));
 		WritePlist (Path.Combine (dir, folder + ".plist"), D ("Cabecera", D ("Tipo", type, "Titulo", D ("CAT", type)), "Pages", pages));
@@ -66,13 +58,12 @@ public abstract class FreeSupport : SceneTest
 	/// </summary>
 	protected static void RegisterStaticPrefab ()
 	{
-		GameObject p = Host.Prefab ("StaticPrefab");
+		GameObject p = ViewerPrefab ("StaticPrefab");
 		p.AddComponent<tk2dSprite> ();
 		p.AddComponent<BoxCollider> ();
 		p.AddComponent<StaticScript> ();
 		p.AddComponent<ButtonScript> ();
 		p.AddComponent<FreeStaticPrefabScript> ().audioSourceStatic = p.AddComponent<AudioSource> ();
-		Resources.Register ("Prefabs/Viewer/StaticPrefab", p);
 	}
 
 	/// <summary>The viewer's objects every card scene holds; the controller is added by the caller.</summary>
@@ -110,7 +101,7 @@ public abstract class FreeSupport : SceneTest
 	/// <summary>The vocabulary card's scene and Prefabs/Viewer/VocabularioPrefab, pressed on its box.</summary>
 	protected VocabularyScript StartVocabulary ()
 	{
-		GameObject v = Host.Prefab ("VocabularioPrefab");
+		GameObject v = ViewerPrefab ("VocabularioPrefab");
 		GameObject controller = Child (v, "Controller", typeof (VocabularyPrefabScript), typeof (AudioSource));
 		VocabularyPrefabScript item = controller.GetComponent<VocabularyPrefabScript> ();
 		item.audioSourceStatic = controller.GetComponent<AudioSource> ();
@@ -123,7 +114,6 @@ public abstract class FreeSupport : SceneTest
 		press.sendMessageTarget = controller;
 		press.SendMessageOnDownMethodName = "onDown";
 		press.SendMessageOnReleaseMethodName = "onRelease";
-		Resources.Register ("Prefabs/Viewer/VocabularioPrefab", v);
 
 		VocabularyScript vocabulary = MakeViewer<VocabularyScript> ("Vocabulario");
 		vocabulary.txtTitulo = Child (vocabulary.gameObject, "txtTitulo", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();

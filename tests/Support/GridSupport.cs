@@ -13,7 +13,7 @@ using Xunit;
 public abstract class GridTest : SceneTest
 {
 	protected const string NotebookId = "C00001", Sheet = "C00001F01";
-	protected readonly AudioClip Clip;
+	protected readonly AudioClip SoundClip;
 
 	protected GridTest ()
 	{
@@ -21,18 +21,8 @@ public abstract class GridTest : SceneTest
 		GameState.Instance.ActiveUserLanguaje = "CAT";
 		GameState.Instance.ActiveUserLesson = -1;
 		new DBManager ().CreateDatabase ();
-		string wav = Path.Combine (Root, "clip.wav");
-		Write (wav, Wav (1f));
-		Clip = new WWW (wav).audioClip;
+		SoundClip = Clip ("clip", 1f);
 		RegisterPrefabs ();
-	}
-
-	/// <summary>A dictionary that keeps its order (pages and elements are read in plist order).</summary>
-	protected static Dictionary<string, object> D (params object[] pairs)
-	{
-		Dictionary<string, object> d = new Dictionary<string, object> ();
-		for (int i = 0; i + 1 < pairs.Length; i += 2) d[(string)pairs[i]] = pairs[i + 1];
-		return d;
 	}
 
 	/// <summary>A page: its number, the ContainerElements every page needs, and its elements.</summary>
@@ -138,7 +128,7 @@ public abstract class GridTest : SceneTest
 	protected AudioSource Sound (GameObject parent, string name)
 	{
 		AudioSource source = Child (parent, name, typeof (AudioSource)).GetComponent<AudioSource> ();
-		source.clip = Clip;
+		source.clip = SoundClip;
 		return source;
 	}
 
@@ -167,14 +157,6 @@ public abstract class GridTest : SceneTest
 		Assert.Empty (Host.Errors);
 	}
 
-	static GameObject Prefab (string name, params Type[] components)
-	{
-		GameObject p = Host.Prefab (name);
-		foreach (Type t in components) p.AddComponent (t);
-		Resources.Register ("Prefabs/Viewer/" + name, p);
-		return p;
-	}
-
 	static T Part<T> (GameObject parent, string name, params Type[] more) where T : Component
 	{
 		return Child (parent, name, new[] { typeof (T) }.Concat (more).ToArray ()).GetComponent<T> ();
@@ -192,7 +174,7 @@ public abstract class GridTest : SceneTest
 
 	void RegisterPrefabs ()
 	{
-		GameObject touchable = Prefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript));
+		GameObject touchable = ViewerPrefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript));
 		Pressable (touchable, "onDown", "onRelease");
 		TouchableScript ts = touchable.GetComponent<TouchableScript> ();
 		ts.audioSourceFlipCard = Sound (touchable, "flip");
@@ -202,24 +184,24 @@ public abstract class GridTest : SceneTest
 		ts.txtLabel = Part<tk2dTextMesh> (touchable, "txtLabel");
 		Part<tk2dTextMesh> (touchable, "txtDescription", typeof (MeshRenderer));
 
-		GameObject stat = Prefab ("StaticPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (StaticScript));
+		GameObject stat = ViewerPrefab ("StaticPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (StaticScript));
 		Pressable (stat, "onDown", "onRelease");
 		StaticScript ss = stat.GetComponent<StaticScript> ();
 		ss.audioSourceStatic = Sound (stat, "static");
 		ss.audioSourceShowHint = Sound (stat, "hint");
 		Part<tk2dTextMesh> (stat, "txtDescription", typeof (MeshRenderer));
 
-		Prefab ("ObjectivePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ObjectiveScript));
-		Prefab ("CheckPrefab", typeof (tk2dSprite));
-		Prefab ("MatrixCellPrefab", typeof (RectTransform), typeof (MatrixCellScript));
+		ViewerPrefab ("ObjectivePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ObjectiveScript));
+		ViewerPrefab ("CheckPrefab", typeof (tk2dSprite));
+		ViewerPrefab ("MatrixCellPrefab", typeof (RectTransform), typeof (MatrixCellScript));
 
-		GameObject memory = Prefab ("CeldaMemoryPrefab", typeof (BoxCollider), typeof (CeldaMemoryScript));
+		GameObject memory = ViewerPrefab ("CeldaMemoryPrefab", typeof (BoxCollider), typeof (CeldaMemoryScript));
 		CeldaMemoryScript cm = memory.GetComponent<CeldaMemoryScript> ();
 		cm.sprBackgroundUnSelected = Part<tk2dSprite> (memory, "sprBackgroundUnSelected");
 		cm.sprBackgroundSelected = Part<tk2dSprite> (memory, "sprBackgroundSelected");
 		cm.txtLetter = Part<tk2dTextMesh> (memory, "txtLetter");
 
-		GameObject sopa = Prefab ("CeldaSopaPrefab", typeof (BoxCollider), typeof (CeldaSopaScript));
+		GameObject sopa = ViewerPrefab ("CeldaSopaPrefab", typeof (BoxCollider), typeof (CeldaSopaScript));
 		Pressable (sopa, "onDown", "onRelease");
 		CeldaSopaScript cs = sopa.GetComponent<CeldaSopaScript> ();
 		cs.sprBackgroundSelected = Part<tk2dSprite> (sopa, "sprBackgroundSelected");
@@ -228,11 +210,11 @@ public abstract class GridTest : SceneTest
 		cs.txtLetter = Part<tk2dTextMesh> (sopa, "txtLetter");
 		cs.audioSourceSelected = Sound (sopa, "selected");
 
-		GameObject ahorcado = Prefab ("CeldaAhorcadoPrefab", typeof (BoxCollider), typeof (CeldaAhorcado));
+		GameObject ahorcado = ViewerPrefab ("CeldaAhorcadoPrefab", typeof (BoxCollider), typeof (CeldaAhorcado));
 		Part<tk2dSprite> (ahorcado, "sprBackgroundUnSelected");
 		Part<tk2dTextMesh> (ahorcado, "txtLetter");
 
-		GameObject cruci = Prefab ("CeldaCrucigramaPrefab", typeof (BoxCollider), typeof (CeldaCrucigrama));
+		GameObject cruci = ViewerPrefab ("CeldaCrucigramaPrefab", typeof (BoxCollider), typeof (CeldaCrucigrama));
 		Pressable (cruci, "", "", "onClick");
 		CeldaCrucigrama cc = cruci.GetComponent<CeldaCrucigrama> ();
 		cc.sprBackgroundSelected = Part<tk2dSprite> (cruci, "sprBackgroundSelected");
@@ -240,7 +222,7 @@ public abstract class GridTest : SceneTest
 		cc.sprMarcador = Part<tk2dSlicedSprite> (cruci, "sprMarcador");
 		cc.txtLetter = Part<tk2dTextMesh> (cruci, "txtLetter");
 
-		GameObject exito = Prefab ("ExitoSplashPrefab", typeof (ExitoScript));
+		GameObject exito = ViewerPrefab ("ExitoSplashPrefab", typeof (ExitoScript));
 		ExitoScript es = exito.GetComponent<ExitoScript> ();
 		es.exitoPrefab = exito;
 		es.imageExito = Child (exito, "imageExito", typeof (tk2dSprite));

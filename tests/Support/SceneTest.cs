@@ -52,6 +52,31 @@ public abstract class SceneTest : IDisposable
 		return go;
 	}
 
+	/// <summary>A plist dictionary from key and value pairs, its keys in the order given.</summary>
+	protected static Dictionary<string, object> D (params object[] pairs)
+	{
+		Dictionary<string, object> d = new Dictionary<string, object> ();
+		for (int i = 0; i + 1 < pairs.Length; i += 2) d[(string)pairs[i]] = pairs[i + 1];
+		return d;
+	}
+
+	/// <summary>A prefab with the given components, where the viewer's Resources.Load finds it.</summary>
+	protected static GameObject ViewerPrefab (string name, params Type[] components)
+	{
+		GameObject p = Host.Prefab (name);
+		foreach (Type t in components) p.AddComponent (t);
+		Resources.Register ("Prefabs/Viewer/" + name, p);
+		return p;
+	}
+
+	/// <summary>A clip from a WAV file of that length, as the engine loads a sound asset.</summary>
+	protected AudioClip Clip (string name, float seconds)
+	{
+		string path = Path.Combine (Root, name + ".wav");
+		Write (path, Wav (seconds));
+		return new WWW (path).audioClip;
+	}
+
 	protected static void Write (string path, byte[] data)
 	{
 		Directory.CreateDirectory (Path.GetDirectoryName (path));

@@ -13,14 +13,6 @@ public abstract class SelectTest : SceneTest
 	protected const string NotebookId = "C00001", CardId = "C00001F01";
 	protected string CardFolder { get { return Path.Combine (Streaming, "Resources", NotebookId, CardId); } }
 
-	/// <summary>A plist dictionary from key and value pairs.</summary>
-	protected static Dictionary<string, object> D (params object[] pairs)
-	{
-		Dictionary<string, object> d = new Dictionary<string, object> ();
-		for (int i = 0; i + 1 < pairs.Length; i += 2) d[(string)pairs[i]] = pairs[i + 1];
-		return d;
-	}
-
 	/// <summary>A card element at a position, with more keys.</summary>
 	protected static Dictionary<string, object> El (string image, int x, int y, params object[] more)
 	{
@@ -68,21 +60,6 @@ public abstract class SelectTest : SceneTest
 		state.CurrentNotebookCode = NotebookId;
 	}
 
-	protected AudioClip Clip (float seconds)
-	{
-		string path = Path.Combine (Root, "clip" + Guid.NewGuid ().ToString ("N") + ".wav");
-		Write (path, Wav (seconds));
-		return new WWW (path).audioClip;
-	}
-
-	static GameObject Prefab (string name, params Type[] components)
-	{
-		GameObject go = Host.Prefab (name);
-		foreach (Type t in components) go.AddComponent (t);
-		Resources.Register ("Prefabs/Viewer/" + name, go);
-		return go;
-	}
-
 	static tk2dUIItem Item (GameObject go, GameObject target, string release, string click = "")
 	{
 		tk2dUIItem item = go.AddComponent<tk2dUIItem> ();
@@ -95,39 +72,39 @@ public abstract class SelectTest : SceneTest
 	/// <summary>The prefabs under Resources/Prefabs/Viewer that the loader and the select games instantiate.</summary>
 	protected void RegisterPrefabs ()
 	{
-		GameObject touchable = Prefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript), typeof (AudioSource));
+		GameObject touchable = ViewerPrefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript), typeof (AudioSource));
 		TouchableScript ts = touchable.GetComponent<TouchableScript> ();
 		ts.audioSourceSuccess = ts.audioSourceFail = touchable.GetComponent<AudioSource> ();
 		ts.txtLabel = Child (touchable, "txtLabel", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		Item (touchable, touchable, "onRelease");
 
-		GameObject objective = Prefab ("ObjectivePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ObjectiveScript), typeof (ObjetivoSeleccionScript), typeof (ButtonScript), typeof (AudioSource));
+		GameObject objective = ViewerPrefab ("ObjectivePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ObjectiveScript), typeof (ObjetivoSeleccionScript), typeof (ButtonScript), typeof (AudioSource));
 		objective.GetComponent<ObjectiveScript> ().audioSourceNarration = objective.GetComponent<AudioSource> ();
 		objective.GetComponent<ObjetivoSeleccionScript> ().audioSourceNarration = objective.GetComponent<AudioSource> ();
 		objective.GetComponent<ObjectiveScript> ().txtLabel = Child (objective, "txtLabel", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		Item (objective, objective, "", "onClick");
 
-		GameObject button = Prefab ("ButtonPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ButtonScript), typeof (AudioSource));
+		GameObject button = ViewerPrefab ("ButtonPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (ButtonScript), typeof (AudioSource));
 		button.GetComponent<ButtonScript> ().audioSourceButton = button.GetComponent<AudioSource> ();
 		button.GetComponent<ButtonScript> ().txtLabel = Child (button, "txtLabel", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		Item (button, button, "onRelease");
 
-		GameObject statics = Prefab ("StaticPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (StaticScript), typeof (AudioSource));
+		GameObject statics = ViewerPrefab ("StaticPrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (StaticScript), typeof (AudioSource));
 		statics.GetComponent<StaticScript> ().audioSourceStatic = statics.GetComponent<AudioSource> ();
-		Prefab ("CheckPrefab", typeof (tk2dSprite), typeof (CheckScript));
-		Prefab ("humoPrefab");
-		Prefab ("PrefabNumeroArrastreContar", typeof (tk2dSprite), typeof (PrefabNumeroArrastreContarScript));
-		GameObject slot = Prefab ("resultado", typeof (tk2dSprite), typeof (BoxCollider), typeof (ResultadoPrefabScript));
+		ViewerPrefab ("CheckPrefab", typeof (tk2dSprite), typeof (CheckScript));
+		ViewerPrefab ("humoPrefab");
+		ViewerPrefab ("PrefabNumeroArrastreContar", typeof (tk2dSprite), typeof (PrefabNumeroArrastreContarScript));
+		GameObject slot = ViewerPrefab ("resultado", typeof (tk2dSprite), typeof (BoxCollider), typeof (ResultadoPrefabScript));
 		slot.GetComponent<BoxCollider> ().size = new Vector3 (40, 40, 1);
 		slot.GetComponent<ResultadoPrefabScript> ().numeroGmaeObject = Child (slot, "numero", typeof (tk2dSprite));
 		slot.GetComponent<ResultadoPrefabScript> ().numeroGmaeObject.SetActive (false);
 
-		GameObject exito = Prefab ("ExitoSplashPrefab", typeof (ExitoScript), typeof (AudioSource));
+		GameObject exito = ViewerPrefab ("ExitoSplashPrefab", typeof (ExitoScript), typeof (AudioSource));
 		ExitoScript es = exito.GetComponent<ExitoScript> ();
 		es.exitoPrefab = exito;
 		es.imageExito = Child (exito, "imageExito", typeof (tk2dSprite));
 		es.audioSourceExito = exito.GetComponent<AudioSource> ();
-		es.audioSourceExito.clip = Clip (0.5f);
+		es.audioSourceExito.clip = Clip ("exito", 0.5f);
 		es.confetiDelante = Child (exito, "confetiDelante", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
 		es.confetiDetras = Child (exito, "confetiDetras", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
 		es.particulasEstrella1 = Child (exito, "estrella", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
@@ -146,7 +123,7 @@ public abstract class SelectTest : SceneTest
 		T viewer = go.AddComponent<T> ();
 		viewer.controller = go;
 		viewer.audioSourceSuccess = viewer.audioSourceFail = viewer.audioSourceBounce = viewer.audioSourceMulti = go.GetComponent<AudioSource> ();
-		viewer.audioSourceSuccess.clip = Clip (0.5f);
+		viewer.audioSourceSuccess.clip = Clip ("acierto", 0.5f);
 		viewer.toolbar = Make ("Toolbar", typeof (tk2dTiledSprite));
 		viewer.toolbarText = Make ("ToolbarText", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		viewer.counterPrefab = Make ("Counter", typeof (CounterScript));

@@ -34,13 +34,6 @@ public abstract class ViewerTest : SceneTest
 	protected const string Book = "C00001";
 	protected string BookFolder { get { return Path.Combine (Streaming, "Resources", Book); } }
 
-	/// <summary>A plist dictionary that keeps its keys in the order given.</summary>
-	protected static Dictionary<string, object> D (params object[] kv)
-	{
-		Dictionary<string, object> d = new Dictionary<string, object> ();
-		for (int i = 0; i + 1 < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
-		return d;
-	}
 	protected static List<object> L (params object[] items) { return items.ToList (); }
 	protected static Dictionary<string, object> Cat (string text) { return D ("CAT", text); }
 
@@ -126,14 +119,6 @@ public abstract class ViewerTest : SceneTest
 			return c.Query<Marcadores> ("SELECT * FROM Marcadores ORDER BY ficha");
 	}
 
-	/// <summary>A clip from a WAV file of that length, as the engine loads a sound asset.</summary>
-	protected AudioClip Clip (string name, float seconds)
-	{
-		string path = Path.Combine (Root, name + ".wav");
-		Write (path, Wav (seconds));
-		return new WWW (path).audioClip;
-	}
-
 	static T Comp<T> (GameObject parent, string child) where T : Component
 	{
 		return Child (parent, child, typeof (T)).GetComponent<T> ();
@@ -146,14 +131,13 @@ public abstract class ViewerTest : SceneTest
 	/// </summary>
 	protected void RegisterViewerPrefabs (params Type[] dragScripts)
 	{
-		GameObject container = Host.Prefab ("ContainerPrefab");
+		GameObject container = ViewerPrefab ("ContainerPrefab");
 		container.AddComponent<BoxCollider> ();
 		ContainerScript cs = container.AddComponent<ContainerScript> ();
 		cs.sprImage = container.AddComponent<tk2dSprite> ();
 		Child (container, "sprImageSustitucion", typeof (tk2dSprite)).GetComponent<MeshRenderer> ().enabled = false;
-		Resources.Register ("Prefabs/Viewer/ContainerPrefab", container);
 
-		GameObject piece = Host.Prefab ("DraggablePrefab");
+		GameObject piece = ViewerPrefab ("DraggablePrefab");
 		piece.AddComponent<tk2dSprite> ();
 		piece.AddComponent<BoxCollider> ();
 		tk2dUIDragItem drag = piece.AddComponent<tk2dUIDragItem> ();
@@ -170,9 +154,8 @@ public abstract class ViewerTest : SceneTest
 		DraggableScript ds = piece.AddComponent<DraggableScript> ();
 		ds.txtLabel = label;
 		ds.audioSourceSound = piece.AddComponent<AudioSource> ();
-		Resources.Register ("Prefabs/Viewer/DraggablePrefab", piece);
 
-		GameObject button = Host.Prefab ("ButtonPrefab");
+		GameObject button = ViewerPrefab ("ButtonPrefab");
 		button.AddComponent<tk2dSprite> ();
 		button.AddComponent<BoxCollider> ();
 		tk2dUIItem press = button.AddComponent<tk2dUIItem> ();
@@ -182,9 +165,8 @@ public abstract class ViewerTest : SceneTest
 		bs.audioSourceButton = button.AddComponent<AudioSource> ();
 		bs.audioSourceButton.clip = Clip ("click", 0.2f);
 		bs.txtLabel = Comp<tk2dTextMesh> (button, "txtLabel");
-		Resources.Register ("Prefabs/Viewer/ButtonPrefab", button);
 
-		GameObject splash = Host.Prefab ("ExitoSplashPrefab");
+		GameObject splash = ViewerPrefab ("ExitoSplashPrefab");
 		ExitoScript exito = splash.AddComponent<ExitoScript> ();
 		exito.exitoPrefab = splash;
 		exito.imageExito = Child (splash, "imageExito", typeof (tk2dSprite));
@@ -195,7 +177,6 @@ public abstract class ViewerTest : SceneTest
 		exito.audioSourceExito = splash.AddComponent<AudioSource> ();
 		exito.audioSourceExito.clip = Clip ("exito", 2f);
 		Child (splash, "backgroundLayer", typeof (tk2dUIItem));
-		Resources.Register ("Prefabs/Viewer/ExitoSplashPrefab", splash);
 	}
 
 	/// <summary>A sliced tile background under the parent, from the prefab's own one-sprite collection.</summary>

@@ -12,7 +12,8 @@ public class LoadingSceneScript : MonoBehaviour {
     // them.
     GameState.Instance.ActiveUserAge = 3;
     GameState.Instance.ActiveUserLanguaje = "CAT";
-    GameState.Instance.HideTextInfo = true;
+    GameState.Instance.HideTextInfo = false;
+    GameState.Instance.ActiveUserUnit = "1";
     GameState.Instance.NextCard = true;
 
     DBManager BDManager = new DBManager();

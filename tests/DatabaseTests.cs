@@ -5,11 +5,7 @@ public class DatabaseTests : SceneTest
 {
 	readonly DBManager db;
 
-	public DatabaseTests ()
-	{
-		db = new DBManager ();
-		db.CreateDatabase ();
-	}
+	public DatabaseTests () { db = new DBManager (); }
 
 	[Fact]
 	public void PlayersAreSavedReadAndMadeActive ()

@@ -30,6 +30,7 @@ public class DragGameTests : ViewerTest
 		OpenCard (Book + "F01");
 		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
 		Host.Run (2);
+		CloseInfoBox (s.Controller);
 
 		Assert.Equal ("Animals", s.Toolbar.text);
 		List<Page> pages = s.Controller.getListAvalaiblePages ();
@@ -82,6 +83,7 @@ public class DragGameTests : ViewerTest
 
 		s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
 		Host.Run (2);
+		CloseInfoBox (s.Controller);
 		GameObject peca1 = s.Element ("peca1"), peca2 = s.Element ("peca2"), forat1 = s.Element ("forat1");
 		Assert.Equal (new[] { 100f, 100f }, new[] { At (peca1).y, At (peca2).y });
 		Assert.Equal (800f, At (peca1).x + At (peca2).x);
@@ -105,7 +107,7 @@ public class DragGameTests : ViewerTest
 			Page (1, "ContainerElements", L (Container ("1", "casa1", 200, 400)), "DraggableElements", L (Piece ("gat", 200, 100, "1"))),
 			Page (2, "ContainerElements", L (Container ("2", "casa2", 600, 400)), "DraggableElements", L (Piece ("gos", 600, 100, "2"))));
 		RegisterViewerPrefabs ();
-		OpenCard (Book + "F01", false);
+		OpenCard (Book + "F01");
 		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
 		Host.Run (2);
 
@@ -207,6 +209,7 @@ public class DragGameTests : ViewerTest
 		OpenCard (Book + "F01");
 		ViewerScene s = BuildViewer<SeleccionArrastreOrdenadoScript> ("Controller");
 		Host.Run (2);
+		CloseInfoBox (s.Controller);
 
 		Page page = s.Controller.getCurrentPage ();
 		Assert.Equal (3, page.SuccessGoals);
@@ -276,6 +279,7 @@ public class DragGameTests : ViewerTest
 		next.sendMessageTarget = s.Controller.gameObject;
 		next.SendMessageOnClickMethodName = "clickNext";
 		Host.Run (2);
+		CloseInfoBox (s.Controller);
 
 		Page page = s.Controller.getCurrentPage ();
 		GameObject[] tiles = page.ListDraggablesPrefabs.OrderBy (t => t.transform.localPosition.x).ToArray ();
@@ -327,6 +331,7 @@ public class DragGameTests : ViewerTest
 		OpenCard (Book + "F01");
 		ViewerScene s = BuildViewer<PuzzleScript> ("SeleccionArrastreController");
 		Host.Run (2);
+		CloseInfoBox (s.Controller);
 
 		PuzzleScript puzzle = (PuzzleScript)s.Controller;
 		GameObject[] pieces = { s.Element ("peca1"), s.Element ("peca2"), s.Element ("peca3") };

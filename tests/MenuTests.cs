@@ -143,10 +143,8 @@ public class MenuTests : SceneTest
 	public void J5_SheetGridShowsEachSheetWithItsThumbnailAndOpensTheOneTouched ()
 	{
 		GameState.Instance.ActiveUserAge = 4;
-		GameState.Instance.ActiveUserUnit = "2";
-		GameState.Instance.ActiveUserLanguaje = "CAT";
 		Write (Path.Combine (Streaming, "Resources", "LocalizedMessages.plist"), File.ReadAllBytes (Shipped ("StreamingAssets/Resources/LocalizedMessages.plist")));
-		string fichas = Path.Combine (Streaming, "4anos", "eje2", "fichas");
+		string fichas = Path.Combine (Streaming, "4anos", "eje1", "fichas");
 		WritePlist (Path.Combine (fichas, "infoApp.plist"), new Hashtable { { "NumeroFichas", 7 } });
 		for (int i = 1; i <= 6; i++) Write (Path.Combine (fichas, i + "_min.jpg"), Png (260, 110));   // the 7th is missing
 
@@ -162,7 +160,7 @@ public class MenuTests : SceneTest
 		selector.trimestre = Sprite<tk2dTextMesh> ("trimestre");
 
 		Host.Run (3);
-		Assert.Equal ("UNITAT 2", selector.trimestre.text);
+		Assert.Equal ("UNITAT 1", selector.trimestre.text);
 		Assert.Equal ("FITXES", selector.title.text);
 		List<PlaceHolderScripd> sheets = selector.placeholderArray.Select (p => p.GetComponent<PlaceHolderScripd> ()).ToList ();
 		Assert.Equal (Enumerable.Range (1, 7).Select (i => i.ToString ()), sheets.Select (s => s.numero.text));

@@ -11,9 +11,6 @@ public class NotebookTests : SceneTest
 	public NotebookTests ()
 	{
 		NotebooksController.notebookList = null;
-		new DBManager ().CreateDatabase ();
-		GameState.Instance.ActiveUserAge = 3;
-		GameState.Instance.ActiveUserLanguaje = "CAT";
 	}
 
 	static Dictionary<string, object> Langs (string cat, string es)

@@ -16,8 +16,7 @@ public class SelectGameTests : SelectTest
 		background.AddComponent<ScrollController> ().mainController = game.gameObject;
 		game.objetivosCounter = Make ("ObjetivosCounter", typeof (ObjetivosCounterScript));
 		game.objetivosCounter.GetComponent<ObjetivosCounterScript> ().txtCounter = Child (game.objetivosCounter, "txt", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
-		Host.Run (20);
-		game.infoBoxPrefab.GetComponent<tk2dUIItem> ().Click ();
+		CloseInfoBox (game);
 		Host.RunSeconds (2f);
 		return game;
 	}
@@ -96,8 +95,7 @@ public class SelectGameTests : SelectTest
 		PintarSeleccionScript game = Viewer<PintarSeleccionScript> (out background);
 		game.sprBackground = background;
 		game.objetivosCounter = Make ("ObjetivosCounter", typeof (ObjetivosCounterScript));
-		Host.Run (20);
-		game.infoBoxPrefab.GetComponent<tk2dUIItem> ().Click ();
+		CloseInfoBox (game);
 		Host.RunSeconds (2f);
 		Assert.True (game.getObjetivoPrefab ().activeSelf);
 		// The shirt's upper half is transparent in the atlas: taps there are not on the shirt.
@@ -144,7 +142,7 @@ public class SelectGameTests : SelectTest
 		GameObject background;
 		DifferencesScript game = Viewer<DifferencesScript> (out background);
 		game.sprBackground = background;
-		Host.Run (20);
+		CloseInfoBox (game);
 		Assert.Equal (2, game.currentPage.SuccessGoals);
 
 		GameObject left = Touchable (game, "L1"), right = Touchable (game, "R1");
@@ -186,7 +184,7 @@ public class SelectGameTests : SelectTest
 			script.contarController = game;
 			digits[n] = tile.GetComponent<tk2dUIItem> ();
 		}
-		Host.Run (20);
+		CloseInfoBox (game);
 		Assert.Equal (2, game.listContenedores.Count);
 		ResultadoPrefabScript tens = game.listContenedores[0].GetComponent<ResultadoPrefabScript> (), units = game.listContenedores[1].GetComponent<ResultadoPrefabScript> ();
 		Assert.Equal (new[] { 1, 2 }, new[] { tens.number, units.number });

@@ -48,7 +48,6 @@ public abstract class FreeSupport : SceneTest
 				"Traduccion", new object[] { D ("CAT", "sun"), D ("CAT", "moon") }) }));
 		NotebooksController.readNotebooks ();
 		GameState.Instance.CurrentNotebookCode = "C00001";
-		GameState.Instance.ActiveUserLanguaje = "CAT";
 	}
 
 	/// <summary>

@@ -18,9 +18,7 @@ public abstract class GridTest : SceneTest
 	protected GridTest ()
 	{
 		tk2dSystem.CurrentPlatform = "1x";
-		GameState.Instance.ActiveUserLanguaje = "CAT";
 		GameState.Instance.ActiveUserLesson = -1;
-		new DBManager ().CreateDatabase ();
 		SoundClip = Clip ("clip", 1f);
 		RegisterPrefabs ();
 	}
@@ -130,18 +128,6 @@ public abstract class GridTest : SceneTest
 		AudioSource source = Child (parent, name, typeof (AudioSource)).GetComponent<AudioSource> ();
 		source.clip = SoundClip;
 		return source;
-	}
-
-	/// <summary>Waits for the info box, lets it grow, taps it as a player would and waits until it has gone.</summary>
-	protected static void CloseInfoBox (ViewerController viewer)
-	{
-		GameObject box = viewer.infoBoxPrefab;
-		Assert.True (Host.RunUntil (() => box.activeSelf, 300));
-		Assert.Equal ("FITXA", box.GetComponent<InfoBoxScript> ().txtTitle.text);
-		Assert.True (GameState.Instance.getGamePaused ());
-		Host.RunSeconds (0.6f);
-		box.GetComponent<tk2dUIItem> ().Click ();
-		Assert.True (Host.RunUntil (() => !box.activeSelf, 60));
 	}
 
 	protected static void Tap (GameObject go) { go.GetComponent<tk2dUIItem> ().Click (); }

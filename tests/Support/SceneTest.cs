@@ -1,5 +1,6 @@
-// Test support: each test starts as a new run of the player would, with its own data folders,
-// an empty scene and a new GameState; and small writers for the data files a job reads.
+// Test support: each test starts as a new run of the player would, with its own data folders and a
+// new GameState, and runs the start (LoadingSceneScript) until it asks for the next level, so that a
+// screen begins from the state the start leaves; and small writers for the data files a job reads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ public abstract class SceneTest : IDisposable
 	protected string Persistent { get { return Path.Combine (Root, "persistent"); } }
 	protected string Streaming { get { return Path.Combine (Root, "streaming"); } }
 
-	protected SceneTest ()
+	protected SceneTest (bool runStart = true)
 	{
 		Root = Path.Combine (Path.GetTempPath (), "kidsgame-tests", Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (Persistent);
@@ -27,12 +28,34 @@ public abstract class SceneTest : IDisposable
 		Environment.SetEnvironmentVariable ("UNITY_STREAMING_ASSETS_PATH", Streaming);
 		Host.Reset ();
 		typeof (GameState).GetField ("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+		if (!runStart) return;
+		new GameObject ("LoadingScene").AddComponent<LoadingSceneScript> ();
+		Xunit.Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 10));
+		Xunit.Assert.Empty (Host.Errors);
+		// The next screen's scene begins empty, with no level asked for yet; the platform the start chose stays.
+		string platform = tk2dSystem.CurrentPlatform;
+		Host.Reset ();
+		tk2dSystem.CurrentPlatform = platform;
 	}
 
 	public virtual void Dispose ()
 	{
 		Host.Reset ();
 		try { Directory.Delete (Root, true); } catch (IOException) { }
+	}
+
+	/// <summary>
+	/// Waits for the card's info box (shown at the card's start, the game paused), lets it grow, taps
+	/// it (the box, or its layer, carries the item) as a player would and waits until it has gone.
+	/// </summary>
+	protected static void CloseInfoBox (ViewerController viewer)
+	{
+		GameObject box = viewer.infoBoxPrefab;
+		Xunit.Assert.True (Host.RunUntil (() => box.activeSelf, 300));
+		Xunit.Assert.True (GameState.Instance.getGamePaused ());
+		Host.RunSeconds (0.6f);
+		(box.GetComponent<tk2dUIItem> () ?? box.GetComponent<InfoBoxScript> ().sprLayerBackground.GetComponent<tk2dUIItem> ()).Click ();
+		Xunit.Assert.True (Host.RunUntil (() => !box.activeSelf, 60));
 	}
 
 	/// <summary>A game object with the given components, in the scene.</summary>

@@ -45,15 +45,10 @@ public abstract class SelectTest : SceneTest
 		Write (Path.Combine (CardFolder, "objectiu.wav"), Wav (3f));
 	}
 
-	/// <summary>The loading screen's defaults and what the card selector sets before the game's scene.</summary>
+	/// <summary>What the card selector sets, after the start, before the game's scene.</summary>
 	protected static void OpenCard ()
 	{
-		new DBManager ().CreateDatabase ();
 		GameState state = GameState.Instance;
-		state.ActiveUserAge = 3;
-		state.ActiveUserLanguaje = "CAT";
-		state.HideTextInfo = true;
-		state.NextCard = true;
 		state.CurrenNotebook = NotebooksController.readNotebooks ()[0];
 		state.ListCards = UtilitiesViewers.getCardsForWorkBook (state.CurrenNotebook);
 		state.CurrenCard = state.ListCards[0];

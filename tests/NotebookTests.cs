@@ -139,31 +139,39 @@ public class NotebookTests : SceneTest
 		Assert.Empty (Host.Errors);
 	}
 
-	[Fact]
-	public void CardSelectorShowsTheCardsWithThumbnailsAndTicksAndOpensOne ()
+	/// <summary>The card selector's scene on the current notebook, its thumbnails laid out.</summary>
+	SelectorCuadernosControllerScript CardSelector (GameObject placeholder)
 	{
-		string dir = WriteNotebook ("C00001", true, "Arrastre", "Memory", "Puzzle", "Seleccion", "Count");
-		Directory.CreateDirectory (Path.Combine (dir, "C00001F06"));
-		new DBManager ().SaveRecordScore (new RecordScore { Workbook = "C00001F02", Sheet = "C00001F02", Stars = 3, Level = 1 });
-		GameState.Instance.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
 		SelectorCuadernosControllerScript selector = Make ("CardSelector").AddComponent<SelectorCuadernosControllerScript> ();
-		selector.placeholder = CardPrefab ("CardPlaceholder", "miniatura");
+		selector.placeholder = placeholder;
 		selector.toolbar = Make ("toolbar", typeof (tk2dTiledSprite));
 		selector.toolbarText = Make ("toolbarText", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
-
-		Assert.True (Host.RunUntil (() => GameState.Instance.ListCards.Count == 5, 30));
 		Host.Step ();
+		Assert.True (Host.RunUntil (() => GameState.Instance.ListCards.Count == 6, 30));
+		Host.Step ();
+		return selector;
+	}
+
+	[Fact]
+	public void CardSelectorShowsTheCardsWithThumbnailsAndTicksAndOpensEachTypesScene ()
+	{
+		string dir = WriteNotebook ("C00001", true, "Arrastre", "Memory", "Puzzle", "Ahorcado", "Libre", "Vocabulary");
+		Directory.CreateDirectory (Path.Combine (dir, "C00001F07"));
+		new DBManager ().SaveRecordScore (new RecordScore { Workbook = "C00001F02", Sheet = "C00001F02", Stars = 3, Level = 1 });
+		GameState.Instance.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
+		GameObject placeholder = CardPrefab ("CardPlaceholder", "miniatura");
+		SelectorCuadernosControllerScript selector = CardSelector (placeholder);
 
 		CardItemController[] items = Object.FindObjectsOfType<CardItemController> ().OrderBy (c => int.Parse (c.numero.text)).ToArray ();
 		Assert.Equal ("Quadern C00001", selector.toolbarText.text);
-		Assert.Equal (new[] { "1", "2", "3", "4", "5" }, items.Select (c => c.numero.text));
-		Assert.Equal (new[] { "C00001F01", "C00001F02", "C00001F03", "C00001F04", "C00001F05" }, items.Select (c => c.notebook.FolderName));
+		Assert.Equal (new[] { "1", "2", "3", "4", "5", "6" }, items.Select (c => c.numero.text));
+		Assert.Equal (Enumerable.Range (1, 6).Select (n => "C00001F0" + n), items.Select (c => c.notebook.FolderName));
 		Assert.Equal (items.Select (c => c.notebook.FolderName), GameState.Instance.ListCards.Select (c => c.FolderName));
 		Assert.Equal ("FITXA 3", items[2].name.text);
 		Assert.Equal ("C00001F03", items[2].cardSprite.CurrentSprite.name);
 		Assert.Equal (1024, items[2].cardSprite.CurrentSprite.material.mainTexture.width);
-		Assert.Equal (new[] { false, true, false, false, false }, items.Select (c => c.marcoTick.activeSelf));
-		Assert.Equal (new[] { new Vector3 (158, 572, -2), new Vector3 (395, 572, -2), new Vector3 (632, 572, -2), new Vector3 (869, 572, -2), new Vector3 (395, 414, -2) },
+		Assert.Equal (new[] { false, true, false, false, false, false }, items.Select (c => c.marcoTick.activeSelf));
+		Assert.Equal (new[] { new Vector3 (158, 572, -2), new Vector3 (395, 572, -2), new Vector3 (632, 572, -2), new Vector3 (869, 572, -2), new Vector3 (395, 414, -2), new Vector3 (632, 414, -2) },
 			items.Select (c => c.transform.position));
 
 		items[2].GetComponent<tk2dUIItem> ().Click ();
@@ -174,6 +182,15 @@ public class NotebookTests : SceneTest
 		Assert.Equal ("C00001F03", GameState.Instance.CurrenCard.FolderName);
 		Assert.Equal ("C00001", GameState.Instance.CurrentNotebookCode);
 		Assert.Equal (-1, GameState.Instance.ActiveUserLesson);
+
+		// Hangman, free play and vocabulary cards, each opened from a new card selector scene.
+		for (int n = 4; n <= 6; n++) {
+			Host.Step ();
+			CardSelector (placeholder);
+			Object.FindObjectsOfType<CardItemController> ().Single (c => c.numero.text == n.ToString ()).GetComponent<tk2dUIItem> ().Click ();
+			Assert.True (Host.RunUntil (() => Host.LevelsAsked.Count == n - 2, 30));
+		}
+		Assert.Equal (new[] { "Arrastre", "Ahorcado", "Libre", "Vocabulario" }, Host.LevelsAsked);
 		Assert.Empty (Host.Errors);
 	}
 
@@ -204,7 +221,7 @@ public class NotebookTests : SceneTest
 	[Fact]
 	public void WinningACardSavesItsScoreCelebratesAndOpensTheNextCardsScene ()
 	{
-		WriteNotebook ("C00001", true, "Memory", "Puzzle");
+		WriteNotebook ("C00001", true, "Memory", "Puzzle", "Ahorcado", "Libre", "Vocabulary");
 		ExitoSplashPrefab ();
 		GameState.Instance.ActiveUserID = 2;
 		WinCard (0, true);
@@ -222,6 +239,13 @@ public class NotebookTests : SceneTest
 		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 60));
 		Assert.Equal ("Arrastre", Host.LevelAsked);
 		Assert.Equal ("C00001F02", GameState.Instance.CurrenCard.FolderName);
+
+		// The next card is a hangman, a free play, then a vocabulary card.
+		for (int n = 1; n <= 3; n++) {
+			WinCard (n, true);
+			Assert.True (Host.RunUntil (() => Host.LevelsAsked.Count == n + 1, 150));
+		}
+		Assert.Equal (new[] { "Arrastre", "Ahorcado", "Libre", "Vocabulario" }, Host.LevelsAsked);
 		Assert.Empty (Host.Errors);
 	}
 

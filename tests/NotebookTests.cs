@@ -53,21 +53,6 @@ public class NotebookTests : SceneTest
 		return Child (parent, name, typeof (T)).GetComponent<T> ();
 	}
 
-	/// <summary>The card thumbnail prefab: sprite, title, number, frames and tick, pressed to clickCard.</summary>
-	static GameObject CardPrefab (string name, string spriteChild)
-	{
-		GameObject card = Host.Prefab (name);
-		CardItemController item = card.AddComponent<CardItemController> ();
-		item.cardSprite = Child (card, spriteChild, typeof (tk2dSprite), typeof (BoxCollider)).GetComponent<tk2dSprite> ();
-		item.name = Part<tk2dTextMesh> (card, "nombre");
-		item.numero = Part<tk2dTextMesh> (card, "numero");
-		item.marcoMiniatura = Child (card, "marcoMiniatura", typeof (tk2dSprite));
-		item.marcoNumero = Child (card, "marcoNumero", typeof (tk2dSprite));
-		item.marcoTick = Child (card, "marcoTick", typeof (tk2dSprite));
-		Button (card, "clickCard");
-		return card;
-	}
-
 	/// <summary>The success splash the viewers load from Resources, with its particles and a 1 s sound.</summary>
 	ExitoScript ExitoSplashPrefab ()
 	{
@@ -139,19 +124,6 @@ public class NotebookTests : SceneTest
 		Assert.Empty (Host.Errors);
 	}
 
-	/// <summary>The card selector's scene on the current notebook, its thumbnails laid out.</summary>
-	SelectorCuadernosControllerScript CardSelector (GameObject placeholder)
-	{
-		SelectorCuadernosControllerScript selector = Make ("CardSelector").AddComponent<SelectorCuadernosControllerScript> ();
-		selector.placeholder = placeholder;
-		selector.toolbar = Make ("toolbar", typeof (tk2dTiledSprite));
-		selector.toolbarText = Make ("toolbarText", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
-		Host.Step ();
-		Assert.True (Host.RunUntil (() => GameState.Instance.ListCards.Count == 6, 30));
-		Host.Step ();
-		return selector;
-	}
-
 	[Fact]
 	public void CardSelectorShowsTheCardsWithThumbnailsAndTicksAndOpensEachTypesScene ()
 	{
@@ -159,8 +131,7 @@ public class NotebookTests : SceneTest
 		Directory.CreateDirectory (Path.Combine (dir, "C00001F07"));
 		new DBManager ().SaveRecordScore (new RecordScore { Workbook = "C00001F02", Sheet = "C00001F02", Stars = 3, Level = 1 });
 		GameState.Instance.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
-		GameObject placeholder = CardPrefab ("CardPlaceholder", "miniatura");
-		SelectorCuadernosControllerScript selector = CardSelector (placeholder);
+		SelectorCuadernosControllerScript selector = CardSelector (CardPrefab ("CardPlaceholder", "miniatura"));
 
 		CardItemController[] items = Object.FindObjectsOfType<CardItemController> ().OrderBy (c => int.Parse (c.numero.text)).ToArray ();
 		Assert.Equal ("Quadern C00001", selector.toolbarText.text);
@@ -184,13 +155,7 @@ public class NotebookTests : SceneTest
 		Assert.Equal (-1, GameState.Instance.ActiveUserLesson);
 
 		// Hangman, free play and vocabulary cards, each opened from a new card selector scene.
-		for (int n = 4; n <= 6; n++) {
-			Host.Step ();
-			CardSelector (placeholder);
-			Object.FindObjectsOfType<CardItemController> ().Single (c => c.numero.text == n.ToString ()).GetComponent<tk2dUIItem> ().Click ();
-			Assert.True (Host.RunUntil (() => Host.LevelsAsked.Count == n - 2, 30));
-		}
-		Assert.Equal (new[] { "Arrastre", "Ahorcado", "Libre", "Vocabulario" }, Host.LevelsAsked);
+		Assert.Equal (new[] { "Ahorcado", "Libre", "Vocabulario" }, new[] { "C00001F04", "C00001F05", "C00001F06" }.Select (OpenFromCardSelector));
 		Assert.Empty (Host.Errors);
 	}
 

@@ -1,14 +1,15 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class SelectGameTests : SelectTest
 {
-	SeleccionObjetivosScript StartSeleccion (params object[] objectives)
+	SeleccionObjetivosScript StartSeleccion (Dictionary<string, object> top, params object[] objectives)
 	{
 		tk2dSystem.CurrentPlatform = "1x";
 		WriteCard ("Seleccion", D (
-			"TouchableElements", new object[] { El ("poma", 100, 100, "touchableId", "a1"), El ("poma", 200, 100, "touchableId", "a2"), El ("pera", 300, 100, "touchableId", "b") },
-			"ObjectiveElements", objectives), null, 40, "poma", "pera", "objectiu", "objectiu2");
+			"TouchableElements", new object[] { El ("poma", 100, 100, "touchableId", "a1"), El ("poma", 200, 100, "touchableId", "a2"), El ("pera", 300, 100, "touchableId", "b"), El ("pera", 400, 100, "touchableId", "b2") },
+			"ObjectiveElements", objectives), top, 40, "poma", "pera", "objectiu", "objectiu2");
 		OpenCard ();
 		GameObject background;
 		SeleccionObjetivosScript game = Viewer<SeleccionObjetivosScript> (out background);
@@ -25,7 +26,7 @@ public class SelectGameTests : SelectTest
 	[Fact]
 	public void SelectObjectivesCountsRightTapsShowsTheNextObjectiveAndCountsAWrongTap ()
 	{
-		SeleccionObjetivosScript game = StartSeleccion (
+		SeleccionObjetivosScript game = StartSeleccion (null,
 			El ("objectiu", 500, 600, "touchableIds", new object[] { "a1" }, "touchSound", D ("CAT", "objectiu.wav")),
 			El ("objectiu2", 500, 600, "touchableIds", new object[] { "b" }, "touchSound", D ("CAT", "objectiu.wav")));
 		tk2dTextMesh counter = game.objetivosCounter.GetComponent<ObjetivosCounterScript> ().txtCounter;
@@ -59,7 +60,7 @@ public class SelectGameTests : SelectTest
 	[Fact]
 	public void SelectOneObjectiveShowsItAndWinsWhenAllItsTouchablesAreFound ()
 	{
-		SeleccionObjetivosScript game = StartSeleccion (El ("objectiu", 500, 600, "touchableIds", new object[] { "a1", "a2" }, "touchSound", D ("CAT", "objectiu.wav")));
+		SeleccionObjetivosScript game = StartSeleccion (null, El ("objectiu", 500, 600, "touchableIds", new object[] { "a1", "a2" }, "touchSound", D ("CAT", "objectiu.wav")));
 		GameObject objective = game.currentPage.ListObjectivesPrefabs[0];
 		Assert.True (objective.activeSelf);
 		Assert.True (objective.GetComponent<AudioSource> ().isPlaying);
@@ -73,6 +74,25 @@ public class SelectGameTests : SelectTest
 		Assert.Equal (0f, check.transform.localScale.x);
 		Tap (Touchable (game, "a2"));
 		Assert.Equal (2, game.currentPage.SuccessCounter);
+		AssertSplashAndScore ();
+		Assert.Empty (Host.Errors);
+	}
+
+	// J14, markAllSolutions: an objective counts once all its touchables are found, then the next one shows.
+	[Fact]
+	public void SelectMarkAllCountsAnObjectiveWhenAllItsTouchablesAreFound ()
+	{
+		SeleccionObjetivosScript game = StartSeleccion (D ("markAllSolutions", true),
+			El ("objectiu", 500, 600, "touchableIds", new object[] { "a1", "a2" }, "touchSound", D ("CAT", "objectiu.wav")),
+			El ("objectiu2", 500, 600, "touchableIds", new object[] { "b", "b2" }, "touchSound", D ("CAT", "objectiu.wav")));
+		foreach (int n in new[] { 0, 1 }) {
+			string[] ids = game.getObjetivoPrefab ().GetComponent<ObjectiveScript> ().Objective.ListTouchablesIds.ToArray ();
+			Tap (Touchable (game, ids[0]));
+			Assert.Equal (n, game.currentPage.SuccessCounter);
+			Tap (Touchable (game, ids[1]));
+			Assert.Equal (n + 1, game.currentPage.SuccessCounter);
+			Host.RunSeconds (2f);
+		}
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}

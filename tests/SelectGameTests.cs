@@ -97,27 +97,34 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J15: a colour is taken from the palette and the objective's pieces are painted where the tap
-	// falls on their opaque pixels (2x platform: a world unit is two texture pixels).
-	[Fact]
-	public void SelectPaintIsWonByPaintingTheRightPiecesWithTheChosenColours ()
+	PintarSeleccionScript StartPaint (params object[] objectives)
 	{
 		tk2dSystem.CurrentPlatform = "2x";
 		WriteCard ("SelectPaint", D (
 			"TouchableElements", new object[] { El ("camisa", 200, 200, "touchableId", "camisa_T"), El ("pantalo", 200, 140, "touchableId", "pantalo_T"), El ("barret", 300, 200, "touchableId", "barret_T") },
-			"ObjectiveElements", new object[] { El ("objectiu", 500, 600, "touchableIds", new object[] { "camisa_T", "pantalo_T" }) },
+			"ObjectiveElements", objectives,
 			"ButtonElements", new object[] {
 				El ("vermell", 600, 100, "actionsButton", new object[] { "Paint" }, "txtActionValue", "#ff0000", "replacementImage", "vermell_sel.png", "labelText", D ("CAT", "VERMELL")),
 				El ("blau", 700, 100, "actionsButton", new object[] { "Paint" }, "txtActionValue", "0000FF") }),
-			null, 80, "camisa", "pantalo", "barret", "objectiu", "vermell", "vermell_sel", "blau");
+			null, 80, "camisa", "pantalo", "barret", "objectiu", "vermell", "vermell_sel", "blau", "objectiu2");
 		OpenCard ();
 		GameObject background;
 		PintarSeleccionScript game = Viewer<PintarSeleccionScript> (out background);
 		game.sprBackground = background;
 		game.objetivosCounter = Make ("ObjetivosCounter", typeof (ObjetivosCounterScript));
+		game.objetivosCounter.GetComponent<ObjetivosCounterScript> ().txtCounter = Child (game.objetivosCounter, "txt", typeof (tk2dTextMesh)).GetComponent<tk2dTextMesh> ();
 		CloseInfoBox (game);
 		Host.RunSeconds (2f);
 		Assert.True (game.getObjetivoPrefab ().activeSelf);
+		return game;
+	}
+
+	// J15: a colour is taken from the palette and the objective's pieces are painted where the tap
+	// falls on their opaque pixels (2x platform: a world unit is two texture pixels).
+	[Fact]
+	public void SelectPaintIsWonByPaintingTheRightPiecesWithTheChosenColours ()
+	{
+		PintarSeleccionScript game = StartPaint (El ("objectiu", 500, 600, "touchableIds", new object[] { "camisa_T", "pantalo_T" }));
 		// The shirt's upper half is transparent in the atlas: taps there are not on the shirt.
 		Texture2D atlas = (Texture2D)game.getSpriteCollectionData ().spriteDefinitions[0].material.mainTexture;
 		for (int y = 40; y < 80; y++)
@@ -144,6 +151,25 @@ public class SelectGameTests : SelectTest
 		Assert.Equal (Color.white, hat.GetComponent<tk2dSprite> ().color);
 		Tap (trousers);
 		Assert.Equal (Color.blue, trousers.GetComponent<tk2dSprite> ().color);
+		Assert.Equal (2, game.currentPage.SuccessCounter);
+		AssertSplashAndScore ();
+		Assert.Empty (Host.Errors);
+	}
+
+	// J15, several objectives: one is shown at a time, each painted piece counts it and brings the next one.
+	[Fact]
+	public void SelectPaintWithSeveralObjectivesIsWonWhenEachIsPainted ()
+	{
+		PintarSeleccionScript game = StartPaint (El ("objectiu", 500, 600, "touchableIds", new object[] { "camisa_T" }), El ("objectiu2", 500, 600, "touchableIds", new object[] { "pantalo_T" }));
+		tk2dTextMesh counter = game.objetivosCounter.GetComponent<ObjetivosCounterScript> ().txtCounter;
+		Assert.Equal ("0 / 2", counter.text);
+		string right = game.getObjetivoPrefab ().GetComponent<ObjectiveScript> ().Objective.ListTouchablesIds[0];
+		Tap (game.currentPage.ListButtonsPrefabs[0]);
+		Tap (Touchable (game, right));
+		Assert.Equal ("1 / 2", counter.text);
+		Host.RunSeconds (2f);
+		Assert.False (GameState.Instance.getGameOver ());
+		Tap (Touchable (game, right == "camisa_T" ? "pantalo_T" : "camisa_T"));
 		Assert.Equal (2, game.currentPage.SuccessCounter);
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);

@@ -11,11 +11,13 @@ public class GridGameTests : GridTest
 	}
 
 	[Fact]
-	public void MemoryDealsShowsAndTurnsBackTheCardsAndIsWonWhenEveryPairIsFound ()
+	public void MemoryDealsShowsAndTurnsBackTheCardsAndIsWonWhenEveryPairOfEachPageIsFound ()
 	{
-		WriteCard ("Memory", D ("txtMemColumns", 2, "txtMemRows", 2, "txtMemCouples", 2), Sprites (100, "reverso", "gato", "perro"),
+		WriteCard ("Memory", D ("txtMemColumns", 2, "txtMemRows", 2, "txtMemCouples", 2), Sprites (100, "reverso", "gato", "perro", "sol", "luna"),
 			Page (1, "CellElements", Cell ("reverso", 300, 500),
-				"TouchableElements", new[] { Touchable ("gato", "gato", 0, 0), Touchable ("perro", "perro", 0, 0) }));
+				"TouchableElements", new[] { Touchable ("gato", "gato", 0, 0), Touchable ("perro", "perro", 0, 0) }),
+			Page (2, "CellElements", Cell ("reverso", 300, 500),
+				"TouchableElements", new[] { Touchable ("sol", "sol", 0, 0), Touchable ("luna", "luna", 0, 0) }));
 		MemoryScript memory = Viewer<MemoryScript> ();
 		memory.sprBackground = Make ("background", typeof (tk2dSprite)).GetComponent<tk2dSprite> ();
 		memory.audioSourceFlipCards = Sound (memory.gameObject, "flipCards");
@@ -50,6 +52,17 @@ public class GridGameTests : GridTest
 
 		Tap (perros[0]);
 		Tap (perros[1]);
+		Assert.True (Host.RunUntil (() => memory.getCurrentPage ().NumPage == 2, 300));
+		Assert.Equal (2, memory.PagesIndicator.GetComponent<PagesIndicatorScript> ().listIndicators.Count);
+		Assert.All (cards, c => Assert.False (c.activeInHierarchy));
+		List<GameObject> page2 = memory.getCurrentPage ().ListTouchablesPrefabs;
+		Assert.True (Host.RunUntil (() => page2.All (c => c.activeInHierarchy && c.transform.position.y > 0), 300));
+		Assert.Equal (2, memory.getCurrentPage ().SuccessGoals);
+		foreach (string image in new[] { "sol.png", "luna.png" }) {
+			foreach (GameObject c in page2.Where (c => c.GetComponent<TouchableScript> ().Touchable.ImageName == image).ToList ())
+				Tap (c);
+			Host.RunSeconds (0.6f);
+		}
 		AssertWonWithSplash ();
 	}
 

@@ -72,7 +72,7 @@ public class GridGameTests : GridTest
 		WriteCard ("MemoryObjective", D ("txtMemColumns", 3), Sprites (100, "reverso", "sol", "luna", "objetivo"),
 			Page (1, "CellElements", Cell ("reverso", 300, 500),
 				"TouchableElements", new[] { Touchable ("sol1", "sol", 0, 0), Touchable ("sol2", "sol", 0, 0), Touchable ("luna", "luna", 0, 0) },
-				"ObjectiveElements", new[] { D ("touchableIds", new[] { "sol1", "sol2" }, "imageName", "objetivo.png") }));
+				"ObjectiveElements", new[] { D ("touchableIds", new[] { "sol1", "sol2" }, "imageName", "objetivo.png", "initialX", 500, "initialY", 650) }));
 		MemoryObjectiveScript game = Viewer<MemoryObjectiveScript> ();
 		game.sprBackground = Make ("background", typeof (tk2dSprite));
 		game.audioSourceFlipCards = Sound (game.gameObject, "flipCards");
@@ -85,6 +85,10 @@ public class GridGameTests : GridTest
 		Assert.True (Host.RunUntil (unlocked, 300));
 		Assert.All (cards.Values, c => Assert.Equal ("reverso", SpriteName (c)));
 		Assert.Equal (2, game.getCurrentPage ().SuccessGoals);
+		GameObject objective = game.getCurrentPage ().ListObjectivesPrefabs[0];
+		Assert.True (objective.activeInHierarchy);
+		Assert.Equal (new Vector3 (500, 650, 0), objective.transform.position);
+		Assert.Equal ("objetivo", SpriteName (objective));
 
 		Tap (cards["sol1"]);
 		Assert.Equal (1, game.getCurrentPage ().SuccessCounter);

@@ -118,7 +118,6 @@ public class LaberintoScript : ViewerController
 		if(listPages.Count>1)
 		{
 			PagesIndicator.SetActive(true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		}else
 			PagesIndicator.SetActive(false);
 		

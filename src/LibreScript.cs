@@ -110,7 +110,6 @@ public class LibreScript : GeneralControllerScript
 		if (listPages.Count > 1)
 		{
 			PagesIndicator.SetActive(true);
-			PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
 		}
 		
 		foreach (Page page in listPages)

@@ -145,7 +145,6 @@ public class VocabularyScript : GeneralControllerScript
         if (listPages.Count > 1)
         {
             PagesIndicator.SetActive(true);
-            PagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count); // Se muestran tantos indicadores como paginas
         }
 
 

@@ -106,9 +106,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 			Boolean wasInRightContainer = false;
 			Boolean wasDragged = false;
 			
-			// This list is built empty and nothing is added to it, so the loop body never runs and
-			// every release goes to the fail branch.
-			List<GameObject> listContainersPrefab = new List<GameObject>();
+			List<GameObject> listContainersPrefab = viewerController.currentPage.ListContainersPrefabs;
 			
 			
 			foreach (GameObject containerPrefab in listContainersPrefab) {

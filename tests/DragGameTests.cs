@@ -341,23 +341,34 @@ public class DragGameTests : ViewerTest
 		Assert.All (new[] { "forat1", "forat2", "forat3" }, c => Assert.False (s.Element (c).GetComponent<BoxCollider> ().enabled));
 		Assert.Equal (2, s.Dots.listIndicators.Count);
 		Assert.False (s.Controller.getListAvalaiblePages ()[1].PageContainer.activeSelf);
+		Assert.Equal (3, puzzle.getCurrentPage ().SuccessGoals);
 
 		tk2dUIDragItem drag = pieces[0].GetComponent<tk2dUIDragItem> ();
 		drag.Press ();
 		Assert.Equal (-4f, At (pieces[0]).z);
 		Assert.Equal (1f, pieces[0].transform.localScale.x);
-		drag.DragTo (At (s.Element ("forat1")));
+		drag.DragTo (At (s.Element ("forat2")));
 		drag.Release ();
 		Host.Step ();
 		Assert.Equal (1, puzzle.Fails);
 		Assert.True (s.Bounce.isPlaying);
-		Assert.Equal (new Vector3 (200, 400, -4), At (pieces[0]));
 		Assert.True (pieces[0].activeSelf);
-		// Its release checks no container (its list is built empty), so every release counts as a
-		// miss; and the loader's DraggableScript on the same prefab, which expects the drag game's
-		// controller, fails on it.
-		Assert.Equal (0, puzzle.getCurrentPage ().SuccessCounter);
-		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.releaseOnDraggable", e.StackTrace));
-		Assert.Single (Host.Errors);
+		Assert.Equal (1f, pieces[0].GetComponent<tk2dSprite> ().scale.x);
+
+		GameObject forat1 = s.Element ("forat1"), forat2 = s.Element ("forat2"), forat3 = s.Element ("forat3");
+		Drop (pieces[0], At (forat1));
+		Assert.False (pieces[0]);
+		Assert.True (s.Success.isPlaying);
+		Assert.Equal (1, puzzle.getCurrentPage ().SuccessCounter);
+		Assert.True (forat1.transform.Find ("sprImageSustitucion").GetComponent<MeshRenderer> ().enabled);
+		Drop (pieces[1], At (forat2));
+		Drop (pieces[2], At (forat3));
+		Host.RunSeconds (1.6f);
+		Assert.Equal (2, puzzle.getCurrentPage ().NumPage);
+		Drop (s.Element ("peca1"), At (s.Element ("forat1")));
+		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
+		Assert.NotNull (GameObject.Find ("ExitoSplashPrefab(Clone)"));
+		Assert.Equal (Book + "F01", Scores ()[0].ficha);
+		Assert.Empty (Host.Errors);
 	}
 }

@@ -173,6 +173,7 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Prefab = draggable;
 				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Draggable = draggable.GetComponent<DraggableScript> ().Draggable;
 				draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Card = card;
+				Destroy (draggable.GetComponent<DraggableScript> ());
 				
 				// Posición Locación de la imagen 
 				Vector3 availablePosition = new Vector3 (draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().Draggable.PosInitialX, 

@@ -193,6 +193,7 @@ Debug.Log("Numero de paginas para mostrar: " + listPages.Count);
 				    draggable.GetComponent<DraggableOrdenadoScript>().Draggable.Label.Count > 0) {
 					draggable.GetComponent<DraggableOrdenadoScript>().showLabel();
 				}
+				Destroy (draggable.GetComponent<DraggableScript> ());
 			}
 
 			// ------------

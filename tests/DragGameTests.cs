@@ -225,10 +225,9 @@ public class DragGameTests : ViewerTest
 			Host.RunSeconds (0.3f);
 		}
 		Assert.Equal (3, page.SuccessCounter);
-		// The loader's DraggableScript on the same prefab takes the press too and holds the piece at
-		// 1.5 times its size, so the row is laid out with those widths: 200 + 45 + 8 + 75 = 328.
-		Assert.Equal (new[] { 200f, 328f, 516f }, new[] { el, gat, menja }.Select (p => At (p).x));
-		Assert.All (new[] { el, gat, menja }, p => Assert.Equal (400f, At (p).y));
+		// Each piece keeps its own size, so the row is laid out with those widths: 200 + 30 + 8 + 50 = 288.
+		Assert.Equal (new[] { 200f, 288f, 416f }, new[] { el, gat, menja }.Select (p => At (p).x));
+		Assert.All (new[] { el, gat, menja }, p => Assert.Equal ((400f, 1f), (At (p).y, p.GetComponent<tk2dSprite> ().scale.x)));
 		Assert.Equal (1, page.Fails);
 		Host.RunSeconds (1.5f);
 		Assert.Equal (2, s.Controller.getCurrentPage ().NumPage);
@@ -238,10 +237,7 @@ public class DragGameTests : ViewerTest
 		Drop (s.Element ("el"), new Vector3 (500, 500, 0));
 		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
 		Assert.NotNull (GameObject.Find ("ExitoSplashPrefab(Clone)"));
-		// That DraggableScript finds no "SeleccionArrastreController" here and fails on each piece's
-		// start and on the piece dropped out of turn; the game goes on past them.
-		Assert.Equal (6, Host.Errors.Count);
-		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
+		Assert.Empty (Host.Errors);
 	}
 
 	static Dictionary<string, object> Tile (string word, float x, params int[] places)
@@ -315,12 +311,11 @@ public class DragGameTests : ViewerTest
 		Assert.Equal (3, page.SuccessCounter);
 		Assert.Equal (4, page.Fails);
 		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
-		Assert.Equal (7, Host.Errors.Count);
-		Assert.All (Host.Errors, e => Assert.StartsWith ("   at DraggableScript.", e.StackTrace));
+		Assert.Empty (Host.Errors);
 	}
 
 	[Fact]
-	public void PuzzlePiecesAreLaidOutShuffledLiftedAndReleased ()
+	public void PuzzlePiecesAreLaidOutShuffledAndEachDroppedOnItsPlaceWinsTheCard ()
 	{
 		WriteNotebook ("Puzles");
 		WriteCard (Book + "F01", "Puzzle", D (), Sprites ("forat1", "forat2", "forat3", "peca1", "peca2", "peca3"),

@@ -91,8 +91,9 @@ public class ButtonScript : MonoBehaviour {
 		}
 
 		public void onRelease(){
-			// Presses are ignored while the game is paused or over.
-			if(GameState.Instance.getGamePaused() || GameState.Instance.getGameOver())
+			// Presses are ignored while the game is paused or over, and on a free static, which
+			// carries this script only for effectScale and has no button element.
+			if(eButton == null || GameState.Instance.getGamePaused() || GameState.Instance.getGameOver())
 				return;
 			
 			// A sound localized for the active language takes precedence. Otherwise the button's

@@ -168,6 +168,7 @@ public class LibreScript : GeneralControllerScript
 
 			foreach (GameObject prefab in page.ListStaticsPrefabs) {
 				prefab.GetComponent<FreeStaticPrefabScript>().MainController = controller;
+				Destroy(prefab.GetComponent<StaticScript>());
 				// Statics use a fixed z of -1 and ignore any stored z.
 				prefab.GetComponent<FreeStaticPrefabScript>().showStaticAtPosition(new Vector3(prefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialX, prefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialY, -1));
 			}

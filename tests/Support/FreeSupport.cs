@@ -52,14 +52,17 @@ public abstract class FreeSupport : SceneTest
 
 	/// <summary>
 	/// Prefabs/Viewer/StaticPrefab: the loader needs StaticScript, free cards FreeStaticPrefabScript and
-	/// ButtonScript. A press sent as "onRelease" would reach all three, so tests call the free script's
-	/// onDown and onRelease themselves.
+	/// ButtonScript; its item sends onDown and onRelease to itself.
 	/// </summary>
 	protected static void RegisterStaticPrefab ()
 	{
 		GameObject p = ViewerPrefab ("StaticPrefab");
 		p.AddComponent<tk2dSprite> ();
 		p.AddComponent<BoxCollider> ();
+		tk2dUIItem press = p.AddComponent<tk2dUIItem> ();
+		press.sendMessageTarget = p;
+		press.SendMessageOnDownMethodName = "onDown";
+		press.SendMessageOnReleaseMethodName = "onRelease";
 		p.AddComponent<StaticScript> ();
 		p.AddComponent<ButtonScript> ();
 		p.AddComponent<FreeStaticPrefabScript> ().audioSourceStatic = p.AddComponent<AudioSource> ();

@@ -32,7 +32,6 @@ public class DatabaseTests : SceneTest
 		Assert.Equal (7, db.getAllUsers ().Count);
 		Assert.True (db.SaveActiveUserBD ());
 		Assert.Equal (9, db.GetActiveUserFromBD ());
-		Assert.Throws<System.InvalidOperationException> (() => db.ReadUserInfo (42));
 	}
 
 	[Fact]

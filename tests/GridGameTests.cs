@@ -115,6 +115,7 @@ public class GridGameTests : GridTest
 				D ("imageName", "mar.png", "initialX", 500, "initialY", 600, "initialZ", 1, "solution", D ("CAT", "MAR")) }),
 			Sprites (40, "celda", "sol", "mar"),
 			Page (1, "CellElements", Cell ("celda", 400, 300)));
+		Assert.Equal ("Ahorcado", OpenFromCardSelector (Sheet));
 		AhorcadoScript game = Viewer<AhorcadoScript> ();
 		game.aciertoAudio = Sound (game.gameObject, "acierto");
 		game.falloAudio = Sound (game.gameObject, "fallo");

@@ -8,11 +8,6 @@ using Xunit;
 
 public class NotebookTests : SceneTest
 {
-	public NotebookTests ()
-	{
-		NotebooksController.notebookList = null;
-	}
-
 	static Dictionary<string, object> Langs (string cat, string es)
 	{
 		return new Dictionary<string, object> { { "CAT", cat }, { "ES", es } };

@@ -137,8 +137,7 @@ public abstract class GridTest : SceneTest
 	/// <summary>The success splash: after it, the Marcadores row of the card and the level asked for.</summary>
 	protected static void AssertWonWithSplash ()
 	{
-		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 600));
-		Assert.Equal ("CardSelectorScene", Host.LevelAsked);
+		Assert.True (Host.RunUntil (() => Host.LevelAsked == "CardSelectorScene", 600));
 		Assert.Equal (3, new DBManager ().ScoreForSheet (Sheet));
 		Assert.Empty (Host.Errors);
 	}

@@ -1,5 +1,5 @@
 // Test support: each test starts as a new run of the player would, with its own data folders and a
-// new GameState, and runs the start (LoadingSceneScript) until it asks for the next level, so that a
+// new GameState and notebook list, and runs the start (LoadingSceneScript) until it asks for the next level, so that a
 // screen begins from the state the start leaves; and small writers for the data files a job reads.
 using System;
 using System.Collections;
@@ -28,6 +28,7 @@ public abstract class SceneTest : IDisposable
 		Environment.SetEnvironmentVariable ("UNITY_STREAMING_ASSETS_PATH", Streaming);
 		Host.Reset ();
 		typeof (GameState).GetField ("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue (null, null);
+		NotebooksController.notebookList = null;
 		if (!runStart) return;
 		new GameObject ("LoadingScene").AddComponent<LoadingSceneScript> ();
 		Xunit.Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 10));

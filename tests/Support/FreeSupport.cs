@@ -58,10 +58,7 @@ public abstract class FreeSupport : SceneTest
 		GameObject p = ViewerPrefab ("StaticPrefab");
 		p.AddComponent<tk2dSprite> ();
 		p.AddComponent<BoxCollider> ();
-		tk2dUIItem press = p.AddComponent<tk2dUIItem> ();
-		press.sendMessageTarget = p;
-		press.SendMessageOnDownMethodName = "onDown";
-		press.SendMessageOnReleaseMethodName = "onRelease";
+		Pressable (p, "onDown", "onRelease");
 		p.AddComponent<StaticScript> ();
 		p.AddComponent<ButtonScript> ();
 		p.AddComponent<FreeStaticPrefabScript> ().audioSourceStatic = p.AddComponent<AudioSource> ();

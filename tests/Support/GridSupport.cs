@@ -147,16 +147,6 @@ public abstract class GridTest : SceneTest
 		return Child (parent, name, new[] { typeof (T) }.Concat (more).ToArray ()).GetComponent<T> ();
 	}
 
-	/// <summary>A tk2d item that sends its down and release to the object itself.</summary>
-	static void Pressable (GameObject go, string down, string release, string click = "")
-	{
-		tk2dUIItem item = go.AddComponent<tk2dUIItem> ();
-		item.sendMessageTarget = go;
-		item.SendMessageOnDownMethodName = down;
-		item.SendMessageOnReleaseMethodName = release;
-		item.SendMessageOnClickMethodName = click;
-	}
-
 	void RegisterPrefabs ()
 	{
 		GameObject touchable = ViewerPrefab ("TouchablePrefab", typeof (tk2dSprite), typeof (BoxCollider), typeof (TouchableScript));

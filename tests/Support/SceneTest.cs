@@ -100,6 +100,16 @@ public abstract class SceneTest : IDisposable
 		return Host.LevelAsked;
 	}
 
+	/// <summary>A tk2d item that sends its down and release to the object itself.</summary>
+	protected static void Pressable (GameObject go, string down, string release, string click = "")
+	{
+		tk2dUIItem item = go.AddComponent<tk2dUIItem> ();
+		item.sendMessageTarget = go;
+		item.SendMessageOnDownMethodName = down;
+		item.SendMessageOnReleaseMethodName = release;
+		item.SendMessageOnClickMethodName = click;
+	}
+
 	/// <summary>A game object with the given components, in the scene.</summary>
 	protected static GameObject Make (string name, params Type[] components)
 	{

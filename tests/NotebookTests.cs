@@ -48,22 +48,6 @@ public class NotebookTests : SceneTest
 		return Child (parent, name, typeof (T)).GetComponent<T> ();
 	}
 
-	/// <summary>The success splash the viewers load from Resources, with its particles and a 1 s sound.</summary>
-	ExitoScript ExitoSplashPrefab ()
-	{
-		GameObject splash = ViewerPrefab ("ExitoSplashPrefab");
-		ExitoScript exito = splash.AddComponent<ExitoScript> ();
-		exito.exitoPrefab = splash;
-		exito.imageExito = Child (splash, "imagenExito", typeof (tk2dSprite));
-		exito.particulasEstrella1 = Part<ParticleSystem> (splash, "estrellas");
-		exito.confetiDelante = Part<ParticleSystem> (splash, "confetiDelante");
-		exito.confetiDetras = Part<ParticleSystem> (splash, "confetiDetras");
-		exito.audioSourceEstrella3 = Part<AudioSource> (splash, "audioEstrella3");
-		exito.audioSourceExito = Part<AudioSource> (splash, "audioExito");
-		exito.audioSourceExito.clip = Clip ("exito", 1f);
-		return exito;
-	}
-
 	/// <summary>Notebook C00001 open on one of its cards, as the card selector leaves it, and its game won.</summary>
 	void WinCard (int index, bool nextCard)
 	{
@@ -182,7 +166,7 @@ public class NotebookTests : SceneTest
 	public void WinningACardSavesItsScoreCelebratesAndOpensTheNextCardsScene ()
 	{
 		WriteNotebook ("C00001", true, "Memory", "Puzzle", "Ahorcado", "Libre", "Vocabulary");
-		ExitoSplashPrefab ();
+		ExitoSplashPrefab (1f);
 		GameState.Instance.ActiveUserID = 2;
 		WinCard (0, true);
 
@@ -213,7 +197,7 @@ public class NotebookTests : SceneTest
 	public void AtTheLastCardOrWithoutNextCardTheSplashGoesBackToTheSelectorAndKeepsOneScore ()
 	{
 		WriteNotebook ("C00001", true, "Memory", "Puzzle");
-		ExitoSplashPrefab ();
+		ExitoSplashPrefab (1f);
 		WinCard (1, true);
 		Assert.True (Host.RunUntil (() => Host.LevelAsked != null, 150));
 		WinCard (0, false);

@@ -197,15 +197,6 @@ public abstract class GridTest : SceneTest
 		cc.sprMarcador = Part<tk2dSlicedSprite> (cruci, "sprMarcador");
 		cc.txtLetter = Part<tk2dTextMesh> (cruci, "txtLetter");
 
-		GameObject exito = ViewerPrefab ("ExitoSplashPrefab", typeof (ExitoScript));
-		ExitoScript es = exito.GetComponent<ExitoScript> ();
-		es.exitoPrefab = exito;
-		es.imageExito = Child (exito, "imageExito", typeof (tk2dSprite));
-		es.particulasEstrella1 = Part<ParticleSystem> (exito, "estrella");
-		es.confetiDelante = Part<ParticleSystem> (exito, "confetiDelante");
-		es.confetiDetras = Part<ParticleSystem> (exito, "confetiDetras");
-		es.audioSourceExito = Sound (exito, "exito");
-		es.audioSourceEstrella3 = Sound (exito, "estrella3");
-		Child (exito, "backgroundLayer", typeof (tk2dUIItem));
+		ExitoSplashPrefab (1f);
 	}
 }

@@ -144,6 +144,26 @@ public abstract class SceneTest : IDisposable
 		return p;
 	}
 
+	/// <summary>
+	/// The success splash the viewers load from Resources: its image, particles, the layer that takes
+	/// a tap, the three stars' sound and the celebration's sound of that length.
+	/// </summary>
+	protected ExitoScript ExitoSplashPrefab (float seconds)
+	{
+		GameObject splash = ViewerPrefab ("ExitoSplashPrefab", typeof (ExitoScript));
+		ExitoScript exito = splash.GetComponent<ExitoScript> ();
+		exito.exitoPrefab = splash;
+		exito.imageExito = Child (splash, "imageExito", typeof (tk2dSprite));
+		exito.particulasEstrella1 = Child (splash, "estrella", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
+		exito.confetiDelante = Child (splash, "confetiDelante", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
+		exito.confetiDetras = Child (splash, "confetiDetras", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
+		exito.audioSourceEstrella3 = Child (splash, "audioEstrella3", typeof (AudioSource)).GetComponent<AudioSource> ();
+		exito.audioSourceExito = Child (splash, "audioExito", typeof (AudioSource)).GetComponent<AudioSource> ();
+		exito.audioSourceExito.clip = Clip ("exito", seconds);
+		Child (splash, "backgroundLayer", typeof (tk2dUIItem));
+		return exito;
+	}
+
 	/// <summary>A clip from a WAV file of that length, as the engine loads a sound asset.</summary>
 	protected AudioClip Clip (string name, float seconds)
 	{

@@ -94,15 +94,7 @@ public abstract class SelectTest : SceneTest
 		slot.GetComponent<ResultadoPrefabScript> ().numeroGmaeObject = Child (slot, "numero", typeof (tk2dSprite));
 		slot.GetComponent<ResultadoPrefabScript> ().numeroGmaeObject.SetActive (false);
 
-		GameObject exito = ViewerPrefab ("ExitoSplashPrefab", typeof (ExitoScript), typeof (AudioSource));
-		ExitoScript es = exito.GetComponent<ExitoScript> ();
-		es.exitoPrefab = exito;
-		es.imageExito = Child (exito, "imageExito", typeof (tk2dSprite));
-		es.audioSourceExito = exito.GetComponent<AudioSource> ();
-		es.audioSourceExito.clip = Clip ("exito", 0.5f);
-		es.confetiDelante = Child (exito, "confetiDelante", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
-		es.confetiDetras = Child (exito, "confetiDetras", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
-		es.particulasEstrella1 = Child (exito, "estrella", typeof (ParticleSystem)).GetComponent<ParticleSystem> ();
+		ExitoSplashPrefab (0.5f);
 	}
 
 	/// <summary>

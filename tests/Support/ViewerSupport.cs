@@ -161,17 +161,7 @@ public abstract class ViewerTest : SceneTest
 		bs.audioSourceButton.clip = Clip ("click", 0.2f);
 		bs.txtLabel = Comp<tk2dTextMesh> (button, "txtLabel");
 
-		GameObject splash = ViewerPrefab ("ExitoSplashPrefab");
-		ExitoScript exito = splash.AddComponent<ExitoScript> ();
-		exito.exitoPrefab = splash;
-		exito.imageExito = Child (splash, "imageExito", typeof (tk2dSprite));
-		exito.particulasEstrella1 = Comp<ParticleSystem> (splash, "estrella");
-		exito.confetiDelante = Comp<ParticleSystem> (splash, "confetiDelante");
-		exito.confetiDetras = Comp<ParticleSystem> (splash, "confetiDetras");
-		exito.audioSourceEstrella3 = splash.AddComponent<AudioSource> ();
-		exito.audioSourceExito = splash.AddComponent<AudioSource> ();
-		exito.audioSourceExito.clip = Clip ("exito", 2f);
-		Child (splash, "backgroundLayer", typeof (tk2dUIItem));
+		ExitoSplashPrefab (2f);
 	}
 
 	/// <summary>A sliced tile background under the parent, from the prefab's own one-sprite collection.</summary>

@@ -52,6 +52,7 @@ public class SelectGameTests : SelectTest
 
 		Tap (Touchable (game, right == "a1" ? "b" : "a1"));
 		Assert.Equal (2, game.currentPage.SuccessCounter);
+		Assert.Equal ("2 / 2", counter.text);
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}
@@ -171,6 +172,7 @@ public class SelectGameTests : SelectTest
 		Assert.False (GameState.Instance.getGameOver ());
 		Tap (Touchable (game, right == "camisa_T" ? "pantalo_T" : "camisa_T"));
 		Assert.Equal (2, game.currentPage.SuccessCounter);
+		Assert.Equal ("2 / 2", counter.text);
 		AssertSplashAndScore ();
 		Assert.Empty (Host.Errors);
 	}

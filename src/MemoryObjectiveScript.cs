@@ -87,8 +87,7 @@ public class MemoryObjectiveScript : ViewerController {
 		// while the game is paused during the reveal.
 		if (counterToReverseStarted) {
 			
-			// Subtracts the time since the last frame. The timer is set from Time.time +
-			// startTime, so the full value has to be counted down.
+			// Subtracts the time since the last frame.
 			counter -= (Time.time - lastTime);
 			
 			lastTime = Time.time;			
@@ -161,7 +160,8 @@ public class MemoryObjectiveScript : ViewerController {
 		int s = (int)startTime;
 		
 		
-		counter = Time.time + startTime;
+		counter = startTime;
+		lastTime = Time.time;
 		
 		counterToReverseStarted = true;
 				
@@ -252,6 +252,10 @@ public class MemoryObjectiveScript : ViewerController {
 		}
 				
 		StartCoroutine (showMemoryTouchables (currentPage));
+		// A page dealt after the info box's first close is turned back and unlocked too.
+		if (infoShow) {
+			StartCoroutine (ReverseCards ());
+		}
 
 		showObjective ();
 
@@ -524,9 +528,7 @@ public class MemoryObjectiveScript : ViewerController {
 	
 	public void clickInfoBox(tk2dUIItem item)
 	{
-		if (infoShow) {
-			resumeCounter ();
-		}
+		resumeCounter ();
 		
 		hideInfoBox ();
 	}

@@ -112,9 +112,8 @@ public class MemoryScript : GeneralControllerScript
 		public void initCounterToReverse (float startTime, bool visible)
 		{
 				int s = (int)startTime;
-				// Update later subtracts elapsed time from `counter`, so starting it at Time.time
-				// + startTime delays the flip by much more than startTime seconds.
-				counter = Time.time + startTime;
+				counter = startTime;
+				lastTime = Time.time;
 				counterToReverseStarted = true;
 		}
 
@@ -182,7 +181,10 @@ public class MemoryScript : GeneralControllerScript
 				// Must run before showMemoryTouchables, which lays out the doubled list.
 				createParityCards (currentPage);
 				StartCoroutine (showMemoryTouchables (currentPage));
-
+				// A page dealt after the info box's first close is shown and turned back too.
+				if (infoShow) {
+						StartCoroutine (ReverseCards ());
+				}
 		}
 
 		private void createParityCards (Page page)

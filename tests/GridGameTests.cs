@@ -57,6 +57,8 @@ public class GridGameTests : GridTest
 		Assert.All (cards, c => Assert.False (c.activeInHierarchy));
 		List<GameObject> page2 = memory.getCurrentPage ().ListTouchablesPrefabs;
 		Assert.True (Host.RunUntil (() => page2.All (c => c.activeInHierarchy && c.transform.position.y > 0), 300));
+		Assert.All (page2, c => Assert.NotEqual ("reverso", SpriteName (c)));
+		Assert.True (Host.RunUntil (() => !GameState.Instance.getGamePaused () && page2.All (c => SpriteName (c) == "reverso"), 120));
 		Assert.Equal (2, memory.getCurrentPage ().SuccessGoals);
 		foreach (string image in new[] { "sol.png", "luna.png" }) {
 			foreach (GameObject c in page2.Where (c => c.GetComponent<TouchableScript> ().Touchable.ImageName == image).ToList ())
@@ -67,23 +69,31 @@ public class GridGameTests : GridTest
 	}
 
 	[Fact]
-	public void MemoryObjectiveIsWonByTheObjectiveCardsWithoutAMissAndAMissTurnsThemBack ()
+	public void MemoryObjectiveIsWonByTheObjectiveCardsOfEachPageWithoutAMissAndAMissTurnsThemBack ()
 	{
 		WriteCard ("MemoryObjective", D ("txtMemColumns", 3), Sprites (100, "reverso", "sol", "luna", "objetivo"),
 			Page (1, "CellElements", Cell ("reverso", 300, 500),
 				"TouchableElements", new[] { Touchable ("sol1", "sol", 0, 0), Touchable ("sol2", "sol", 0, 0), Touchable ("luna", "luna", 0, 0) },
-				"ObjectiveElements", new[] { D ("touchableIds", new[] { "sol1", "sol2" }, "imageName", "objetivo.png", "initialX", 500, "initialY", 650) }));
+				"ObjectiveElements", new[] { D ("touchableIds", new[] { "sol1", "sol2" }, "imageName", "objetivo.png", "initialX", 500, "initialY", 650) }),
+			Page (2, "CellElements", Cell ("reverso", 300, 500),
+				"TouchableElements", new[] { Touchable ("luna1", "luna", 0, 0), Touchable ("luna2", "luna", 0, 0), Touchable ("sol3", "sol", 0, 0) },
+				"ObjectiveElements", new[] { D ("touchableIds", new[] { "luna1", "luna2" }, "imageName", "objetivo.png", "initialX", 500, "initialY", 650) }));
 		MemoryObjectiveScript game = Viewer<MemoryObjectiveScript> ();
 		game.sprBackground = Make ("background", typeof (tk2dSprite));
 		game.audioSourceFlipCards = Sound (game.gameObject, "flipCards");
 		game.audioSourceCountDown = Sound (game.gameObject, "countDown");
 
-		CloseInfoBox (game);
+		// The box is closed after the cards have turned (the turn unpauses the game).
+		Host.RunSeconds (3f);
+		game.infoBoxPrefab.GetComponent<tk2dUIItem> ().Click ();
+		Assert.True (Host.RunUntil (() => !game.infoBoxPrefab.activeSelf, 60));
 		Assert.Equal ("QUADERN", game.toolbarText.text);
 		Dictionary<string, GameObject> cards = game.getCurrentPage ().ListTouchablesPrefabs.ToDictionary (c => c.GetComponent<TouchableScript> ().Touchable.Id);
 		System.Func<bool> unlocked = () => cards.Values.All (c => c.GetComponent<tk2dUIItem> ().enabled) && !game.isCounterToReverseStarted ();
 		Assert.True (Host.RunUntil (unlocked, 300));
 		Assert.All (cards.Values, c => Assert.Equal ("reverso", SpriteName (c)));
+		Host.RunSeconds (1f);
+		Assert.InRange (game.counterPrefab.GetComponent<CounterScript> ().getCounter (), 50f, 59.5f);
 		Assert.Equal (2, game.getCurrentPage ().SuccessGoals);
 		GameObject objective = game.getCurrentPage ().ListObjectivesPrefabs[0];
 		Assert.True (objective.activeInHierarchy);
@@ -104,6 +114,12 @@ public class GridGameTests : GridTest
 		Tap (cards["sol2"]);
 		Tap (cards["sol1"]);
 		Assert.Equal (2, game.getCurrentPage ().SuccessCounter);
+		Assert.True (Host.RunUntil (() => game.getCurrentPage ().NumPage == 2, 300));
+		cards = game.getCurrentPage ().ListTouchablesPrefabs.ToDictionary (c => c.GetComponent<TouchableScript> ().Touchable.Id);
+		Assert.True (Host.RunUntil (unlocked, 300));
+		Assert.All (cards.Values, c => Assert.Equal ("reverso", SpriteName (c)));
+		Tap (cards["luna1"]);
+		Tap (cards["luna2"]);
 		AssertWonWithSplash ();
 	}
 

@@ -9,7 +9,6 @@ public class CuadernosComprados  {
 
 	public CuadernosComprados() {}
 
-	[AutoIncrement][PrimaryKey]
 	public int versionDescargada { get; set; }
 	
 	public string codigoCuaderno { get; set; }

@@ -9,7 +9,6 @@ public class Marcadores  {
 
 	public Marcadores() {}
 
-	[AutoIncrement][PrimaryKey]
 	public int usuario { get; set; }
 	
 	public int puntuacion { get; set; }

@@ -3,6 +3,7 @@ using System.Security.Policy;
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 
 public class NotebookVersion{
@@ -105,7 +106,7 @@ public class NotebooksController {
 				// read, but the result is not stored.
 				if(plistNB.ContainsKey("version")){
 					float version =
-						(float.Parse(plistNB["version"].ToString().Replace(",", ".")));
+						(float.Parse(plistNB["version"].ToString().Replace(",", "."), CultureInfo.InvariantCulture));
 				}
 				
 				notebookList.Add(notebook);
@@ -207,8 +208,9 @@ public class NotebooksController {
 					narrationLanguajes = (Dictionary<object,object>) plistCab ["narration"];
 					
 					notebook.Narration = narrationLanguajes;
-					// This log assumes the narration dictionary has a "CAT" key.
-					Debug.Log("Encontrada key Narration -> " + notebook.Narration["CAT"]);
+					object narrationCAT;
+					notebook.Narration.TryGetValue("CAT", out narrationCAT);
+					Debug.Log("Encontrada key Narration -> " + narrationCAT);
 				}
 
 				if (plistCab.ContainsKey ("backgroundSound")) {
@@ -281,7 +283,7 @@ public class NotebooksController {
 					}
 					
 					if (plistNB.ContainsKey ("txtPlaceholder")) {
-						notebook.CreatePlaceholderDraggableElements = float.Parse((string) plistNB ["txtPlaceholder"]);
+						notebook.CreatePlaceholderDraggableElements = float.Parse((string) plistNB ["txtPlaceholder"], CultureInfo.InvariantCulture);
 					} else {
 						notebook.CreatePlaceholderDraggableElements = 0;
 					}
@@ -344,7 +346,7 @@ public class NotebooksController {
 					
 					if (plistNB.ContainsKey ("txtPlaceholder")) {
 						notebook.CreatePlaceholderDraggableElements =
-							float.Parse((string)plistNB ["txtPlaceholder"]);
+							float.Parse((string)plistNB ["txtPlaceholder"], CultureInfo.InvariantCulture);
 					} else {
 						notebook.CreatePlaceholderDraggableElements = 0;
 					}
@@ -492,15 +494,14 @@ public class NotebooksController {
 				notebook.Description = descriptionLanguages;
 			}
 
-			// Narration is read here before it is assigned below.
-			Debug.Log("Encontrada key Narration -> " + notebook.Narration[GameState.Instance.ActiveUserLanguaje]);
-
 			if(plistCab.ContainsKey("narration")){
 				Dictionary<object,object> narrationLanguajes = new Dictionary<object, object> ();
 				narrationLanguajes = (Dictionary<object,object>) plistCab ["narration"];
 
 				notebook.Narration = narrationLanguajes;
-				Debug.Log("Encontrada key Narration -> " + notebook.Narration [GameState.Instance.ActiveUserLanguaje]);
+				object narrationText;
+				notebook.Narration.TryGetValue(GameState.Instance.ActiveUserLanguaje, out narrationText);
+				Debug.Log("Encontrada key Narration -> " + narrationText);
 
 			}
 
@@ -549,7 +550,7 @@ public class NotebooksController {
 
 			if (plistNB.ContainsKey ("txtPlaceholder")) {
 				notebook.CreatePlaceholderDraggableElements =
-					float.Parse((string) plistNB ["txtPlaceholder"]);
+					float.Parse((string) plistNB ["txtPlaceholder"], CultureInfo.InvariantCulture);
 			} else {
 				notebook.CreatePlaceholderDraggableElements = 0;
 			}

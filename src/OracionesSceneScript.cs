@@ -129,7 +129,9 @@ public class OracionesSceneScript : MonoBehaviour
             // the age's prayer folder.
             WWW www = new WWW("file://" + Application.streamingAssetsPath + "/" + GameState.Instance.ActiveUserAge + "anos/oraciones/" + index +".ogg");
             yield return www;
-            cancionConLetra.clip = www.audioClip;
+            // A row tapped while this clip was loading has its own load, whose clip is kept.
+            if (index == currentIndex) cancionConLetra.clip = www.audioClip;
+            www.Dispose();
       }
 
       private void playSong()
@@ -142,9 +144,9 @@ public class OracionesSceneScript : MonoBehaviour
       private IEnumerator playNextSong()
       {
             currentIndex++;
-            if (currentIndex >= int.Parse(hsPlist["NumCanciones"].ToString()))
+            if (currentIndex > int.Parse(hsPlist["NumCanciones"].ToString()))
             {
-                  yield return 0;
+                  yield break;
             }
             desselectAll();
             yield return StartCoroutine(selectedSong(currentIndex));

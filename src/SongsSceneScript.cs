@@ -35,9 +35,14 @@ public class SongsSceneScript : MonoBehaviour
 			angelito1.GetComponent<tk2dSprite>().SetSprite("canciones_" + GameState.Instance.ActiveUserAge);
             songs = new List<GameObject>();
             StartCoroutine(readPlist());
-            // The screen stays awake during playback, because a song gives no touch input to stop
-            // the screen from sleeping.
+            // The screen stays awake while this scene is open, because a song gives no touch input
+            // to stop the screen from sleeping; OnDestroy gives the setting back.
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
+      }
+
+      private void OnDestroy()
+      {
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
       }
 
       private IEnumerator readPlist()
@@ -133,7 +138,9 @@ public class SongsSceneScript : MonoBehaviour
 			Debug.Log("PATH -> "+path);
             WWW www = new WWW(path);
             yield return www;
-            cancionConLetra.clip = www.audioClip;
+            // A row tapped while this clip was loading has its own load, whose clip is kept.
+            if (index == currentIndex) cancionConLetra.clip = www.audioClip;
+            www.Dispose();
 
       }
 

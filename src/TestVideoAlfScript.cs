@@ -38,6 +38,11 @@ public class TestVideoAlfScript : MonoBehaviour {
 		// URL.
 		WWW www = new WWW(("file:" + sheetInfo).Replace(" ", "%20"));
 		yield return www;
+		if (www.error != null) {
+			Debug.Log(string.Concat("URL ERROR*********", www.error));
+			spinner.SetActive(false);
+			yield break;
+		}
 		this.movie = www.movie;
 		// Finishing the download does not mean the movie can play; the loop polls once a frame
 		// until it is ready.
@@ -60,7 +65,7 @@ public class TestVideoAlfScript : MonoBehaviour {
 		// folder.
 		string directoryPath = "file:" + Application.streamingAssetsPath + "/videos/"+numero+"@2x.png";
         Debug.Log("directoryPath: " + directoryPath);
-		WWW coverDownload = new WWW(directoryPath);
+		WWW coverDownload = new WWW(directoryPath.Replace(" ", "%20"));
 		yield return coverDownload;
 
 		if (coverDownload.error != null)
@@ -75,6 +80,8 @@ public class TestVideoAlfScript : MonoBehaviour {
 				Debug.Log("imagen vacia");
 			}
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
+			// The previous cover's collection goes before the new one is built.
+			if (this.spriteData != null) Destroy(this.spriteData.gameObject);
 			// A one-sprite collection is built from the whole texture, with its anchor at the
 			// centre. For example, a 400x300 image gets its anchor at (200, 150).
 			this.spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0.0f, 0.0f, (float)onlineTexture.width, (float)onlineTexture.height), new Vector2((float)onlineTexture.width * 0.5f, (float)onlineTexture.height * 0.5f));
@@ -147,7 +154,8 @@ public class TestVideoAlfScript : MonoBehaviour {
 	/// video, and hands control back to the list.
 	/// </summary>
 	private void cerrar (){
-		movie.Stop();
+		// A video closed while it is still loading has no movie yet.
+		if (movie != null) movie.Stop();
 		AudioSource aud = this.GetComponent<AudioSource>();
 		aud.Stop();
 		spinner.SetActive(true);

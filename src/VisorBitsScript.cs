@@ -118,5 +118,6 @@ public class VisorBitsScript : MonoBehaviour {
 		yield return www;
 		cancionConLetra.clip = www.audioClip;
 		cancionConLetra.Play();
+		www.Dispose();
 	}
 }

@@ -441,6 +441,11 @@ public class MediaTests : SceneTest
 		close.Click ();
 		Assert.False (screen.activeSelf);
 		Assert.True (list.atrasButton.activeSelf && player.spinner.activeSelf && player.placeholder.gameObject.activeSelf);
+		// A video closed while it is still loading closes too.
+		Click (cards[0].botonPlay);
+		close.Click ();
+		Assert.False (screen.activeSelf);
+		Assert.True (list.atrasButton.activeSelf);
 
 		// The info button shows the info box once; a press on it hides it again.
 		infoButton.Click ();

@@ -15,7 +15,7 @@ public class NotebookTests : SceneTest
 
 	/// <summary>
 	/// Writes notebook id under streaming/Resources: its plist naming the cover portada.png (written
-	/// only when asked), one card folder of each type (C00001F01, …) and the atlas of their thumbnails.
+	/// only when asked), one card folder of each type (C00001F01, …, narrated in Spanish alone) and the atlas of their thumbnails.
 	/// </summary>
 	string WriteNotebook (string id, bool cover, params string[] types)
 	{
@@ -28,7 +28,8 @@ public class NotebookTests : SceneTest
 			string card = id + "F" + n.ToString ("00");
 			atlas.Append ("~ " + card + "\nr " + (n * 100) + " 0 90 60\n");
 			WritePlist (Path.Combine (dir, card, card + ".plist"), new Dictionary<string, object> { { "Cabecera", new Dictionary<string, object> {
-				{ "Tipo", types[n - 1] }, { "Miniatura", card + ".png" }, { "NumPages", "1" }, { "Titulo", Langs ("Fitxa " + n, "Ficha " + n) } } } });
+				{ "Tipo", types[n - 1] }, { "Miniatura", card + ".png" }, { "NumPages", "1" }, { "Titulo", Langs ("Fitxa " + n, "Ficha " + n) },
+				{ "narration", new Dictionary<string, object> { { "ES", "enunciado.mp3" } } } } } });
 		}
 		Write (Path.Combine (dir, "atlas.png"), Png (1024, 64));
 		WriteText (Path.Combine (dir, "atlas.bytes"), atlas.ToString ());

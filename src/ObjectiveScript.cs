@@ -78,11 +78,11 @@ public class ObjectiveScript : MonoBehaviour
 				}
 		
 				if (labelAlign.ToUpper ().Equals (kLabelAlignLeft)) {
-						txtLabel.transform.localPosition = new Vector3 (sObj.transform.localPosition.x - prefab.GetComponent<BoxCollider> ().size.x * 0.5f, txtLabel.transform.localPosition.y, txtLabel.transform.localPosition.z);
+						txtLabel.transform.localPosition = new Vector3 (-prefab.GetComponent<BoxCollider> ().size.x * 0.5f, txtLabel.transform.localPosition.y, txtLabel.transform.localPosition.z);
 				}
 
 				if (labelAlign.ToUpper ().Equals (kLabelAlignRight)) {
-						txtLabel.transform.localPosition = new Vector3 (sObj.transform.localPosition.x + prefab.GetComponent<BoxCollider> ().size.x * 0.5f, txtLabel.transform.localPosition.y, txtLabel.transform.localPosition.z);
+						txtLabel.transform.localPosition = new Vector3 (prefab.GetComponent<BoxCollider> ().size.x * 0.5f, txtLabel.transform.localPosition.y, txtLabel.transform.localPosition.z);
 				}
 		
 				if (labelPosition.ToUpper ().Equals (kLabelPositionCenter) || labelPosition.ToUpper ().Equals (kLabelPositionNONE)) {
@@ -90,7 +90,7 @@ public class ObjectiveScript : MonoBehaviour
 				}
 		
 				if (labelPosition.ToUpper ().Equals (kLabelPositionUp)) {
-						txtLabel.transform.localPosition = new Vector3 (txtLabel.transform.localPosition.x, sObj.transform.localPosition.y + prefab.GetComponent<BoxCollider> ().size.y * 0.5f, txtLabel.transform.localPosition.z);
+						txtLabel.transform.localPosition = new Vector3 (txtLabel.transform.localPosition.x, prefab.GetComponent<BoxCollider> ().size.y * 0.5f, txtLabel.transform.localPosition.z);
 				}
 		
 				if (labelPosition.ToUpper ().Equals (kLabelPositionDown)) {

@@ -82,8 +82,8 @@ public class PintarSeleccionScript : ViewerController
     }
 
     /// <summary>
-    /// Order matters. The objective sets kNumObjetivosToShow and CorrectOne first. Touchables and
-    /// buttons then fill listAvailablePositions, which the random placement consumes.
+    /// Order matters. The objective sets kNumObjetivosToShow and CorrectOne first. Touchables then
+    /// fill listAvailablePositions, which their random placement consumes among themselves.
     /// </summary>
     protected override void showElements()
     {
@@ -150,10 +150,6 @@ public class PintarSeleccionScript : ViewerController
                 paletaList.Add(buttonPrefab);
             }
         }
-
-        // Random placement also runs from showTouchables. By then only touchable positions are in
-        // the pool, so touchables can land only on each other's spots.
-        if (card.TouchablesRandom) showTouchablesAtRandomPositionsAtPage();
 		
     }
 
@@ -371,9 +367,9 @@ public class PintarSeleccionScript : ViewerController
         int c = 0;
         foreach (GameObject touchable in currentPage.ListTouchablesPrefabs)
         {
-            // Range with int bounds excludes the max, so the last free position is never chosen.
+            // Range with int bounds excludes the max, so any free position may be chosen.
             // This needs at least as many positions as touchables.
-            i = UnityEngine.Random.Range(0, listAvailablePositions.Count - 1);
+            i = UnityEngine.Random.Range(0, listAvailablePositions.Count);
             touchable.transform.position = new Vector3(listAvailablePositions[i].x, listAvailablePositions[i].y, listAvailablePositions[i].z);
             listAvailablePositions.RemoveAt(i);
             ++c;

@@ -255,7 +255,7 @@ public class SeleccionObjetivosScript : ViewerController {
 		int randomIndex;
 		foreach (GameObject touchablePrefab in currentPage.ListTouchablesPrefabs) 
 		{
-			randomIndex = UnityEngine.Random.Range(0, listAvailablePositions.Count - 1);
+			randomIndex = UnityEngine.Random.Range(0, listAvailablePositions.Count);
 			touchablePrefab.transform.position = new Vector3(listAvailablePositions[randomIndex].x, listAvailablePositions[randomIndex].y, listAvailablePositions[randomIndex].z);
 			listAvailablePositions.RemoveAt(randomIndex);			
 		}

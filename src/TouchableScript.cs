@@ -417,16 +417,16 @@ public class TouchableScript : MonoBehaviour
 			return false;
 		}		
 		
-		if(pixelX>tex.width)
+		if(pixelX>=tex.width)
 		{
-			pixelX=tex.width;
+			pixelX=tex.width-1;
 		}
 		
-		if(pixelY>tex.height)
+		if(pixelY>=tex.height)
 		{
-			pixelY=tex.height;
+			pixelY=tex.height-1;
 		}		
-		int pixel=(int)tex.GetPixel(pixelX,pixelY).a;
+		float pixel=tex.GetPixel(pixelX,pixelY).a;
 		
 		if(pixel==0)
 		{

@@ -27,12 +27,15 @@ public class SelectGameTests : SelectTest
 	public void SelectObjectivesCountsRightTapsShowsTheNextObjectiveAndCountsAWrongTap ()
 	{
 		SeleccionObjetivosScript game = StartSeleccion (null,
-			El ("objectiu", 500, 600, "touchableIds", new object[] { "a1" }, "touchSound", D ("CAT", "objectiu.wav")),
-			El ("objectiu2", 500, 600, "touchableIds", new object[] { "b" }, "touchSound", D ("CAT", "objectiu.wav")));
+			El ("objectiu", 500, 600, "touchableIds", new object[] { "a1" }, "touchSound", D ("CAT", "objectiu.wav"), "labelAlign", "IZQUIERDA", "labelPosition", "CABECERA"),
+			El ("objectiu2", 500, 600, "touchableIds", new object[] { "b" }, "touchSound", D ("CAT", "objectiu.wav"), "labelAlign", "IZQUIERDA", "labelPosition", "CABECERA"));
 		tk2dTextMesh counter = game.objetivosCounter.GetComponent<ObjetivosCounterScript> ().txtCounter;
 		Assert.Equal ("0 / 2", counter.text);
 		GameObject first = game.getObjetivoPrefab ();
 		Assert.True (first.activeSelf);
+		// The label, a child of the objective, sits at its top left corner.
+		Transform text = first.GetComponent<ObjectiveScript> ().txtLabel.transform;
+		Assert.Equal ((-20f, 20f), (text.localPosition.x, text.localPosition.y));
 		string right = first.GetComponent<ObjectiveScript> ().Objective.ListTouchablesIds[0];
 
 		Tap (Touchable (game, "a2"));

@@ -169,6 +169,9 @@ public class DraggableScript : MonoBehaviour {
 	/// piece.
 	/// </summary>
 	void releaseOnDraggable() {
+		// Runs even when dragging was disabled, so it replaces the kZMax order set in onDown; a
+		// correct drop below sets kZMax again.
+		this.gameObject.GetComponent<tk2dSprite>().SortingOrder = 9;
 		if (this.prefab.GetComponent<tk2dUIDragItem> ().enabled) {
 			
 			bool moveToContainer = false;
@@ -264,10 +267,6 @@ public class DraggableScript : MonoBehaviour {
 			// for every drop while dragging was enabled.
 			StartCoroutine(mainController.GetComponent<SeleccionArrastreScript>().selectedIsCorrect(isCorrect, prefab, moveToContainer));
 		}
-			
-		// Runs even when dragging was disabled, so it replaces the kZMax order set in onDown and
-		// in the correct-drop branch above.
-		this.gameObject.GetComponent<tk2dSprite>().SortingOrder = 9;
 	}
 
 	

@@ -134,6 +134,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 						return;
 					} else {
 						Debug.Log("Esta en un contenedor y NOOO es el que toca");
+						wasDragged = true;
 						break;
 					}
 				}

@@ -121,14 +121,14 @@ public class SeleccionArrastreScript : ViewerController {
 			{
 				createDraggale(draggable);
 				draggable.SetActive(false);
-				draggable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
+				if (card.CreatePlaceholderDraggableElements > 0f) draggable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
 			}
 			// The start index is drawn from 0 to Count - 2, because the upper bound of the integer
 			// Random.Range is exclusive. With a single draggable it is always 0.
 			index = UnityEngine.Random.Range(0, currentPage.ListDraggablesPrefabs.Count - 1);
 			GameObject item = currentPage.ListDraggablesPrefabs[index];
 			item.SetActive(true);
-			item.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
+			if (card.CreatePlaceholderDraggableElements > 0f) item.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
 		}
 		else {
 			foreach (GameObject draggable in currentPage.ListDraggablesPrefabs) 
@@ -179,7 +179,7 @@ public class SeleccionArrastreScript : ViewerController {
 		if (!dragable.GetComponent<DraggableScript>().IsPlacedOnContainer) 
 			dragable.SetActive(false);
 
-		dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
+		if (card.CreatePlaceholderDraggableElements > 0f) dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
 		
 		// Wraps to the first draggable after the last one.
 		index = index + 1;
@@ -188,7 +188,7 @@ public class SeleccionArrastreScript : ViewerController {
 		
 		dragable = currentPage.ListDraggablesPrefabs[index];
 		dragable.SetActive(true);
-		dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
+		if (card.CreatePlaceholderDraggableElements > 0f) dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
 		
 	}
 	
@@ -199,7 +199,7 @@ public class SeleccionArrastreScript : ViewerController {
 		if (!dragable.GetComponent<DraggableScript>().IsPlacedOnContainer) 
 			dragable.SetActive(false);
 
-		dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
+		if (card.CreatePlaceholderDraggableElements > 0f) dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(false);
 		
 		// Wraps to the last draggable before the first one.
 		index = index - 1;
@@ -208,7 +208,7 @@ public class SeleccionArrastreScript : ViewerController {
 		
 		dragable = currentPage.ListDraggablesPrefabs[index];
 		dragable.SetActive(true);
-		dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
+		if (card.CreatePlaceholderDraggableElements > 0f) dragable.GetComponent<DraggableScript>().PlaceHolderPrefab.SetActive(true);
 		
 	}
 	
@@ -242,7 +242,7 @@ public class SeleccionArrastreScript : ViewerController {
 			imagen.transform.parent = draggable.transform.parent;
 			draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(draggable.GetComponent<DraggableScript>().Draggable.ImageName));
 			Vector3 vector = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);
-			draggable.transform.position = vector;
+			draggable.transform.localPosition = vector;
 			draggable.GetComponent<tk2dUIDragItem>().enabled = true;
 		}
 	}
@@ -370,7 +370,7 @@ public class SeleccionArrastreScript : ViewerController {
 	void checkElementsAutoSound() {
 		if (this.elementAutoSound != null) 
 		{
-			Debug.Log("checkElementsAutoSound" + elementAutoSound.AutoSound[GameState.Instance.ActiveUserLanguaje.ToUpper()]);
+			Debug.Log("checkElementsAutoSound" + elementAutoSound.AutoSound[GameState.Instance.ActiveUserLanguaje]);
 			StartCoroutine(loadSoundType(this.elementAutoSound, this.elementAutoSound.AutoSound));
 		}
 	}

@@ -99,6 +99,34 @@ public class DragGameTests : ViewerTest
 		Assert.Empty (Host.Errors);
 	}
 
+	// A carousel with no placeholders turns; a piece that is not used up leaves its copy on the
+	// container and goes back to its place.
+	[Fact]
+	public void CarouselWithoutPlaceholdersTurnsAndAPieceNotUsedUpGoesBackToItsPlace ()
+	{
+		WriteNotebook ("Animals");
+		WriteCard (Book + "F01", "Arrastre", D ("draggablesCarousel", true, "draggablesConsumibles", false), Sprites ("casa1", "gat", "gos", "enrere", "endavant"),
+			Page (1, "ContainerElements", L (Container ("1", "casa1", 200, 400)), "DraggableElements", L (Piece ("gat", 400, 150, "1"), Piece ("gos", 400, 150, "1")),
+				"ButtonElements", L (Arrow ("enrere", 250, "Backward"), Arrow ("endavant", 550, "Forward"))));
+		RegisterViewerPrefabs ();
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<SeleccionArrastreScript> ("SeleccionArrastreController");
+		Host.Run (2);
+		CloseInfoBox (s.Controller);
+
+		GameObject gat = s.Element ("gat"), gos = s.Element ("gos");
+		Assert.True (gat.activeSelf);
+		s.Element ("endavant").GetComponent<tk2dUIItem> ().Click ();
+		Host.Step ();
+		Assert.False (gat.activeSelf);
+		Assert.True (gos.activeSelf);
+		Drop (gos, At (s.Element ("casa1")));
+		Assert.Equal (1, s.Controller.getCurrentPage ().SuccessCounter);
+		Assert.Equal (new Vector3 (400, 150, 0), At (gos));
+		Assert.Contains (Object.FindObjectsOfType<DraggableScript> (), d => d.gameObject != gos && At (d.gameObject) == At (s.Element ("casa1")));
+		Assert.Empty (Host.Errors);
+	}
+
 	[Fact]
 	public void PauseOpensTheInfoBoxAndClosingItResumesDotsFollowPagesAndBackLeaves ()
 	{
@@ -346,7 +374,7 @@ public class DragGameTests : ViewerTest
 		drag.Release ();
 		Host.Step ();
 		Assert.Equal (1, puzzle.Fails);
-		Assert.True (s.Bounce.isPlaying);
+		Assert.True (s.Fail.isPlaying);
 		Assert.True (pieces[0].activeSelf);
 		Assert.Equal (1f, pieces[0].GetComponent<tk2dSprite> ().scale.x);
 

@@ -92,9 +92,9 @@ public class DraggableOrdenadoInternacionalScript : MonoBehaviour {
 
 		Vector3 texelSize = slicedSprite.GetCurrentSpriteDef().texelSize;
 
-		// Dimensions are in texels, so the world size is divided by the texel size. With a texel
-		// size of 2, a width of 240 becomes 120.
-		Vector3 size = new Vector3 (w / texelSize.x, h / texelSize.y, 1);
+		// Dimensions are in texels, so the world width is divided by the texel size. With a texel
+		// size of 2, a width of 240 becomes 120. The height is already in texels.
+		Vector3 size = new Vector3 (w / texelSize.x, h, 1);
 
 		slicedSprite.dimensions = size;
 	}
@@ -131,6 +131,7 @@ public class DraggableOrdenadoInternacionalScript : MonoBehaviour {
 		Debug.Log("Click en el draggable...");
 		
 		slicedSprite.SortingOrder = kZMax;
+		txtLabel.SortingOrder = kZMax + 1;
 		
 	}
 	
@@ -185,7 +186,6 @@ public class DraggableOrdenadoInternacionalScript : MonoBehaviour {
 				
 				mainController.GetComponent<SeleccionArrastreOrdenadoInternacionalScript>().ListDraggablesOrdenadosUsed().Add(prefab);
 				
-				mainController.GetComponent<SeleccionArrastreOrdenadoInternacionalScript>().playAudioSuccess();
 				return;
 			}
 			

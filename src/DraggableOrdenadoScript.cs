@@ -109,8 +109,7 @@ public class DraggableOrdenadoScript : MonoBehaviour {
 		
 		Debug.Log("Click en el draggable...");
 		
-		// Raises the sprite above the other tiles while it is dragged. Nothing here lowers it
-		// again.
+		// Raises the sprite above the other tiles while it is dragged; onRelease lowers it again.
 		GetComponent<tk2dSprite>().SortingOrder = kZMax;
 		
 	}
@@ -118,7 +117,7 @@ public class DraggableOrdenadoScript : MonoBehaviour {
 	
 	public void onRelease(){
 		
-		
+		GetComponent<tk2dSprite>().SortingOrder = kZStandard;
 		if (GameState.Instance.getGamePaused() || GameState.Instance.getGameOver()) {
 			return;
 		}
@@ -161,8 +160,6 @@ public class DraggableOrdenadoScript : MonoBehaviour {
 			
 			mainController.GetComponent<SeleccionArrastreOrdenadoScript>().ListDraggablesOrdenadosUsed().Add(prefab);
 			
-			mainController.GetComponent<SeleccionArrastreOrdenadoScript>().playAudioSuccess();
-			
 		}
 		else {
 			
@@ -200,9 +197,9 @@ public class DraggableOrdenadoScript : MonoBehaviour {
 		
 		GameObject lastDraggable = mainController.GetComponent<SeleccionArrastreOrdenadoScript>().ListDraggablesOrdenadosUsed()[mainController.GetComponent<SeleccionArrastreOrdenadoScript>().ListDraggablesOrdenadosUsed().Count - 1];
 		
-		// Uses the previous tile's live transform. That tween may still be running for 0.2 s, so a
-		// fast second drop can read an intermediate position.
-		Vector3 lastPosition = lastDraggable.transform.localPosition;
+		// The previous tile's stored final position is used rather than its transform, because its
+		// 0.2 s tween may still be running.
+		Vector3 lastPosition = new Vector3(lastDraggable.GetComponent<DraggableOrdenadoScript>().draggable.PosFinalX, lastDraggable.GetComponent<DraggableOrdenadoScript>().draggable.PosFinalY, lastDraggable.GetComponent<DraggableOrdenadoScript>().draggable.PosFinalZ);
 		
 		
 		// The new centre is the previous centre plus half the previous sprite width, plus the 8
@@ -229,7 +226,9 @@ public class DraggableOrdenadoScript : MonoBehaviour {
 			
 		}
 		
-		
+		draggable.PosFinalX = newPosX;
+		draggable.PosFinalY = newPosY;
+		draggable.PosFinalZ = (int)lastPosition.z;
 		effectMoveToPositionWithSine(new Vector3(newPosX,newPosY,lastPosition.z),0.2f);
 	}
 	

@@ -226,8 +226,7 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 			// Hacer esto si se pasa el atributo = DraggableRandom
 			if (card.DraggableRandom) {
 				// Runs after the placeholders exist, because relocating pieces also moves each
-				// one's PlaceHolderPrefab; with placeholders off and DraggableRandom on, that
-				// reference is never assigned here.
+				// one's PlaceHolderPrefab, when placeholders are on.
 				showDraggablesAtRandomPositionsAtPage(page);
 			}
 
@@ -253,7 +252,7 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 		for (int i = 0; i < listPlacedDraggables.Count; i++) {				
 			totalWidthDraggables += listPlacedDraggables[i].GetComponent<BoxCollider> ().size.x;			
 		}
-		totalWidthDraggables += (spaceBetweenElements * listPlacedDraggables.Count) - 1.0f;	// hay que restar por el espacio
+		totalWidthDraggables += spaceBetweenElements * (listPlacedDraggables.Count - 1.0f);	// hay que restar por el espacio
 
 		// Centred on the fixed value 512, not on designResolutionWidth, which this method never
 		// reads.
@@ -266,7 +265,7 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 			draggable.GetComponent<DraggableOrdenadoInternacionalScript>().Draggable.PosInitialX = draggable.transform.localPosition.x;
 			draggable.GetComponent<DraggableOrdenadoInternacionalScript>().Draggable.PosInitialY = draggable.transform.localPosition.y;
 			lastPosition = new Vector2(draggable.transform.localPosition.x + draggable.GetComponent<BoxCollider> ().size.x* 0.5f + spaceBetweenElements, lastPosition.y);
-			draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().PlaceHolderPrefab.transform.localPosition = draggable.transform.localPosition;
+			if (card.CreatePlaceholderDraggableElements > 0.0f) draggable.GetComponent<DraggableOrdenadoInternacionalScript> ().PlaceHolderPrefab.transform.localPosition = draggable.transform.localPosition;
 		}
 
 
@@ -314,10 +313,9 @@ public class SeleccionArrastreOrdenadoInternacionalScript : GeneralControllerScr
 
 		for (int i = 0; i < listDraggables.Count; i++) {
 
-			// The test adds one extra gap to the width so far. If the very first piece is already
-			// wider than the limit, the row being relocated is empty and the index-0 read just
-			// below would fail.
-			if (totalWidthDraggables + spaceBetweenElements + listDraggables[i].GetComponent<BoxCollider> ().size.x > designResolutionWidth) {
+			// The test adds one extra gap to the width so far. A piece wider than the limit
+			// starts no new row while the row is still empty, so it stands on a row of its own.
+			if (listPlacedDraggables.Count > 0 && totalWidthDraggables + spaceBetweenElements + listDraggables[i].GetComponent<BoxCollider> ().size.x > designResolutionWidth) {
 
 				// Recolocar los random colocados hasta ahora
 				relocateRamdomDraggablesAtYPosition (listPlacedDraggables, posY);											

@@ -310,7 +310,7 @@ public class DragGameTests : ViewerTest
 		DraggableOrdenadoInternacionalScript[] words = tiles.Select (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ()).ToArray ();
 		float[] widths = tiles.Select (t => t.GetComponent<BoxCollider> ().size.x).ToArray ();
 		Assert.Equal (new[] { 120f, 120f, 144f }, widths.OrderBy (w => w));
-		Assert.Equal (512f - (384f + 29f) / 2, At (tiles[0]).x - widths[0] / 2, 3);
+		Assert.Equal (512f - (384f + 20f) / 2, At (tiles[0]).x - widths[0] / 2, 3);
 		Assert.Equal (At (tiles[0]).x + widths[0] / 2 + 10 + widths[1] / 2, At (tiles[1]).x, 3);
 		Assert.All (tiles, t => Assert.Equal (150f, At (t).y));
 		Assert.All (words, w => Assert.Equal (w.transform.localPosition, w.PlaceHolderPrefab.transform.localPosition));
@@ -322,6 +322,8 @@ public class DragGameTests : ViewerTest
 		GameObject sleeps = tiles.Single (t => t.GetComponent<DraggableOrdenadoInternacionalScript> ().txtLabel.text == "sleeps");
 		Drop (sleeps, new Vector3 (500, 500, 0));
 		Assert.Equal (1, page.Fails);
+		DraggableOrdenadoInternacionalScript held = sleeps.GetComponent<DraggableOrdenadoInternacionalScript> ();
+		Assert.Equal (held.slicedSprite.SortingOrder + 1, held.txtLabel.SortingOrder);
 		foreach (GameObject word in new[] { the, cat, sleeps }) {
 			Drop (word, new Vector3 (500, 500, 0));
 			Host.RunSeconds (0.3f);
@@ -339,6 +341,30 @@ public class DragGameTests : ViewerTest
 		Assert.Equal (3, page.SuccessCounter);
 		Assert.Equal (4, page.Fails);
 		Assert.True (Host.RunUntil (() => Scores ().Count == 1, 90));
+		Assert.Empty (Host.Errors);
+	}
+
+	// Shuffled with no placeholders, tiles wider than a row each stand on a row of their own; their
+	// background keeps its height in texels (half a unit each here).
+	[Fact]
+	public void InternationalShuffledTilesWiderThanARowTakeARowEachWithoutPlaceholders ()
+	{
+		WriteNotebook ("Frases");
+		string longWord = new string ('a', 41);
+		WriteCard (Book + "F01", "Arrastre", D ("hasOrderSolution", true, "draggableRandom", true), Sprites ("fitxa"),
+			Page (1, "DraggableElements", L (Tile (longWord, 300, 1), Tile (longWord, 700, 2))));
+		RegisterViewerPrefabs (typeof (DraggableOrdenadoInternacionalScript));
+		((GameObject)Resources.Load ("Prefabs/Viewer/DraggablePrefab")).GetComponent<DraggableOrdenadoInternacionalScript> ().slicedSprite
+			.SetSprite (tk2dSpriteCollectionData.CreateFromTexturePacker (tk2dSpriteCollectionSize.PixelsPerMeter (2f), "~ fitxa\nr 0 0 50 50\n", new Texture2D (50, 50)), 0);
+		OpenCard (Book + "F01");
+		ViewerScene s = BuildViewer<SeleccionArrastreOrdenadoInternacionalScript> ("Controller");
+		Host.Run (2);
+		CloseInfoBox (s.Controller);
+
+		List<GameObject> tiles = s.Controller.getCurrentPage ().ListDraggablesPrefabs;
+		Assert.All (tiles, t => Assert.Equal (25f, t.GetComponent<BoxCollider> ().size.y));
+		Assert.Equal (new[] { 122.5f, 150f }, tiles.Select (t => At (t).y).OrderBy (y => y));
+		Assert.All (tiles, t => Assert.Equal (512f, At (t).x, 3));
 		Assert.Empty (Host.Errors);
 	}
 

@@ -327,6 +327,7 @@ public class DraggableScript : MonoBehaviour {
 	            yield return null;
 	        }
 			audioSourceSound.clip = www.GetAudioClip(false);
+			www.Dispose();
 		}
 	}
 	
@@ -345,6 +346,7 @@ public class DraggableScript : MonoBehaviour {
 	            yield return null;
 	        }
 			audioSourceSound.clip = www.GetAudioClip(false); 
+			www.Dispose();
 			
 			audioSourceSound.Play();
 		}

@@ -274,17 +274,15 @@ public class CrucigramaScript : GeneralControllerScript {
 	
 	public void onKeyPressed(string letter){
 		
-		// All cells filled: further letters are ignored, but an empty string (delete) still
-		// passes.
-		if (this.indexCurrentCelda == this.selectedTouchable.GetComponent<TouchableScript> ().listCeldasCrucigrama.Count && letter.Length > 0)
+		// All cells filled: the word has been checked, so further keys, delete included, are
+		// ignored until it is reset or solved.
+		if (this.indexCurrentCelda == this.selectedTouchable.GetComponent<TouchableScript> ().listCeldasCrucigrama.Count)
 			return;
 		
 		// An empty letter means delete: move the marker back one cell and clear it; at the first
 		// cell nothing happens.
 		if (letter.Length == 0) {
 			if(this.indexCurrentCelda>0){
-				// When every cell is filled, indexCurrentCelda equals Count, so this index is one
-				// past the end.
 				selectedTouchable.GetComponent<TouchableScript> ().listCeldasCrucigrama [this.indexCurrentCelda].GetComponent<CeldaCrucigrama> ().hideMarcador ();
 				this.indexCurrentCelda--;
 				selectedTouchable.GetComponent<TouchableScript> ().listCeldasCrucigrama [this.indexCurrentCelda].GetComponent<CeldaCrucigrama> ().txtLetter.text = letter;

@@ -188,9 +188,9 @@ public class GridGameTests : GridTest
 		game.keyboardController = keyboard.GetComponent<KeyboardScript> ();
 		game.keyboardController.layer = Child (keyboard, "layer");
 		game.keyboardController.audioSourceKeyboard = Sound (keyboard, "keySound");
-		foreach (char letter in "SOLMARXPN") {
+		foreach (char letter in "SOLMARXPN-") {
 			GameObject key = Child (game.keyboardController.layer, "Key" + letter, typeof (tk2dSprite), typeof (BoxCollider), typeof (Keyboard_Key_Script), typeof (tk2dUIItem));
-			key.GetComponent<Keyboard_Key_Script> ().letter = letter.ToString ();
+			key.GetComponent<Keyboard_Key_Script> ().letter = letter == '-' ? "" : letter.ToString ();
 			key.GetComponent<tk2dUIItem> ().sendMessageTarget = keyboard;
 			key.GetComponent<tk2dUIItem> ().SendMessageOnClickMethodName = "keyPressed";
 			game.keyboardController.listKeys.Add (key);
@@ -233,6 +233,7 @@ public class GridGameTests : GridTest
 		Host.RunSeconds (0.5f);
 
 		Answer (game, keys, "mar", "MAX");
+		keys['-'].Click ();
 		Host.RunSeconds (0.3f);
 		Assert.Equal (1, page1.SuccessCounter);
 		Assert.True (game.audioSourceFail.isPlaying);

@@ -465,7 +465,7 @@ public class MemoryObjectiveScript : ViewerController {
 	{
 		yield return new WaitForSeconds(0f);
 		initCounterToReverse (kTimeToReverse, false);
-		StartCoroutine(showReverseCards());
+		showRealImageCards ();
 	}
 	
 	

@@ -83,8 +83,10 @@ public class GridGameTests : GridTest
 		game.audioSourceFlipCards = Sound (game.gameObject, "flipCards");
 		game.audioSourceCountDown = Sound (game.gameObject, "countDown");
 
-		// The box is closed after the cards have turned (the turn unpauses the game).
-		Host.RunSeconds (3f);
+		// The cards show face up and locked; the box is closed after they have turned (the turn unpauses the game).
+		Host.RunSeconds (1f);
+		Assert.All (game.getCurrentPage ().ListTouchablesPrefabs, c => Assert.False (SpriteName (c) == "reverso" || c.GetComponent<tk2dUIItem> ().enabled));
+		Host.RunSeconds (2f);
 		game.infoBoxPrefab.GetComponent<tk2dUIItem> ().Click ();
 		Assert.True (Host.RunUntil (() => !game.infoBoxPrefab.activeSelf, 60));
 		Assert.Equal ("QUADERN", game.toolbarText.text);

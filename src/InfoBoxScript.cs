@@ -96,6 +96,7 @@ public class InfoBoxScript : MonoBehaviour
                 // unpauses and the box is disabled.
                 yield return new WaitForSeconds(0.8f);
                 outside = false;
+                clicked = false;
 				GameState.Instance.setGamePaused(false);
                 gameObject.SetActive(false);
             }
@@ -147,9 +148,10 @@ public class InfoBoxScript : MonoBehaviour
     {
         audioSourceInfoBox.clip = audioShow;
         audioSourceInfoBox.Play();
-        // Narration begins half a second after the show sound. This throws if the narration clip
-        // never loaded.
+        // Narration begins half a second after the show sound, if its clip loaded.
         yield return new WaitForSeconds(0.5f);
+        if (audioInstruccionesFicha.clip == null)
+            yield break;
          
         Debug.Log("playInfoShow: " + audioInstruccionesFicha.clip.loadState);
         audioInstruccionesFicha.gameObject.SetActive(true);
@@ -168,11 +170,11 @@ public class InfoBoxScript : MonoBehaviour
 	public void click(tk2dUIItem item)
 	{
         // Esto evita que el infobox se cierre al pulsarlo
-		if(clicked)
+		// A tap while the box is still scaling in is ignored, as hide would ignore it.
+		if(clicked || !outside)
 			return;
 		
-		// clicked is never cleared in this class, so the box can be dismissed only once per
-		// instance.
+		// clicked is cleared when the box has hidden, so it can be dismissed each time it is shown.
 		clicked = true;
 		StartCoroutine(hide());
 	}

@@ -168,6 +168,20 @@ public class DragGameTests : ViewerTest
 		s.InfoBoxClose.Click ();
 		Host.RunSeconds (0.9f);
 		Assert.False (GameState.Instance.getGamePaused ());
+		// A tap on the box's own item while it grows is ignored and a later one closes it, each time it is shown.
+		tk2dUIItem tap = s.InfoBox.transform.Find ("Box").gameObject.AddComponent<tk2dUIItem> ();
+		tap.sendMessageTarget = s.InfoBox;
+		tap.SendMessageOnClickMethodName = "click";
+		for (int i = 0; i < 2; i++) {
+			s.PauseButton.Click ();
+			Host.Step ();
+			tap.Click ();
+			Host.RunSeconds (0.6f);
+			tap.Click ();
+			Host.RunSeconds (0.9f);
+			Assert.False (s.InfoBox.activeSelf);
+			Assert.False (GameState.Instance.getGamePaused ());
+		}
 
 		Drop (gat, At (s.Element ("casa1")));
 		Assert.Equal (1, s.Controller.getCurrentPage ().SuccessCounter);

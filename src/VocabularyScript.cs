@@ -109,12 +109,16 @@ public class VocabularyScript : GeneralControllerScript
 
                     foreach (Dictionary<object, object> dicFonetica in listFonetica)
                     {
-                        // Entries with no text for the active language are skipped, so the lists
-                        // can end up shorter than the statics and become misaligned by index.
+                        // Entries with no text for the active language add an empty text, so the
+                        // lists stay aligned by index with the statics.
                         if (dicFonetica.ContainsKey(GameState.Instance.ActiveUserLanguaje))
                         {
                             var fonetica = (string)dicFonetica[GameState.Instance.ActiveUserLanguaje];
                             listFonetics.Add(fonetica);
+                        }
+                        else
+                        {
+                            listFonetics.Add(string.Empty);
                         }
                     }
 
@@ -124,6 +128,10 @@ public class VocabularyScript : GeneralControllerScript
                         {
                             var traduccion = (string)dicTraduccion[GameState.Instance.ActiveUserLanguaje];
                             listTranslations.Add(traduccion);
+                        }
+                        else
+                        {
+                            listTranslations.Add(string.Empty);
                         }
                     }
                 }

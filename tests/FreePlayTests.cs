@@ -81,9 +81,9 @@ public class FreePlayTests : FreeSupport
 		Assert.Equal ("Quadern u", vocabulary.txtTitulo.text);
 		Assert.All (page.ListStaticsPrefabs, s => Assert.True (s == null));
 		VocabularyPrefabScript[] items = page.PageContainer.GetComponentsInChildren<VocabularyPrefabScript> ();
-		Assert.Equal (new[] { "sol", "lluna" }, items.Select (i => i.sprImagen.CurrentSprite.name));
-		Assert.Equal (new[] { "/sol/", "/lluna/" }, items.Select (i => i.txtFonetica.text));
-		Assert.Equal (new[] { "sun", "moon" }, items.Select (i => i.txtTraduccion.text));
+		Assert.Equal (new[] { "sol", "nuvol", "lluna" }, items.Select (i => i.sprImagen.CurrentSprite.name));
+		Assert.Equal (new[] { "/sol/", "", "/lluna/" }, items.Select (i => i.txtFonetica.text));
+		Assert.Equal (new[] { "sun", "cloud", "moon" }, items.Select (i => i.txtTraduccion.text));
 		Assert.Equal (new Vector3 (100, 170, -1), items[0].Prefab.transform.localPosition);
 
 		items[0].sprCaja.GetComponent<tk2dUIItem> ().Click ();

@@ -41,11 +41,11 @@ public abstract class FreeSupport : SceneTest
 			new object[] { Static ("lluna", 150, 250, "sol_cat.wav") },
 			new object[] { Static ("estrella", 200, 300, null) });
 		WriteCard ("C00001F07", "Vocabulary", sprites,
-			new object[] { Static ("sol", 100, 200, "sol_cat.wav"), Static ("lluna", 300, 200, null) });
+			new object[] { Static ("sol", 100, 200, "sol_cat.wav"), Static ("nuvol", 200, 200, null), Static ("lluna", 300, 200, null) });
 		WritePlist (Path.Combine (Persistent, "vocabulary.plist"), D ("Cuadernos", new object[] {
 			D ("ID", "C00002", "Fonetica", new object[] { D ("CAT", "/ai.gua/") }, "Traduccion", new object[] { D ("CAT", "water") }),
-			D ("ID", "C00001", "Fonetica", new object[] { D ("CAT", "/sol/"), D ("CAT", "/lluna/") },
-				"Traduccion", new object[] { D ("CAT", "sun"), D ("CAT", "moon") }) }));
+			D ("ID", "C00001", "Fonetica", new object[] { D ("CAT", "/sol/"), D ("ES", "/nube/"), D ("CAT", "/lluna/") },
+				"Traduccion", new object[] { D ("CAT", "sun"), D ("CAT", "cloud"), D ("CAT", "moon") }) }));
 		GameState.Instance.CurrenNotebook = NotebooksController.readNotebooks ().Single ();
 	}
 

@@ -47,9 +47,8 @@ public class PagesIndicatorScript : MonoBehaviour
     public void enableNextIndicator(bool disableCurrent)
     {
         ++currentIndicator;
-        // Count >= currentIndicator lets currentIndicator equal Count. enableIndicator then skips
-        // the sprite change but still tweens listIndicators[Count], which is past the end.
-        if (listIndicators.Count >= currentIndicator) 
+        // Past the last dot the index goes back and nothing changes.
+        if (listIndicators.Count > currentIndicator) 
         {
 			enableIndicator(currentIndicator);
 			if (disableCurrent) {
@@ -65,9 +64,8 @@ public class PagesIndicatorScript : MonoBehaviour
     public void enablePreviousIndicator(bool disableCurrent)
     {
         --currentIndicator;
-        // This checks the list size, not currentIndicator. Going back from dot 0 therefore leaves
-        // the index at -1.
-        if (listIndicators.Count > 1)
+        // Before the first dot the index goes back and nothing changes.
+        if (currentIndicator >= 0)
         {
 			enableIndicator(currentIndicator);
 			if (disableCurrent) {

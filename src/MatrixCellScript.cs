@@ -30,11 +30,12 @@ public class MatrixCellScript : MonoBehaviour {
 	{
 
 		// Runs on every GUI event and covers the whole screen with one red pixel stretched to fill
-		// it.
+		// it; the texture made for the event is destroyed once drawn.
 		Texture2D myTexture = new Texture2D(1,1);
 		myTexture.SetPixel(1,1,Color.red);
 		myTexture.Apply();
 		GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), myTexture);
+		Destroy (myTexture);
 
 	}
 	

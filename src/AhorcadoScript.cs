@@ -66,6 +66,8 @@ public class AhorcadoScript : ViewerController {
 			// index has gone past zero.
 			if(index>0) randomPalabraObj.SetActive(false);
 			
+			// The old word's cells share the parent made for that word, which goes with them.
+			if(contenedoresPalabras.Count>0) Destroy(contenedoresPalabras[0].transform.parent.gameObject);
 			foreach(var obj in contenedoresPalabras){
 				// DestroyImmediate takes the old cells out before the new word's cells are built
 				// in the same frame.
@@ -92,7 +94,7 @@ public class AhorcadoScript : ViewerController {
 			resetAhoracado();
 			
 			//Siguiente palabra aleatoria
-			var randomIndexPista = UnityEngine.Random.Range (0, randomList.Count - 1);
+			var randomIndexPista = UnityEngine.Random.Range (0, randomList.Count);
 			randomPalabraObj = randomList[randomIndexPista];
 			randomPalabraObj.transform.position = new Vector3(randomPalabraObj.GetComponent<StaticScript>().Static.PosInitialX, randomPalabraObj.GetComponent<StaticScript>().Static.PosInitialY, -5);
 			randomPalabraObj.SetActive(true);
@@ -108,8 +110,7 @@ public class AhorcadoScript : ViewerController {
 			bool hint = false;
 			int row = 0;
 
-			// A new empty parent is made for each word and is not destroyed in resetAhoracado.
-			// Only its child cells are destroyed.
+			// A new empty parent is made for each word; resetAhoracado destroys it with its cells.
 			GameObject rebanyoCeldas= new GameObject();
 			
 			for(int i=0; i<solution.Length; i++){ //Recorrer las palabras, con las propiedades de pista

@@ -187,24 +187,23 @@ public class ButtonScript : MonoBehaviour {
 		}
  		
  		public void playSoundClick(){
- 			// The AudioSource is added and loaded on first use, then reused.
+ 			// The AudioSource is added on first use, then reused; the click clip is loaded on each
+ 			// call, since playSound may have loaded another.
  			if(audioSourceClick==null){
  				audioSourceClick = (AudioSource)gameObject.AddComponent<AudioSource>();
- 				
- 				AudioClip rockClip = (Resources.Load(audioClipClick) as UnityEngine.AudioClip);
- 				audioSourceClick.clip = rockClip;
  			}
+ 			AudioClip rockClip = (Resources.Load(audioClipClick) as UnityEngine.AudioClip);
+ 			audioSourceClick.clip = rockClip;
  			audioSourceClick.Play();
  		}
  		
  		public void playSound(string soundName){
- 			// The clip is only loaded when the source is created, so a later soundName is ignored
- 			// once the source exists.
+ 			// The source is shared with the click sound, so the named clip is loaded on each call.
  			if(audioSourceClick==null){
  				audioSourceClick = (AudioSource)gameObject.AddComponent<AudioSource>();
- 				AudioClip rockClip = (Resources.Load(soundName) as UnityEngine.AudioClip);
- 				audioSourceClick.clip = rockClip;
  			}
+ 			AudioClip rockClip = (Resources.Load(soundName) as UnityEngine.AudioClip);
+ 			audioSourceClick.clip = rockClip;
  			audioSourceClick.Play();
  		}
  		

@@ -6,6 +6,7 @@ public class InfoScreenScript : MonoBehaviour {
 	public tk2dSprite placeholder;
 	public string urlInfo;
 	public tk2dSlicedSprite fondoBlanco;
+	private tk2dSpriteCollectionData spriteData;
 	// Use this for initialization
 	void Start () {
 	}
@@ -40,7 +41,9 @@ public class InfoScreenScript : MonoBehaviour {
 			}
 			
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera ();
-			tk2dSpriteCollectionData spriteData = 
+			// The collection made the last time the screen was shown is replaced, so it is destroyed.
+			if (spriteData != null) Destroy (spriteData.gameObject);
+			spriteData = 
 				tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture (
 					onlineTexture, 
 					sz2, 

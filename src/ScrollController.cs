@@ -38,6 +38,8 @@ public class ScrollController : MonoBehaviour {
 		switch (touchPhase) {
 		case TouchPhase.Began:
 			fingerStartPos = touch;
+			// A drag whose end was never seen (cancelled, or lifted while paused) leaves no old position.
+			previusPos = Vector2.zero;
 			
 			//Si s eha tocado algún elemento del scroll, paramos el scrolling del background
 			mainController.GetComponent<SeleccionObjetivosScript>().setBackgroundScrolling(false);

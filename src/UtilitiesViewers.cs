@@ -197,12 +197,10 @@ public class UtilitiesViewers
 		
 		string format = "yyyy##MM##dd HH*mm*ss";        
 		
-		string iniTime = DateTime.Now.Year + "##12##01 00*00*00";
-		// The end date uses the next year, so the window runs from 1 December of this year to 7
-		// January of the next. In early January, DateTime.Now.Year is already the new year, so the
-		// window then starts in December of that year and the test returns false. Only the
-		// December part of the season is detected.
-		string endTime = DateTime.Now.Year+1 + "##01##07 00*00*00";
+		// The window runs from 1 December to 7 January; in January it began in the year before.
+		int year = DateTime.Now.Month == 1 ? DateTime.Now.Year - 1 : DateTime.Now.Year;
+		string iniTime = year + "##12##01 00*00*00";
+		string endTime = year+1 + "##01##07 00*00*00";
 		
 		DateTime iniDateTime = DateTime.ParseExact(iniTime, format,null);
 		DateTime endDateTime = DateTime.ParseExact(endTime, format,null);
@@ -971,18 +969,16 @@ public class UtilitiesViewers
 				yield return null;
 			}
 
-			// The fade takes ten steps whose size and wait both equal time/10. Full alpha
-			// therefore reaches zero in about time seconds only when time is 1. For example, time
-			// 2 gives a step of 0.2, so alpha 1 takes 5 steps, or 1 second.
+			// The fade takes ten steps of a tenth of full alpha, each waiting time/10, so full
+			// alpha reaches zero in about time seconds; a time of 0 takes ten frames.
 			float value = time / 10.0F;
 			Color newColor = sprite.color;
 			float alpha = sprite.color.a;
 			
 			// Alpha can go negative on the last step; the loop ends because a <= 0 after that
-			// assignment. A time of 0 gives a step of 0, so the loop never ends while alpha is
-			// above 0.
+			// assignment.
 			while (sprite.color.a > 0.0F) {
-				alpha -= value;
+				alpha -= 0.1F;
 				newColor = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
 				sprite.color = newColor;
 				yield return new WaitForSeconds(value);

@@ -1392,9 +1392,8 @@ public class ViewerController : MonoBehaviour
                     dictSound = (Dictionary<object, object>)dictItemTouchable["successSound"];
                     aux.SuccessSound = dictSound;
                 }
-                // successSound is read twice. The second read writes it into DictSound, replacing
-                // any touchSound read above.
-                if (dictItemTouchable.ContainsKey("successSound"))
+                // A touchable with no touchSound takes its successSound as its touch sound too.
+                if (dictItemTouchable.ContainsKey("successSound") && !dictItemTouchable.ContainsKey("touchSound"))
                 {
                     Dictionary<object, object> dictSound = new Dictionary<object, object>();
                     dictSound = (Dictionary<object, object>)dictItemTouchable["successSound"];

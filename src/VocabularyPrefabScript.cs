@@ -133,6 +133,7 @@ public class VocabularyPrefabScript : MonoBehaviour
 			// Replaces any earlier clip, so a language change picks up the new file on the next
 			// load.
 			audioSourceStatic.clip = www.GetAudioClip(false);
+			www.Dispose();
 		}
 	}
 
@@ -152,6 +153,7 @@ public class VocabularyPrefabScript : MonoBehaviour
             while (!www.isDone)
                 yield return null;
             audioSourceStatic.clip = www.GetAudioClip(false);
+            www.Dispose();
             audioSourceStatic.Play();
         }
     }

@@ -10,7 +10,7 @@ public class Element
 	
 	// ------------------------- properties not serializable ------
 	protected string imageName;
-	protected string hk;
+	protected string imageSustitucionName;
 	
 	// ---------------- propierties serializable -------------------
 	
@@ -40,7 +40,7 @@ public class Element
 	// GETTERS y SETTERS
 	/************* PROPERTIES NOT SERIALIZABLE ******************/
 	public string ImageName  { get { return imageName; } set { imageName = value; } }
-	public string ImageSustitucionName  { get { return hk; } set { hk = value; } }
+	public string ImageSustitucionName  { get { return imageSustitucionName; } set { imageSustitucionName = value; } }
 	
 	
 	/************* PROPERTIES SERIALIZABLE ******************/

@@ -6,11 +6,11 @@ using System.Collections.Generic;
 /// </summary>
 public class GeneralControllerScript : ViewerController {
 	
-	protected int hl;
+	protected int containerSortingOrder;
     private int fails;
     public tk2dSprite sprBackground;
 	private int maxFailsFor3Stars;
-	protected List<Vector3> hm = new List<Vector3>();
+	protected List<Vector3> listDraggablesPositions = new List<Vector3>();
     private readonly List<GameObject> listContainersUsed = new List<GameObject>();
 	private readonly List<GameObject> listPlaceHoldersSprites = new List<GameObject>();
 	

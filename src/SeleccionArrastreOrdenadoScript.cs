@@ -135,7 +135,7 @@ Debug.Log("Numero de paginas para mostrar: " + listPages.Count);
 
 				container.GetComponent<ContainerScript> ().showContainer ();
 				// Writes to an inherited member; only the last container's order ends up stored.
-				hl = container.GetComponent<tk2dSprite>().SortingOrder;
+				containerSortingOrder = container.GetComponent<tk2dSprite>().SortingOrder;
 			}
 
 			// -------------

@@ -165,11 +165,11 @@ public class VocabularyScript : GeneralControllerScript
             else
             {
                 // Containers
-                hm.Clear();
+                listDraggablesPositions.Clear();
                 foreach (GameObject container in page.ListContainersPrefabs)
                 {
                     container.GetComponent<ContainerScript>().showContainer();
-                    hl = container.GetComponent<tk2dSprite>().SortingOrder;
+                    containerSortingOrder = container.GetComponent<tk2dSprite>().SortingOrder;
                 }
                 // Draggables
                 foreach (GameObject draggable in page.ListDraggablesPrefabs)
@@ -177,7 +177,7 @@ public class VocabularyScript : GeneralControllerScript
                     draggable.GetComponent<DraggableScript>().MainController = controller;
                     Vector3 posicionDrag = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, draggable.GetComponent<DraggableScript>().Draggable.PosInitialZ);
                     draggable.transform.localPosition = posicionDrag;
-                    hm.Add(posicionDrag);
+                    listDraggablesPositions.Add(posicionDrag);
                     draggable.GetComponent<DraggableScript>().showDraggable();
                     draggable.GetComponent<tk2dSprite>().SortingOrder = 5;
 
@@ -246,15 +246,15 @@ public class VocabularyScript : GeneralControllerScript
         {
             // The int overload of Random.Range excludes the upper bound; the check below is only a
             // guard.
-            n = UnityEngine.Random.Range(0, hm.Count);
-            if (n == hm.Count)
+            n = UnityEngine.Random.Range(0, listDraggablesPositions.Count);
+            if (n == listDraggablesPositions.Count)
             {
-                n = hm.Count - 1;
+                n = listDraggablesPositions.Count - 1;
             }
-            draggable.GetComponent<DraggableScript>().showDraggableAtPosition(hm[n]);
+            draggable.GetComponent<DraggableScript>().showDraggableAtPosition(listDraggablesPositions[n]);
             // Removing each used position hands every draggable a distinct slot; this needs as
-            // many positions in hm as there are draggables.
-            hm.RemoveAt(n);
+            // many positions in listDraggablesPositions as there are draggables.
+            listDraggablesPositions.RemoveAt(n);
             shown = true;
             // The placeholder must exist, which requires CreatePlaceholderDraggableElements > 0.
             draggable.GetComponent<DraggableScript>().PlaceHolderPrefab.transform.localPosition = draggable.transform.localPosition;

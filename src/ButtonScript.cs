@@ -190,20 +190,20 @@ public class ButtonScript : MonoBehaviour {
  			// The AudioSource is added on first use, then reused; the click clip is loaded on each
  			// call, since playSound may have loaded another.
  			if(audioSourceClick==null){
- 				audioSourceClick = (AudioSource)gameObject.AddComponent<AudioSource>();
+ 				audioSourceClick = gameObject.AddComponent<AudioSource>();
  			}
- 			AudioClip rockClip = (Resources.Load(audioClipClick) as UnityEngine.AudioClip);
- 			audioSourceClick.clip = rockClip;
+ 			AudioClip clickClip = (Resources.Load(audioClipClick) as UnityEngine.AudioClip);
+ 			audioSourceClick.clip = clickClip;
  			audioSourceClick.Play();
  		}
  		
  		public void playSound(string soundName){
  			// The source is shared with the click sound, so the named clip is loaded on each call.
  			if(audioSourceClick==null){
- 				audioSourceClick = (AudioSource)gameObject.AddComponent<AudioSource>();
+ 				audioSourceClick = gameObject.AddComponent<AudioSource>();
  			}
- 			AudioClip rockClip = (Resources.Load(soundName) as UnityEngine.AudioClip);
- 			audioSourceClick.clip = rockClip;
+ 			AudioClip soundClip = (Resources.Load(soundName) as UnityEngine.AudioClip);
+ 			audioSourceClick.clip = soundClip;
  			audioSourceClick.Play();
  		}
  		

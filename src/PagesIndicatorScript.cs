@@ -21,7 +21,7 @@ public class PagesIndicatorScript : MonoBehaviour
 	/// </summary>
 	public void addNewIndicator(bool enable) {
         float prefabSize = listIndicators[0].GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x * 1.2f;
-        GameObject indicator = (GameObject) Instantiate(listIndicators[0]);
+        GameObject indicator = Instantiate(listIndicators[0]);
         indicator.name = "PageIndicator" + (listIndicators.Count + 1);
         indicator.transform.parent = container.transform;
         if (!enable) indicator.GetComponent<tk2dSprite>().SetSprite(kDisabledSpriteID);

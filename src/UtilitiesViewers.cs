@@ -239,8 +239,7 @@ public class UtilitiesViewers
 	//Metodo para obtener el persistentDataPath
 	public static string getPersistentDataPath() {
 	
-		string path = Application.persistentDataPath;
-		return path;
+		return Application.persistentDataPath;
 	}
 
 	//Metodo para obtener el StreamingAssetsPath
@@ -256,8 +255,7 @@ public class UtilitiesViewers
 	public static string getWorkbokPlistPath(string workbookId) {
 		// Workbooks are unpacked as one folder per id holding a plist of the same name, e.g.
 		// "C00001" gives <persistent>/C00001/C00001.plist.
-		string result = getPersistentDataPath() + "/" + workbookId + "/" + workbookId + ".plist";
-		return result;
+		return getPersistentDataPath() + "/" + workbookId + "/" + workbookId + ".plist";
 	}
 	
 	public static int getWorkBookVersion(string rutaCompletaPlist) {
@@ -375,43 +373,43 @@ public class UtilitiesViewers
 		Vector2[] uvs = sourceSprite.GetCurrentSpriteDef().uvs;
 		
 		// X values
-		float fXwidthEazy = sourceTex.width * uvs[0].x;
-		float fXwidthHardest = sourceTex.width * uvs[1].x;
-		float fXwidth = sourceTex.width * uvs[2].x;
+		float fX0width = sourceTex.width * uvs[0].x;
+		float fX1width = sourceTex.width * uvs[1].x;
+		float fX2width = sourceTex.width * uvs[2].x;
 		Debug.Log("**********************************************************************************************************************************************************************************************************************");
-		Debug.Log("fX0 width -> "+fXwidthEazy);
-		Debug.Log("fX1 width -> "+fXwidthHardest);
-		Debug.Log("fX2 width -> "+fXwidth);
+		Debug.Log("fX0 width -> "+fX0width);
+		Debug.Log("fX1 width -> "+fX1width);
+		Debug.Log("fX2 width -> "+fX2width);
 		Debug.Log ("--------------------------------------------");
 		
 		// Y values
-		float fYheightEazy = sourceTex.height * uvs[0].y;
-		float fYheightHardest = sourceTex.height * uvs[1].y;
-		float fYheight = sourceTex.height * uvs[2].y;
+		float fY0height = sourceTex.height * uvs[0].y;
+		float fY1height = sourceTex.height * uvs[1].y;
+		float fY2height = sourceTex.height * uvs[2].y;
 		
-		Debug.Log("fY0 height -> "+fYheightEazy);
-		Debug.Log("fY1 height -> "+fYheightHardest);
-		Debug.Log("fY2 height -> "+fYheight);
+		Debug.Log("fY0 height -> "+fY0height);
+		Debug.Log("fY1 height -> "+fY1height);
+		Debug.Log("fY2 height -> "+fY2height);
 		Debug.Log ("--------------------------------------------");
 		
 		// X values
-		float fXheightEazy = sourceTex.height * uvs[0].x;
-		float fXheightHardest = sourceTex.height * uvs[1].x;
-		float fXheight = sourceTex.height * uvs[2].x;
+		float fX0height = sourceTex.height * uvs[0].x;
+		float fX1height = sourceTex.height * uvs[1].x;
+		float fX2height = sourceTex.height * uvs[2].x;
 		
-		Debug.Log("fX0 height -> "+fXheightEazy);
-		Debug.Log("fX1 height -> "+fXheightHardest);
-		Debug.Log("fX2 height -> "+fXheight);
+		Debug.Log("fX0 height -> "+fX0height);
+		Debug.Log("fX1 height -> "+fX1height);
+		Debug.Log("fX2 height -> "+fX2height);
 		Debug.Log ("--------------------------------------------");
 		
 		// Y values
-		float fYwidthEazy = sourceTex.width * uvs[0].y;
-		float fYwidthHardest = sourceTex.width * uvs[1].y;
-		float fYwidth = sourceTex.width * uvs[2].y;
+		float fY0width = sourceTex.width * uvs[0].y;
+		float fY1width = sourceTex.width * uvs[1].y;
+		float fY2width = sourceTex.width * uvs[2].y;
 		
-		Debug.Log("fY0 width -> "+fYwidthEazy);
-		Debug.Log("fY1 width -> "+fYwidthHardest);
-		Debug.Log("fY2 width -> "+fYwidth);
+		Debug.Log("fY0 width -> "+fY0width);
+		Debug.Log("fY1 width -> "+fY1width);
+		Debug.Log("fY2 width -> "+fY2width);
 		Debug.Log("**********************************************************************************************************************************************************************************************************************");
 	}
 	
@@ -663,9 +661,9 @@ public class UtilitiesViewers
 		List<Card> cards = new List<Card>();
 		
 		if(cuadernosInStreamingAssets()){
-			cards   = cards  = NotebooksController.notebooksInWorkbooks(notebook);
+			cards = NotebooksController.notebooksInWorkbooks(notebook);
 		}else{
-			cards   = cards  = NotebooksController.notebooksInWorkbooks(notebook);
+			cards = NotebooksController.notebooksInWorkbooks(notebook);
 		}
 			
 		//Ponemos el campo available = true porque no hay bloqueos.
@@ -991,12 +989,12 @@ public class UtilitiesViewers
 	/// <returns><c>true</c>, if internet connection was checked, <c>false</c> otherwise.</returns>
 	public static bool checkInternetConnection() {
 		
-		string HtmlText = "http://google.com";
+		string url = "http://google.com";
 		string htmlResult = string.Empty;
 		
 		// Synchronous request: GetResponse blocks the calling thread until the server answers or
 		// the default timeout expires, so calling this from the main thread freezes frames.
-		System.Net.HttpWebRequest http = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(HtmlText);
+		System.Net.HttpWebRequest http = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
 		
 		try {
 			

@@ -2025,7 +2025,7 @@ public class ViewerController : MonoBehaviour
     }
 
     /// <summary>
-    ///   DD020 Force the stop of the audio content in all the statics
+    ///   Force the stop of the audio content in all the statics
     /// </summary>
     /// <returns></returns>
     protected IEnumerator stopAllStaticsAudios()

@@ -40,8 +40,8 @@ public class CeldaCrucigrama : MonoBehaviour {
 	//ELEMENT FUNCTIOLS
 	public void selectCelda (){
 		selected = true;
-		((Component)sprBackgroundSelected).GetComponent<Renderer>().enabled = true;
-		((Component)sprBackgroundUnSelected).GetComponent<Renderer>().enabled = false;
+		sprBackgroundSelected.GetComponent<Renderer>().enabled = true;
+		sprBackgroundUnSelected.GetComponent<Renderer>().enabled = false;
 		
 		// The second tween waits 0.2 s, the length of the first, so the cell grows and then
 		// returns to scale 1.
@@ -51,19 +51,19 @@ public class CeldaCrucigrama : MonoBehaviour {
 
 	public void unselectCelda(){
 		selected = false;
-		((Component)sprBackgroundSelected).GetComponent<Renderer>().enabled = false;
-		((Component)sprBackgroundUnSelected).GetComponent<Renderer>().enabled = true;
+		sprBackgroundSelected.GetComponent<Renderer>().enabled = false;
+		sprBackgroundUnSelected.GetComponent<Renderer>().enabled = true;
 		
 		iTween.ScaleTo(this.gameObject, iTween.Hash("x", 1.1f, "y", 1.1f, "z", 1.0f, "easetype", iTween.EaseType.easeInElastic, "time", 0.2f));
 		iTween.ScaleTo(this.gameObject, iTween.Hash("x", 1.0f, "y", 1.0f, "z", 1.0f, "easetype", iTween.EaseType.linear, "time", 0.2f, "delay", 0.2f));
 	}
 	
 	public void showMarcador (){
-		((Renderer)((Component)sprMarcador).gameObject.GetComponent<MeshRenderer>()).enabled = true;
+		sprMarcador.gameObject.GetComponent<MeshRenderer>().enabled = true;
 	}
 	
 	public void hideMarcador(){
-		((Renderer)((Component)sprMarcador).gameObject.GetComponent<MeshRenderer>()).enabled = false;
+		sprMarcador.gameObject.GetComponent<MeshRenderer>().enabled = false;
 	}
 	
 	/// <summary>

@@ -57,8 +57,8 @@ public class CeldaMemoryScript : MonoBehaviour {
 		playAudioSelected();
 		
 		selected = true;
-		((Component)sprBackgroundSelected).GetComponent<Renderer>().enabled = true;
-		((Component)sprBackgroundUnSelected).GetComponent<Renderer>().enabled = false;
+		sprBackgroundSelected.GetComponent<Renderer>().enabled = true;
+		sprBackgroundUnSelected.GetComponent<Renderer>().enabled = false;
 	}
 
 	public void deselectCelda(){
@@ -66,8 +66,8 @@ public class CeldaMemoryScript : MonoBehaviour {
 		
 		// A solved cell keeps its selected background even after it is deselected.
 		if(!isSolution){
-			((Component)sprBackgroundSelected).GetComponent<Renderer>().enabled = false;
-			((Component)sprBackgroundUnSelected).GetComponent<Renderer>().enabled = true;
+			sprBackgroundSelected.GetComponent<Renderer>().enabled = false;
+			sprBackgroundUnSelected.GetComponent<Renderer>().enabled = true;
 		}
 	}
 	

@@ -192,7 +192,7 @@ public class LibreScript : GeneralControllerScript
 					iTween.MoveBy(currentPage.PageContainer, iTween.Hash("x",-1024f,"y",0f,"z",0f,"time",0.5,"easeType", iTween.EaseType.easeOutSine));
 					
 					currentPageIndex++;
-					nextPageItem = (Page)listPages[currentPageIndex];
+					nextPageItem = listPages[currentPageIndex];
 					nextPageItem.PageContainer.transform.localPosition = new Vector3(1024, nextPageItem.PageContainer.transform.localPosition.y, nextPageItem.PageContainer.transform.localPosition.z);	
 					nextPageItem.PageContainer.SetActive(true);
 					iTween.MoveBy(nextPageItem.PageContainer, iTween.Hash("x",-1024f,"y",0f,"z",0f,"time",0.5,"easeType", iTween.EaseType.easeOutSine, "oncompletetarget",this.gameObject,"oncomplete","completedPageSwipeMove"));
@@ -207,7 +207,7 @@ public class LibreScript : GeneralControllerScript
 					iTween.MoveBy(currentPage.PageContainer, iTween.Hash("x",1024f,"y",0f,"z",0f,"time",0.5,"easeType", iTween.EaseType.easeOutSine));
 					
 					currentPageIndex--;
-					nextPageItem = (Page)listPages[currentPageIndex];
+					nextPageItem = listPages[currentPageIndex];
 					nextPageItem.PageContainer.transform.localPosition = new Vector3(-1024, nextPageItem.PageContainer.transform.localPosition.y, nextPageItem.PageContainer.transform.localPosition.z);	
 					nextPageItem.PageContainer.SetActive(true);
 					iTween.MoveBy(nextPageItem.PageContainer, iTween.Hash("x",1024f,"y",0f,"z",0f,"time",0.5,"easeType", iTween.EaseType.easeOutSine, "oncompletetarget",this.gameObject,"oncomplete","completedPageSwipeMove"));

@@ -199,7 +199,7 @@ public class MemoryScript : GeneralControllerScript
 				foreach (GameObject item in page.ListTouchablesPrefabs) {
 						// Each clone receives a fresh ElementTouchable with the same image and
 						// cell, so it matches its original without sharing the model object.
-						GameObject prefabClone = Instantiate (item) as GameObject;
+						GameObject prefabClone = Instantiate (item);
 						prefabClone.transform.parent = item.transform.parent;
 
 						//objeto inicial

@@ -146,7 +146,7 @@ public class VocabularyScript : GeneralControllerScript
         {
             sprBackground.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(card.ImageBackGround));
             sprBackground.SortingOrder = 0;
-            ((MeshRenderer)sprBackground.GetComponent<MeshRenderer>()).enabled = true;
+            sprBackground.GetComponent<MeshRenderer>().enabled = true;
         }
 
         // Pages indicator

@@ -92,8 +92,7 @@ public class CrucigramaScript : GeneralControllerScript {
 			// value is never stored.
 			if (posZ == 0)
 				posZ = 1;
-			Vector3 theVector = new Vector3(posX,posY,1.0f);
-			listPositionsWord.Add (theVector);
+			listPositionsWord.Add (new Vector3(posX,posY,1.0f));
 		}
 	}
 	

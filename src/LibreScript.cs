@@ -64,8 +64,7 @@ public class LibreScript : GeneralControllerScript
 	/// </summary>
 	void setCardID()
 	{
-		string currentNotebook = GameState.Instance.CurrentNotebookCode;
-		libreCardId = currentNotebook + kSufijoFichaLibre;
+		libreCardId = GameState.Instance.CurrentNotebookCode + kSufijoFichaLibre;
 		Debug.Log ("Id de la ficha libre: " + libreCardId);
 		Notebook nb = NotebooksController.getNotebookByID (GameState.Instance.CurrentNotebookCode);
 		List<Card> listFichas = UtilitiesViewers.getCardsForWorkBook (nb);

@@ -157,7 +157,6 @@ public class MemoryObjectiveScript : ViewerController {
 	
 	public void initCounterToReverse(float startTime, bool visible)
 	{
-		int s = (int)startTime;
 		
 		
 		counter = startTime;

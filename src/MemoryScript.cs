@@ -111,7 +111,6 @@ public class MemoryScript : GeneralControllerScript
 
 		public void initCounterToReverse (float startTime, bool visible)
 		{
-				int s = (int)startTime;
 				counter = startTime;
 				lastTime = Time.time;
 				counterToReverseStarted = true;
@@ -358,14 +357,13 @@ public class MemoryScript : GeneralControllerScript
 		{
 				// Fisher–Yates shuffle done on the list passed in; it returns that same list, not
 				// a copy.
-				var aux = list;
-				for (int i = 0; i < aux.Count; i++) {
-						GameObject temp = aux [i];
-						int rnd = UnityEngine.Random.Range (i, aux.Count);
-						aux [i] = aux [rnd];
-						aux [rnd] = temp;
+				for (int i = 0; i < list.Count; i++) {
+						GameObject temp = list [i];
+						int rnd = UnityEngine.Random.Range (i, list.Count);
+						list [i] = list [rnd];
+						list [rnd] = temp;
 				}
-				return aux;
+				return list;
 		}
 		/*---------------------------END PARITY CARDS---------------------------*/
   

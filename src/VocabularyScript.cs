@@ -58,8 +58,7 @@ public class VocabularyScript : GeneralControllerScript
 
     private void setCardID()
     {
-        var currentNotebookCode = GameState.Instance.CurrentNotebookCode;
-        vocabularioCardId = currentNotebookCode + kSufijoFichaVocabulario;
+        vocabularioCardId = GameState.Instance.CurrentNotebookCode + kSufijoFichaVocabulario;
 
         var nb = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
         var cardsList = UtilitiesViewers.getCardsForWorkBook(nb);

@@ -115,11 +115,11 @@ public class AhorcadoScript : ViewerController {
 			
 			for(int i=0; i<solution.Length; i++){ //Recorrer las palabras, con las propiedades de pista
 				//Cargar Celda
-				GameObject celdaCrucigramaPrefab = Instantiate(Resources.Load("Prefabs/Viewer/CeldaAhorcadoPrefab", typeof(GameObject))) as GameObject;
-				tk2dSprite sprUnSelected = celdaCrucigramaPrefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite>();
+				GameObject celdaAhorcadoPrefab = Instantiate(Resources.Load("Prefabs/Viewer/CeldaAhorcadoPrefab", typeof(GameObject))) as GameObject;
+				tk2dSprite sprUnSelected = celdaAhorcadoPrefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite>();
 				sprUnSelected.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(ElementCell.ImageName));
 				sprUnSelected.SortingOrder = 2;
-				celdaCrucigramaPrefab.GetComponent<BoxCollider>().size  = new Vector3(sprUnSelected.GetBounds().size.x, sprUnSelected.GetBounds().size.y, sprUnSelected.GetBounds().size.z);
+				celdaAhorcadoPrefab.GetComponent<BoxCollider>().size  = new Vector3(sprUnSelected.GetBounds().size.x, sprUnSelected.GetBounds().size.y, sprUnSelected.GetBounds().size.z);
 				widthCelda = sprUnSelected.GetBounds().size.x;
 				heightCelda = sprUnSelected.GetBounds().size.y;
 				
@@ -135,15 +135,15 @@ public class AhorcadoScript : ViewerController {
 				
 				// Shifting by half of (length-1) widths centres the word. Example: 5 letters of
 				// width 2 moves every cell left by 4.
-				celdaCrucigramaPrefab.transform.localPosition = new Vector3(positionX-sprUnSelected.GetBounds().size.x*(solution.Length-1)*0.5f, positionY, ElementCell.PosInitialZ);
+				celdaAhorcadoPrefab.transform.localPosition = new Vector3(positionX-sprUnSelected.GetBounds().size.x*(solution.Length-1)*0.5f, positionY, ElementCell.PosInitialZ);
 				
-				var celdaGameObject = celdaCrucigramaPrefab.GetComponent<CeldaAhorcado>();
+				var celdaAhorcado = celdaAhorcadoPrefab.GetComponent<CeldaAhorcado>();
 				
-				celdaGameObject.letra = Convert.ToString(solution[i]);
+				celdaAhorcado.letra = Convert.ToString(solution[i]);
 
 				//Poner la celda a las dos lists
-				celdaCrucigramaPrefab.transform.parent=rebanyoCeldas.transform;
-				contenedoresPalabras.Add(celdaCrucigramaPrefab);
+				celdaAhorcadoPrefab.transform.parent=rebanyoCeldas.transform;
+				contenedoresPalabras.Add(celdaAhorcadoPrefab);
 			}
 			index++;
 			

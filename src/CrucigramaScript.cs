@@ -390,26 +390,26 @@ public class CrucigramaScript : GeneralControllerScript {
 		int randomIndex = UnityEngine.Random.Range (0, currentPage.ListStaticsPrefabs.Count - 1);
 		listIndexStaticsToRemove.Add (randomIndex);
 		
-		bool exists = true;
-		bool exists2 = false;
+		bool searching = true;
+		bool alreadyAdded = false;
 		// Loops until the list reaches kStaticsToRemove; with the constant at 0 and at least one
 		// entry added first, that count is never reached.
-		while (exists) {
+		while (searching) {
 			randomIndex = UnityEngine.Random.Range(0, currentPage.ListStaticsPrefabs.Count - 1);
 			
 			foreach (int currentInt in listIndexStaticsToRemove) {
 				if(currentInt == randomIndex){
-					exists2 = true;
+					alreadyAdded = true;
 				}
 			}
 			
-			if(!exists2){
+			if(!alreadyAdded){
 				listIndexStaticsToRemove.Add(randomIndex);
 				if(listIndexStaticsToRemove.Count == kStaticsToRemove){
-					exists = false;
+					searching = false;
 				}
 			}else{
-				exists2 = false;
+				alreadyAdded = false;
 			}
 			
 		}

@@ -51,7 +51,7 @@ public class MemoryObjectiveScript : ViewerController {
 		showBackground();
 		
 		// Built here but only started after the flip, or when the info box is closed.
-		initCounter (60, true, false);
+		initCounter (kCounterInitTime, true, false);
 		
 		calculateMaxSuccess ();				
 		

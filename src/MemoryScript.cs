@@ -33,7 +33,7 @@ public class MemoryScript : GeneralControllerScript
 
 				playSoundShowCards (0);
 
-				initCounter (60f, true, false);
+				initCounter (kCounterInitTime, true, false);
 				calculateMaxSuccess ();
 				// Waits until the deal sound has roughly covered the cards flying in, 0.2 s per
 				// card: 6 couples give 12 cards and a 2.4 s wait.

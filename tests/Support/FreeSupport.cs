@@ -1,4 +1,4 @@
-// Test support for the free play and vocabulary cards (J24, J25): a notebook C00001 with its free card
+// Test support for the free play and vocabulary cards: a notebook C00001 with its free card
 // (F06, three pages) and vocabulary card (F07, one page), persistentDataPath/vocabulary.plist, the
 // prefabs the viewer loads and the objects of the Libre and Vocabulario scenes.
 using System.Collections.Generic;

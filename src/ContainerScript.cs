@@ -33,8 +33,7 @@ public class ContainerScript : MonoBehaviour
 		// touches.
 		if (card.Type.Equals ("Puzzle")) {
 			
-			GameObject contenedor = gameObject;
-			((Collider) contenedor.GetComponent<BoxCollider>()).enabled = false;
+			gameObject.GetComponent<BoxCollider>().enabled = false;
 		}
 	}
 	

@@ -130,8 +130,8 @@ public class DraggableScript : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		GameObject mainContainer = GameObject.Find ("SeleccionArrastreController");
-		viewerController = mainContainer.GetComponent<ViewerController> ();
+		GameObject controller = GameObject.Find ("SeleccionArrastreController");
+		viewerController = controller.GetComponent<ViewerController> ();
 	}
 	
 	// Update is called once per frame

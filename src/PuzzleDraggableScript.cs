@@ -71,8 +71,8 @@ public class PuzzleDraggableScript : MonoBehaviour {
 	void Start () {
 		// Start fails with a null reference if no object named "SeleccionArrastreController"
 		// exists in the scene.
-		GameObject aux = GameObject.Find("SeleccionArrastreController");
-		viewerController = aux.GetComponent<ViewerController>();
+		GameObject controller = GameObject.Find("SeleccionArrastreController");
+		viewerController = controller.GetComponent<ViewerController>();
 	}
 	
 	// Update is called once per frame

@@ -256,13 +256,13 @@ public class PuzzleScript : GeneralControllerScript {
 	/// goals of 12 give 2 and goals of 3 give 1. The page values are then added together.
 	/// </summary>
 	private void calculateMaxFails () {
-		int successGoals = 0;
+		int failsForPage = 0;
 		foreach (Page pageItem in listPages) {
-			successGoals = (int) (pageItem.SuccessGoals * 0.2f);
-			if (successGoals == 0) {
-				successGoals = 1;
+			failsForPage = (int) (pageItem.SuccessGoals * 0.2f);
+			if (failsForPage == 0) {
+				failsForPage = 1;
 			}
-			maxFailsFor3Stars = maxFailsFor3Stars + successGoals;
+			maxFailsFor3Stars = maxFailsFor3Stars + failsForPage;
 		}
 	}
 	

@@ -238,7 +238,7 @@ public class SeleccionArrastreScript : ViewerController {
 		{
 			// The clone stays where the drop ended. The original goes back to its initial position
 			// with dragging re-enabled.
-			GameObject imagen = GameObject.Instantiate((GameObject)draggable) as GameObject;
+			GameObject imagen = GameObject.Instantiate(draggable) as GameObject;
 			imagen.transform.parent = draggable.transform.parent;
 			draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(draggable.GetComponent<DraggableScript>().Draggable.ImageName));
 			Vector3 vector = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);
@@ -314,9 +314,9 @@ public class SeleccionArrastreScript : ViewerController {
 
 	private int calculateStars () {
 		int errores = 0;
-		foreach (Page item_ in listPages)
+		foreach (Page item in listPages)
 		{
-			errores = errores + item_.Fails;
+			errores = errores + item.Fails;
 		
 		}
 		// Worked example with maxFailsFor3Stars = 2: 0–2 errors earn 3 stars, 3–4 earn 2, 5–6 earn

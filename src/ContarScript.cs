@@ -70,7 +70,7 @@ public class ContarScript : GeneralControllerScript {
 			}
 			
 			
-			if (((Collider)contendorResultado.GetComponent<BoxCollider>()).bounds.Contains(numero.transform.position)) {
+			if (contendorResultado.GetComponent<BoxCollider>().bounds.Contains(numero.transform.position)) {
 				dentro = true;
 				
 				if (contendorResultado.GetComponent<ResultadoPrefabScript>().number == numero.GetComponent<PrefabNumeroArrastreContarScript>().numero) {
@@ -96,9 +96,9 @@ public class ContarScript : GeneralControllerScript {
 			
 			playAudioDestroy();
 			
-			GameObject check;
-			check = Instantiate(Resources.Load("Prefabs/Viewer/humoPrefab", typeof(GameObject))) as GameObject;
-			check.transform.position = numero.transform.position;
+			GameObject humo;
+			humo = Instantiate(Resources.Load("Prefabs/Viewer/humoPrefab", typeof(GameObject))) as GameObject;
+			humo.transform.position = numero.transform.position;
 			
 			// The digit is removed at once. Only the smoke effect waits.
 			DestroyImmediate(numero);
@@ -106,7 +106,7 @@ public class ContarScript : GeneralControllerScript {
 			// The smoke stays on screen for 0.45 s before it is destroyed.
 			yield return new WaitForSeconds(0.45f);
 			
-			DestroyImmediate(check);
+			DestroyImmediate(humo);
 			
 		} else {
 			

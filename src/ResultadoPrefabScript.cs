@@ -48,9 +48,9 @@ public class ResultadoPrefabScript : MonoBehaviour {
 	/// </summary>
 	public void setNumber (bool result, int number) {
 		
-		string txtAux = "num_" + number;
+		string spriteName = "num_" + number;
 		
-		numeroGmaeObject.GetComponent<tk2dSprite>().SetSprite(txtAux);
+		numeroGmaeObject.GetComponent<tk2dSprite>().SetSprite(spriteName);
 		numeroGmaeObject.SetActive(true);
 		
 		ocupied = true;

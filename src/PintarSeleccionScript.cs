@@ -363,16 +363,16 @@ public class PintarSeleccionScript : ViewerController
 
     private void showTouchablesAtRandomPositionsAtPage()
     {
-        int i;
-        int c = 0;
+        int randomIndex;
+        int counter = 0;
         foreach (GameObject touchable in currentPage.ListTouchablesPrefabs)
         {
             // Range with int bounds excludes the max, so any free position may be chosen.
             // This needs at least as many positions as touchables.
-            i = UnityEngine.Random.Range(0, listAvailablePositions.Count);
-            touchable.transform.position = new Vector3(listAvailablePositions[i].x, listAvailablePositions[i].y, listAvailablePositions[i].z);
-            listAvailablePositions.RemoveAt(i);
-            ++c;
+            randomIndex = UnityEngine.Random.Range(0, listAvailablePositions.Count);
+            touchable.transform.position = new Vector3(listAvailablePositions[randomIndex].x, listAvailablePositions[randomIndex].y, listAvailablePositions[randomIndex].z);
+            listAvailablePositions.RemoveAt(randomIndex);
+            ++counter;
         }
 
     }
@@ -408,10 +408,10 @@ public class PintarSeleccionScript : ViewerController
             objetivosContainer.Add(currentPage.ListObjectivesPrefabs[index]);
         }
 
-        foreach (GameObject goo in objetivosContainer)
+        foreach (GameObject prefab in objetivosContainer)
         {
-            currentPage.ListObjectivesPrefabs.Remove(goo);
-            GameObject.Destroy(goo);
+            currentPage.ListObjectivesPrefabs.Remove(prefab);
+            GameObject.Destroy(prefab);
         }
     }
 
@@ -441,14 +441,14 @@ public class PintarSeleccionScript : ViewerController
     /// </summary>
     private void calculateMaxFails()
     {
-        int failsZone = 0;
+        int failsForPage = 0;
         int counterPages = 1;
         foreach (Page p in listPages)
         {
-            failsZone = (int)((p.SuccessGoals) * 0.2f);
-            if (failsZone == 0 && p.ListTouchablesPrefabs.Count > 3 && counterPages % 2 == 0) failsZone = 1;
+            failsForPage = (int)((p.SuccessGoals) * 0.2f);
+            if (failsForPage == 0 && p.ListTouchablesPrefabs.Count > 3 && counterPages % 2 == 0) failsForPage = 1;
             ++counterPages;
-            this.maxFailsFor3Stars += failsZone;
+            this.maxFailsFor3Stars += failsForPage;
         }
     }
 

@@ -169,9 +169,9 @@ public class SeleccionObjetivosScript : ViewerController {
 	}
 	private void activateContainers () {
 		Debug.Log("activateContainers");
-		foreach (GameObject draggable in currentPage.ListTouchablesPrefabs) 
+		foreach (GameObject touchablePrefab in currentPage.ListTouchablesPrefabs) 
 		{
-			draggable.SetActive(true);
+			touchablePrefab.SetActive(true);
 		}
 	}
 
@@ -351,9 +351,9 @@ public class SeleccionObjetivosScript : ViewerController {
 
 	private int calculateStars () {
 		int errores = 0;
-		foreach (Page item_ in listPages)
+		foreach (Page item in listPages)
 		{
-			errores = errores + item_.Fails;		
+			errores = errores + item.Fails;		
 		}
 
 		Debug.Log("Fallos totales: " + errores);

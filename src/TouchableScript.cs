@@ -706,10 +706,10 @@ public class TouchableScript : MonoBehaviour
 
 	}
 
-	public bool checkMemoryParity(ElementTouchable static1,ElementTouchable static2)
+	public bool checkMemoryParity(ElementTouchable touchable1,ElementTouchable touchable2)
 	{
 
-		if(static1.ImageName.Equals(static2.ImageName))
+		if(touchable1.ImageName.Equals(touchable2.ImageName))
 		{
 			Debug.Log("Pareja");
 			return true;			

@@ -22,7 +22,7 @@ public class SelectGameTests : SelectTest
 		return game;
 	}
 
-	// J14, several objectives: one is shown at a time; a right tap counts and brings the next one.
+	// Several objectives: one is shown at a time; a right tap counts and brings the next one.
 	[Fact]
 	public void SelectObjectivesCountsRightTapsShowsTheNextObjectiveAndCountsAWrongTap ()
 	{
@@ -60,7 +60,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J14, one objective: it is shown and told, and every touchable it names must be found.
+	// One objective: it is shown and told, and every touchable it names must be found.
 	[Fact]
 	public void SelectOneObjectiveShowsItAndWinsWhenAllItsTouchablesAreFound ()
 	{
@@ -82,7 +82,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J14, markAllSolutions: an objective counts once all its touchables are found, then the next one shows.
+	// markAllSolutions: an objective counts once all its touchables are found, then the next one shows.
 	[Fact]
 	public void SelectMarkAllCountsAnObjectiveWhenAllItsTouchablesAreFound ()
 	{
@@ -123,7 +123,7 @@ public class SelectGameTests : SelectTest
 		return game;
 	}
 
-	// J15: a colour is taken from the palette and the objective's pieces are painted where the tap
+	// A colour is taken from the palette and the objective's pieces are painted where the tap
 	// falls on their opaque pixels (2x platform: a world unit is two texture pixels).
 	[Fact]
 	public void SelectPaintIsWonByPaintingTheRightPiecesWithTheChosenColours ()
@@ -160,7 +160,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J15, several objectives: one is shown at a time, each painted piece counts it and brings the next one.
+	// Several objectives: one is shown at a time, each painted piece counts it and brings the next one.
 	[Fact]
 	public void SelectPaintWithSeveralObjectivesIsWonWhenEachIsPainted ()
 	{
@@ -180,7 +180,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J16: touching one of a pair finds the difference, hides both and marks it.
+	// Touching one of a pair finds the difference, hides both and marks it.
 	[Fact]
 	public void DifferencesAreWonWhenHalfTheTouchablesAreFoundEachFindHidingItsPair ()
 	{
@@ -213,7 +213,7 @@ public class SelectGameTests : SelectTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// J17: the digits of the static's result are dragged into its slots.
+	// The digits of the static's result are dragged into its slots.
 	[Fact]
 	public void CountIsWonByDraggingTheRightDigitsIntoTheResultSlots ()
 	{

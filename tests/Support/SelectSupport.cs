@@ -1,4 +1,4 @@
-// Support for the select games (J14-J17): a notebook with one card of the game's type written to
+// Support for the select games: a notebook with one card of the game's type written to
 // the data folders and opened as the card selector leaves it, the viewer prefabs the loader
 // instantiates, the objects of the game's scene, and taps and drags as a finger makes them.
 using System;

@@ -84,7 +84,7 @@ public class TestVideoAlfScript : MonoBehaviour {
 			if (this.spriteData != null) Destroy(this.spriteData.gameObject);
 			// A one-sprite collection is built from the whole texture, with its anchor at the
 			// centre. For example, a 400x300 image gets its anchor at (200, 150).
-			this.spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0.0f, 0.0f, (float)onlineTexture.width, (float)onlineTexture.height), new Vector2((float)onlineTexture.width * 0.5f, (float)onlineTexture.height * 0.5f));
+			this.spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0.0f, 0.0f, onlineTexture.width, onlineTexture.height), new Vector2(onlineTexture.width * 0.5f, onlineTexture.height * 0.5f));
 			this.placeholder.SetSprite(this.spriteData, 0);
 			placeholder.scale = new Vector3(1.41f, 1.41f, 1f);
 		}

@@ -60,10 +60,10 @@ public class TestVideoAlfScript : MonoBehaviour {
 		spinner.SetActive(false);
 	}
 
-	public IEnumerator showImage(string numero){
+	public IEnumerator showImage(string name){
 		// The cover is a PNG with the same name as the video plus "@2x", in the shared videos
 		// folder.
-		string directoryPath = "file:" + Application.streamingAssetsPath + "/videos/"+numero+"@2x.png";
+		string directoryPath = "file:" + Application.streamingAssetsPath + "/videos/"+name+"@2x.png";
         Debug.Log("directoryPath: " + directoryPath);
 		WWW coverDownload = new WWW(directoryPath.Replace(" ", "%20"));
 		yield return coverDownload;

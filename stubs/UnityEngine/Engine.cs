@@ -92,22 +92,22 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static int width0, height0;
+		static int setWidth, setHeight;
 		static int Size (string name, int fallback)
 		{
 			int value;
 			return int.TryParse (Environment.GetEnvironmentVariable (name), out value) ? value : fallback;
 		}
-		public static int width { get { return width0 > 0 ? width0 : Size ("UNITY_SCREEN_WIDTH", 1024); } }
-		public static int height { get { return height0 > 0 ? height0 : Size ("UNITY_SCREEN_HEIGHT", 768); } }
+		public static int width { get { return setWidth > 0 ? setWidth : Size ("UNITY_SCREEN_WIDTH", 1024); } }
+		public static int height { get { return setHeight > 0 ? setHeight : Size ("UNITY_SCREEN_HEIGHT", 768); } }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static int sleepTimeout;
 		public static void SetResolution (int width, int height, bool fullscreen)
 		{
-			width0 = width;
-			height0 = height;
+			setWidth = width;
+			setHeight = height;
 		}
-		static Screen () { Host.Resetting += () => { width0 = 0; height0 = 0; }; }
+		static Screen () { Host.Resetting += () => { setWidth = 0; setHeight = 0; }; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

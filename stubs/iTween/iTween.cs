@@ -55,7 +55,7 @@ public class iTween
 	static void Add (GameObject target, Kind kind, Hashtable args)
 	{
 		if (target == null) return;
-		if (!(args is Hashtable) || args.Count == 0) args = new Hashtable ();
+		if (args == null || args.Count == 0) args = new Hashtable ();
 		Hashtable table = new Hashtable (StringComparer.OrdinalIgnoreCase);
 		foreach (DictionaryEntry e in args) table[e.Key] = e.Value;
 		object loop = table["looptype"];

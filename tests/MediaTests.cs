@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Bits, songs, prayers and videos (J27-J30), each from its media folder under streamingAssetsPath.</summary>
+/// <summary>Bits, songs, prayers and videos, each from its media folder under streamingAssetsPath.</summary>
 public class MediaTests : SceneTest
 {
 	string Folder (int age, string media) { return Path.Combine (Streaming, age + "anos", media); }
@@ -27,7 +27,7 @@ public class MediaTests : SceneTest
 
 	static void Click (GameObject button) { button.GetComponent<tk2dUIItem> ().Click (); }
 
-	// --- J27 bits ---
+	// --- bits ---
 
 	static BitsSelectorScript StartBitsSelector ()
 	{
@@ -156,7 +156,7 @@ public class MediaTests : SceneTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// --- J28, J29 songs and prayers: the two scenes hold the same objects ---
+	// --- songs and prayers: the two scenes hold the same objects ---
 
 	class AudioPlayer
 	{
@@ -328,7 +328,7 @@ public class MediaTests : SceneTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// --- J30 videos ---
+	// --- videos ---
 
 	[Fact]
 	public void VideoCardsOpenThePlayerThatPlaysPausesRestartsAndCloses ()

@@ -30,10 +30,9 @@ public class DBManager : MonoBehaviour {
 			
 			Debug.Log("Database written");
 		}
-		var dbUri = filepath;
 		// The Create flag makes SQLite open an empty file when none exists, so the tables only
 		// appear once CreateDatabase has run.
-		_connection = new SQLiteConnection(dbUri, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite, false);
+		_connection = new SQLiteConnection(filepath, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite, false);
 		
 		// ----------------------------------------------
 	}
@@ -172,10 +171,10 @@ public class DBManager : MonoBehaviour {
 	{
 		string stringQuery = "select * from Marcadores where usuario = ? and ficha = ?;";
 		
-		IEnumerable<Marcadores> wordList= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, sheet);
+		IEnumerable<Marcadores> marcadores= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, sheet);
 		
 		int totalScore = 0;
-		foreach (Marcadores marcador in wordList)
+		foreach (Marcadores marcador in marcadores)
 		{
 			totalScore += marcador.puntuacion;
 		}
@@ -190,10 +189,10 @@ public class DBManager : MonoBehaviour {
 
 		string stringQuery = "select * from Marcadores where usuario = ? and level = ?;";
 		
-		IEnumerable<Marcadores> wordList= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, level);
+		IEnumerable<Marcadores> marcadores= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, level);
 		
 		int totalScore = 0;
-		foreach (Marcadores marcador in wordList)
+		foreach (Marcadores marcador in marcadores)
 		{
 			totalScore += marcador.puntuacion;
 		}
@@ -207,10 +206,10 @@ public class DBManager : MonoBehaviour {
 	
 		string stringQuery = "select * from Marcadores where usuario = ? and cuaderno = ?;";
 		
-		IEnumerable<Marcadores> wordList= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, cuaderno);
+		IEnumerable<Marcadores> marcadores= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, cuaderno);
 		
 		int totalScore = 0;
-		foreach (Marcadores marcador in wordList)
+		foreach (Marcadores marcador in marcadores)
 		{
 			totalScore += marcador.puntuacion;
 		}
@@ -235,10 +234,10 @@ public class DBManager : MonoBehaviour {
 			Debug.Log("resultado SaveRecordScore: "+ filas);
 			// The same query runs again to read the stored score; if several rows match, the last
 			// one read decides.
-			IEnumerable<Marcadores> wordList= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, rec.Workbook, rec.Sheet, rec.Level);
+			IEnumerable<Marcadores> marcadores= _connection.Query<Marcadores>(stringQuery, GameState.Instance.ActiveUserID, rec.Workbook, rec.Sheet, rec.Level);
 
 			int expersonal = 0;
-			foreach (Marcadores marcador in wordList)
+			foreach (Marcadores marcador in marcadores)
 			{
 				expersonal = marcador.puntuacion; 
 			}
@@ -408,11 +407,11 @@ public class DBManager : MonoBehaviour {
 	/// <summary>
 	/// Copies one Usuarios row into a UserInfo; First throws when no row has this id.
 	/// </summary>
-	public UserInfo ReadUserInfo (int xID) {
+	public UserInfo ReadUserInfo (int userID) {
 
 		UserInfo user = new UserInfo ();
 
-		Usuarios userDB = _connection.Table<Usuarios>().Where (x => x.usuario == xID).First();
+		Usuarios userDB = _connection.Table<Usuarios>().Where (x => x.usuario == userID).First();
 
 		user.UserID = userDB.usuario;
 		user.Name = userDB.nombre;

@@ -202,9 +202,7 @@ public class GameState {
 	/// </summary>
 	private string obtainDeviceSuffix () {
 		 
-		string valor = "_iOs";
-		
-		return valor;
+		return "_iOs";
 	}
 
 

@@ -33,9 +33,9 @@ public class NotebookItemController : MonoBehaviour {
   }
   
   public IEnumerator itemUpdate () {
-    string auidioPath = Application.streamingAssetsPath + "/Resources/" + notebook.NotebookID +"/"+notebook.ImageLocation;
-    auidioPath = auidioPath.Replace (" ", "%20");
-    string directoryPath = "file://" + auidioPath;
+    string imagePath = Application.streamingAssetsPath + "/Resources/" + notebook.NotebookID +"/"+notebook.ImageLocation;
+    imagePath = imagePath.Replace (" ", "%20");
+    string directoryPath = "file://" + imagePath;
     
     WWW coverDownload = new WWW(directoryPath);
 

@@ -66,7 +66,7 @@ public class NotebookSceneController : MonoBehaviour {
 	/// third thumb sits at 200 + 2*310 = 820.
 	/// </summary>
 	void createThumb(Notebook notebook){
-		GameObject notebookThumb = (GameObject)Instantiate (notebookPrefab);
+		GameObject notebookThumb = Instantiate (notebookPrefab);
 		notebookThumb.transform.position = new Vector3 (posX, posY, notebookThumb.transform.position.z);
 		notebookThumb.GetComponent<NotebookItemController> ().notebook = notebook;
 		// The title dictionary must hold a key for the active user's language, or the lookup

@@ -83,9 +83,7 @@ public class NotebooksController {
 				if (plistNB ["Miniatura"] != null) {
 					string image = (string)plistNB ["Miniatura"];
 
-					string imageURL = image;
-					
-					notebook.ImageLocation = imageURL;
+					notebook.ImageLocation = image;
 				}
 				
 				if (plistNB.ContainsKey ("Titulo")) {
@@ -159,8 +157,7 @@ public class NotebooksController {
 					string image = (string)plistCab ["Miniatura"];
 					
 					if (image.Length > 0) {
-						string imageURL = image;
-						notebook.ImageLocation = imageURL;
+						notebook.ImageLocation = image;
 						notebook.Image = image;
 					}
 				}
@@ -449,8 +446,7 @@ public class NotebooksController {
 				string image = (string)plistCab ["Miniatura"];
 				
 				if (image.Length > 0) {
-					string imageURL = image;
-					notebook.ImageLocation = imageURL;
+					notebook.ImageLocation = image;
 					notebook.Image = image;
 				}
 			}
@@ -630,10 +626,10 @@ public class NotebooksController {
 	/// filled the list.
 	/// </summary>
 	public static Notebook getNotebookByID(string id){
-		foreach (Notebook card in notebookList) {
+		foreach (Notebook notebook in notebookList) {
 
-			if(card.NotebookID.Equals(id)){
-				return card;
+			if(notebook.NotebookID.Equals(id)){
+				return notebook;
 			}
 		}
 		Debug.Log("No se ha encontrado el notebook " + id);

@@ -35,7 +35,7 @@ public class SelectorControllerScript : MonoBehaviour
 		int x = 126;
 		int y = 571;
 		for (int i=1; i<=maxPagesFichas; i++) {
-			GameObject placeholdeAux = (GameObject)Instantiate (placeholder);
+			GameObject placeholdeAux = Instantiate (placeholder);
  
 			placeholdeAux.transform.position = new Vector3 (x, y, -2);
 			placeholdeAux.GetComponent<PlaceHolderScripd> ().numero.text = i.ToString ();
@@ -53,8 +53,8 @@ public class SelectorControllerScript : MonoBehaviour
 			StartCoroutine (placeholdeAux.GetComponent<PlaceHolderScripd> ().showImage ());
 		}
       
-		foreach (GameObject mierda in placeholderArray) {
-                  mierda.SetActive (true);
+		foreach (GameObject placeholderItem in placeholderArray) {
+                  placeholderItem.SetActive (true);
           }
 	}
 

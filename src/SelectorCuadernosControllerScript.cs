@@ -48,11 +48,11 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 
 		// Replaces the stored notebook with the freshly read instance of the same ID, so later
 		// reads use current data.
-		foreach(Notebook card in NotebooksController.notebookList){
+		foreach(Notebook notebook in NotebooksController.notebookList){
 
-			if(card.NotebookID.Equals(notebookName)){
-				currentNotebook = card;
-				GameState.Instance.CurrentNotebookCode = card.NotebookID;
+			if(notebook.NotebookID.Equals(notebookName)){
+				currentNotebook = notebook;
+				GameState.Instance.CurrentNotebookCode = notebook.NotebookID;
 			}
 		}
 
@@ -86,7 +86,7 @@ public class SelectorCuadernosControllerScript : MonoBehaviour {
 	
 	GameObject createPlaceHolder(Card cardAux){
 
-		GameObject obj = (GameObject)Instantiate(placeholder);
+		GameObject obj = Instantiate(placeholder);
 		obj.GetComponent<CardItemController>().parentNotebook = currentNotebook;
 		obj.GetComponent<CardItemController>().notebook = cardAux;
 		obj.GetComponent<CardItemController>().marcoMiniatura.GetComponent<tk2dSprite> ().color = UtilitiesViewers.getUIColor ();

@@ -155,16 +155,16 @@ public class ExitoScript : MonoBehaviour {
 	
 	public void rainConfeti()
 	{
-		ParticleSystem.MinMaxCurve dw;
-		dw = new ParticleSystem.MinMaxCurve();
+		ParticleSystem.MinMaxCurve rateCurve;
+		rateCurve = new ParticleSystem.MinMaxCurve();
 		ParticleSystem.EmissionModule emisor1 = confetiDelante.emission;
 		ParticleSystem.EmissionModule emisor2 = confetiDetras.emission;
 		
 		// Both confetti emitters get the same rate curve with a maximum of 100 particles per
 		// second.
-		dw.constantMax = 100.0f;
-		emisor1.rate = dw;
-		emisor2.rate = dw;
+		rateCurve.constantMax = 100.0f;
+		emisor1.rate = rateCurve;
+		emisor2.rate = rateCurve;
 		
 		
 		confetiDelante.Play();

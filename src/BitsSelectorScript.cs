@@ -38,7 +38,7 @@ public class BitsSelectorScript : MonoBehaviour {
 		// Builds a 5x4 grid of 20 thumbnails spaced 160 units apart: for example i=6 starts row
 		// two at (180, 424).
 		for(var i=1;i<=maxPagesFichas;i++){
-			GameObject placeholdeAux= (GameObject) Instantiate(this.prefab);
+			GameObject placeholdeAux= Instantiate(this.prefab);
 			placeholdeAux.transform.position = new Vector3(x,y,-2);
 			placeholdeAux.GetComponent<PlaceHolderBitsScript>().number = i;
 			x=x+160;

@@ -79,7 +79,7 @@ public class OracionesSceneScript : MonoBehaviour
             {
                string EspTitle = (string)hsPlist[i.ToString()];
                GameObject layout;
-               layout = (GameObject)Instantiate(prefab);
+               layout = Instantiate(prefab);
                layout.transform.localPosition = new Vector3(originX, originY, 0);
                layout.SetActive(true);
                

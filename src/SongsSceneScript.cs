@@ -89,7 +89,7 @@ public class SongsSceneScript : MonoBehaviour
 		  {
 		        string EspTitle = (string)hsPlist[i.ToString()];
 		        GameObject layout;
-		        layout = (GameObject)Instantiate(prefab);
+		        layout = Instantiate(prefab);
 		        layout.transform.localPosition = new Vector3(originX, originY, 0);
 		        layout.SetActive(true);
 		        originY -= 53;

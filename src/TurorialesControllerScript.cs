@@ -46,7 +46,7 @@ public class TurorialesControllerScript : MonoBehaviour
         for (int i = 1; i <= NUMVIDEOS; i++)
         {
             GameObject layout;
-		      layout = (GameObject)Instantiate(prefab);
+		      layout = Instantiate(prefab);
 
             layout.transform.position = new Vector3(xPos, yPos, layout.transform.position.z);
 

@@ -238,7 +238,7 @@ public class SeleccionArrastreScript : ViewerController {
 		{
 			// The clone stays where the drop ended. The original goes back to its initial position
 			// with dragging re-enabled.
-			GameObject imagen = GameObject.Instantiate(draggable) as GameObject;
+			GameObject imagen = GameObject.Instantiate(draggable);
 			imagen.transform.parent = draggable.transform.parent;
 			draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(draggable.GetComponent<DraggableScript>().Draggable.ImageName));
 			Vector3 vector = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);

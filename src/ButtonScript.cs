@@ -187,18 +187,13 @@ public class ButtonScript : MonoBehaviour {
 		}
  		
  		public void playSoundClick(){
- 			// The AudioSource is added on first use, then reused; the click clip is loaded on each
- 			// call, since playSound may have loaded another.
- 			if(audioSourceClick==null){
- 				audioSourceClick = gameObject.AddComponent<AudioSource>();
- 			}
- 			AudioClip clickClip = (Resources.Load(audioClipClick) as UnityEngine.AudioClip);
- 			audioSourceClick.clip = clickClip;
- 			audioSourceClick.Play();
+ 			// The click clip is loaded on each call, since playSound may have loaded another.
+ 			playSound(audioClipClick);
  		}
  		
  		public void playSound(string soundName){
- 			// The source is shared with the click sound, so the named clip is loaded on each call.
+ 			// The AudioSource is added on first use, then reused; it is shared with the click sound,
+ 			// so the named clip is loaded on each call.
  			if(audioSourceClick==null){
  				audioSourceClick = gameObject.AddComponent<AudioSource>();
  			}
